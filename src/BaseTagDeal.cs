@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BaseTagDeal : MonoBehaviour {
+
+    public virtual void Excute(DayAndNightType _type)
+    {
+
+    }
+}

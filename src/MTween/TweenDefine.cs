@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace MTween
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class TweenDefine
+    {
+
+    }
+}

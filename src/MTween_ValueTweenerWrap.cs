@@ -1,0 +1,732 @@
+using System;
+using LuaInterface;
+
+/// <summary>
+/// Lua binding for MTween.ValueTweener. Each entry point reads its arguments from the Lua stack
+/// starting at index 1 and returns how many values it pushed back.
+/// </summary>
+public class MTween_ValueTweenerWrap
+{
+	/// <summary>
+	/// Registers the class under ValueTweener with BaseTweener as its Lua base type, so members not
+	/// listed here are looked up on the base binding.
+	/// </summary>
+	public static void Register(LuaState L)
+	{
+		L.BeginClass(typeof(MTween.ValueTweener), typeof(MTween.BaseTweener), null);
+		L.RegFunction("CreateValueTweener", new LuaCSFunction(MTween_ValueTweenerWrap.CreateValueTweener));
+		L.RegFunction("KillValueTweener", new LuaCSFunction(MTween_ValueTweenerWrap.KillValueTweener));
+		L.RegFunction("Open", new LuaCSFunction(MTween_ValueTweenerWrap.Open));
+		L.RegFunction("Kill", new LuaCSFunction(MTween_ValueTweenerWrap.Kill));
+		L.RegFunction("SetProperty", new LuaCSFunction(MTween_ValueTweenerWrap.SetProperty));
+		// Lua calls __eq only when both operands are userdata. op_Equality compares them as
+		// UnityEngine.Object.
+		L.RegFunction("__eq", new LuaCSFunction(MTween_ValueTweenerWrap.op_Equality));
+		L.RegFunction("__tostring", new LuaCSFunction(ToLua.op_ToString));
+		L.RegVar("startValue", new LuaCSFunction(MTween_ValueTweenerWrap.get_startValue), new LuaCSFunction(MTween_ValueTweenerWrap.set_startValue));
+		L.RegVar("speed", new LuaCSFunction(MTween_ValueTweenerWrap.get_speed), new LuaCSFunction(MTween_ValueTweenerWrap.set_speed));
+		L.RegVar("addSpeed", new LuaCSFunction(MTween_ValueTweenerWrap.get_addSpeed), new LuaCSFunction(MTween_ValueTweenerWrap.set_addSpeed));
+		L.RegVar("duration", new LuaCSFunction(MTween_ValueTweenerWrap.get_duration), new LuaCSFunction(MTween_ValueTweenerWrap.set_duration));
+		L.RegVar("startDelay", new LuaCSFunction(MTween_ValueTweenerWrap.get_startDelay), new LuaCSFunction(MTween_ValueTweenerWrap.set_startDelay));
+		L.RegVar("overStay", new LuaCSFunction(MTween_ValueTweenerWrap.get_overStay), new LuaCSFunction(MTween_ValueTweenerWrap.set_overStay));
+		L.RegVar("play_mode", new LuaCSFunction(MTween_ValueTweenerWrap.get_play_mode), new LuaCSFunction(MTween_ValueTweenerWrap.set_play_mode));
+		L.RegVar("limit_number", new LuaCSFunction(MTween_ValueTweenerWrap.get_limit_number), new LuaCSFunction(MTween_ValueTweenerWrap.set_limit_number));
+		L.RegVar("ignore_time_scale", new LuaCSFunction(MTween_ValueTweenerWrap.get_ignore_time_scale), new LuaCSFunction(MTween_ValueTweenerWrap.set_ignore_time_scale));
+		L.RegVar("OnValueChange", new LuaCSFunction(MTween_ValueTweenerWrap.get_OnValueChange), new LuaCSFunction(MTween_ValueTweenerWrap.set_OnValueChange));
+		L.RegVar("start_call_back", new LuaCSFunction(MTween_ValueTweenerWrap.get_start_call_back), new LuaCSFunction(MTween_ValueTweenerWrap.set_start_call_back));
+		L.RegVar("over_call_back", new LuaCSFunction(MTween_ValueTweenerWrap.get_over_call_back), new LuaCSFunction(MTween_ValueTweenerWrap.set_over_call_back));
+		// Registered as a function rather than a variable: scripts call it to wrap a Lua function
+		// as an EventValueChange delegate.
+		L.RegFunction("EventValueChange", new LuaCSFunction(MTween_ValueTweenerWrap.MTween_ValueTweener_EventValueChange));
+		L.EndClass();
+	}
+
+	/// <summary>
+	/// Marshals a Lua call of CreateValueTweener(transform, startValue, onChange [,
+	/// ignoreTimeScale]) and pushes the new tweener.
+	/// </summary>
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int CreateValueTweener(IntPtr L)
+	{
+		int result;
+		try
+		{
+			int num = LuaDLL.lua_gettop(L);
+			// With three arguments the fourth parameter is passed as true, so a tweener made
+			// without the flag ignores time scale.
+			if (num == 3)
+			{
+				UnityEngine.Transform transform = (UnityEngine.Transform)ToLua.CheckObject<UnityEngine.Transform>(L, 1);
+				float startValue = (float)LuaDLL.luaL_checknumber(L, 2);
+				MTween.ValueTweener.EventValueChange eventValueChange = (MTween.ValueTweener.EventValueChange)ToLua.CheckDelegate<MTween.ValueTweener.EventValueChange>(L, 3);
+				MTween.ValueTweener o = MTween.ValueTweener.CreateValueTweener(transform, startValue, eventValueChange, true);
+				ToLua.Push(L, o);
+				result = 1;
+			}
+			else if (num == 4)
+			{
+				UnityEngine.Transform transform2 = (UnityEngine.Transform)ToLua.CheckObject<UnityEngine.Transform>(L, 1);
+				float startValue2 = (float)LuaDLL.luaL_checknumber(L, 2);
+				MTween.ValueTweener.EventValueChange eventValueChange2 = (MTween.ValueTweener.EventValueChange)ToLua.CheckDelegate<MTween.ValueTweener.EventValueChange>(L, 3);
+				bool ignore_time_scale = LuaDLL.luaL_checkboolean(L, 4);
+				MTween.ValueTweener o2 = MTween.ValueTweener.CreateValueTweener(transform2, startValue2, eventValueChange2, ignore_time_scale);
+				ToLua.Push(L, o2);
+				result = 1;
+			}
+			else
+			{
+				// Any argument count other than 3 or 4 raises a Lua error and does not return a
+				// tweener.
+				result = LuaDLL.luaL_throw(L, "invalid arguments to method: MTween.ValueTweener.CreateValueTweener");
+			}
+		}
+		catch (Exception e)
+		{
+			// Converts a managed exception into a Lua error so it does not unwind across the
+			// native boundary.
+			result = LuaDLL.toluaL_exception(L, e);
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Takes exactly one Transform and returns nothing to Lua.
+	/// </summary>
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int KillValueTweener(IntPtr L)
+	{
+		int result;
+		try
+		{
+			ToLua.CheckArgsCount(L, 1);
+			UnityEngine.Transform relatedTransform = (UnityEngine.Transform)ToLua.CheckObject<UnityEngine.Transform>(L, 1);
+			MTween.ValueTweener.KillValueTweener(relatedTransform);
+			result = 0;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e);
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Takes exactly one tweener and returns nothing.
+	/// </summary>
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int Open(IntPtr L)
+	{
+		int result;
+		try
+		{
+			ToLua.CheckArgsCount(L, 1);
+			MTween.ValueTweener valueTweener = (MTween.ValueTweener)ToLua.CheckObject<MTween.ValueTweener>(L, 1);
+			valueTweener.Open();
+			result = 0;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e);
+		}
+		return result;
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int Kill(IntPtr L)
+	{
+		int result;
+		try
+		{
+			ToLua.CheckArgsCount(L, 1);
+			MTween.ValueTweener valueTweener = (MTween.ValueTweener)ToLua.CheckObject<MTween.ValueTweener>(L, 1);
+			valueTweener.Kill();
+			result = 0;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e);
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Takes six arguments in a fixed order: tweener, start value, end value, speed, added speed,
+	/// change callback.
+	/// </summary>
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int SetProperty(IntPtr L)
+	{
+		int result;
+		try
+		{
+			ToLua.CheckArgsCount(L, 6);
+			MTween.ValueTweener valueTweener = (MTween.ValueTweener)ToLua.CheckObject<MTween.ValueTweener>(L, 1);
+			// Lua numbers are doubles and are narrowed to float here, so precision beyond float is
+			// lost.
+			float s_value = (float)LuaDLL.luaL_checknumber(L, 2);
+			float e_value = (float)LuaDLL.luaL_checknumber(L, 3);
+			float speed = (float)LuaDLL.luaL_checknumber(L, 4);
+			float add_speed = (float)LuaDLL.luaL_checknumber(L, 5);
+			MTween.ValueTweener.EventValueChange _event = (MTween.ValueTweener.EventValueChange)ToLua.CheckDelegate<MTween.ValueTweener.EventValueChange>(L, 6);
+			valueTweener.SetProperty(s_value, e_value, speed, add_speed, _event);
+			result = 0;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e);
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Casting to UnityEngine.Object uses Unity's overloaded ==. A destroyed object therefore
+	/// compares equal to nil, and two references to the same object compare equal.
+	/// </summary>
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int op_Equality(IntPtr L)
+	{
+		int result;
+		try
+		{
+			ToLua.CheckArgsCount(L, 2);
+			// ToObject is not a checked read. A non-Object argument fails at the cast and comes
+			// back as a Lua error.
+			UnityEngine.Object o = (UnityEngine.Object)ToLua.ToObject(L, 1);
+			UnityEngine.Object o2 = (UnityEngine.Object)ToLua.ToObject(L, 2);
+			bool flag = o == o2;
+			LuaDLL.lua_pushboolean(L, flag);
+			result = 1;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e);
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Property getters take the tweener from index 1. The message in the catch block reports
+	/// indexing a nil value, such as a missing or destroyed object.
+	/// </summary>
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int get_startValue(IntPtr L)
+	{
+		object obj = null;
+		int result;
+		try
+		{
+			obj = ToLua.ToObject(L, 1);
+			// If obj is null, this cast succeeds and the member access that follows throws, which
+			// lands in the catch block.
+			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
+			float startValue = valueTweener.startValue;
+			LuaDLL.lua_pushnumber(L, startValue);
+			result = 1;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index startValue on a nil value");
+		}
+		return result;
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int get_speed(IntPtr L)
+	{
+		object obj = null;
+		int result;
+		try
+		{
+			obj = ToLua.ToObject(L, 1);
+			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
+			float speed = valueTweener.speed;
+			LuaDLL.lua_pushnumber(L, speed);
+			result = 1;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index speed on a nil value");
+		}
+		return result;
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int get_addSpeed(IntPtr L)
+	{
+		object obj = null;
+		int result;
+		try
+		{
+			obj = ToLua.ToObject(L, 1);
+			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
+			float addSpeed = valueTweener.addSpeed;
+			LuaDLL.lua_pushnumber(L, addSpeed);
+			result = 1;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index addSpeed on a nil value");
+		}
+		return result;
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int get_duration(IntPtr L)
+	{
+		object obj = null;
+		int result;
+		try
+		{
+			obj = ToLua.ToObject(L, 1);
+			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
+			float duration = valueTweener.duration;
+			LuaDLL.lua_pushnumber(L, duration);
+			result = 1;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index duration on a nil value");
+		}
+		return result;
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int get_startDelay(IntPtr L)
+	{
+		object obj = null;
+		int result;
+		try
+		{
+			obj = ToLua.ToObject(L, 1);
+			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
+			float startDelay = valueTweener.startDelay;
+			LuaDLL.lua_pushnumber(L, startDelay);
+			result = 1;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index startDelay on a nil value");
+		}
+		return result;
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int get_overStay(IntPtr L)
+	{
+		object obj = null;
+		int result;
+		try
+		{
+			obj = ToLua.ToObject(L, 1);
+			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
+			float overStay = valueTweener.overStay;
+			LuaDLL.lua_pushnumber(L, overStay);
+			result = 1;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index overStay on a nil value");
+		}
+		return result;
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int get_play_mode(IntPtr L)
+	{
+		object obj = null;
+		int result;
+		try
+		{
+			obj = ToLua.ToObject(L, 1);
+			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
+			MTween.EN_TweenerPlayMode play_mode = valueTweener.play_mode;
+			// The enum is pushed as a ToLua enum object, not as a plain number.
+			ToLua.Push(L, play_mode);
+			result = 1;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index play_mode on a nil value");
+		}
+		return result;
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int get_limit_number(IntPtr L)
+	{
+		object obj = null;
+		int result;
+		try
+		{
+			obj = ToLua.ToObject(L, 1);
+			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
+			int limit_number = valueTweener.limit_number;
+			LuaDLL.lua_pushinteger(L, limit_number);
+			result = 1;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index limit_number on a nil value");
+		}
+		return result;
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int get_ignore_time_scale(IntPtr L)
+	{
+		object obj = null;
+		int result;
+		try
+		{
+			obj = ToLua.ToObject(L, 1);
+			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
+			bool ignore_time_scale = valueTweener.ignore_time_scale;
+			LuaDLL.lua_pushboolean(L, ignore_time_scale);
+			result = 1;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index ignore_time_scale on a nil value");
+		}
+		return result;
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int get_OnValueChange(IntPtr L)
+	{
+		object obj = null;
+		int result;
+		try
+		{
+			obj = ToLua.ToObject(L, 1);
+			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
+			MTween.ValueTweener.EventValueChange onValueChange = valueTweener.OnValueChange;
+			ToLua.Push(L, onValueChange);
+			result = 1;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index OnValueChange on a nil value");
+		}
+		return result;
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int get_start_call_back(IntPtr L)
+	{
+		object obj = null;
+		int result;
+		try
+		{
+			obj = ToLua.ToObject(L, 1);
+			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
+			Action start_call_back = valueTweener.start_call_back;
+			ToLua.Push(L, start_call_back);
+			result = 1;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index start_call_back on a nil value");
+		}
+		return result;
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int get_over_call_back(IntPtr L)
+	{
+		object obj = null;
+		int result;
+		try
+		{
+			obj = ToLua.ToObject(L, 1);
+			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
+			Action over_call_back = valueTweener.over_call_back;
+			ToLua.Push(L, over_call_back);
+			result = 1;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index over_call_back on a nil value");
+		}
+		return result;
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int set_startValue(IntPtr L)
+	{
+		object obj = null;
+		int result;
+		try
+		{
+			obj = ToLua.ToObject(L, 1);
+			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
+			float startValue = (float)LuaDLL.luaL_checknumber(L, 2);
+			valueTweener.startValue = startValue;
+			result = 0;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index startValue on a nil value");
+		}
+		return result;
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int set_speed(IntPtr L)
+	{
+		object obj = null;
+		int result;
+		try
+		{
+			obj = ToLua.ToObject(L, 1);
+			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
+			float speed = (float)LuaDLL.luaL_checknumber(L, 2);
+			valueTweener.speed = speed;
+			result = 0;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index speed on a nil value");
+		}
+		return result;
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int set_addSpeed(IntPtr L)
+	{
+		object obj = null;
+		int result;
+		try
+		{
+			obj = ToLua.ToObject(L, 1);
+			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
+			float addSpeed = (float)LuaDLL.luaL_checknumber(L, 2);
+			valueTweener.addSpeed = addSpeed;
+			result = 0;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index addSpeed on a nil value");
+		}
+		return result;
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int set_duration(IntPtr L)
+	{
+		object obj = null;
+		int result;
+		try
+		{
+			obj = ToLua.ToObject(L, 1);
+			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
+			float duration = (float)LuaDLL.luaL_checknumber(L, 2);
+			valueTweener.duration = duration;
+			result = 0;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index duration on a nil value");
+		}
+		return result;
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int set_startDelay(IntPtr L)
+	{
+		object obj = null;
+		int result;
+		try
+		{
+			obj = ToLua.ToObject(L, 1);
+			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
+			float startDelay = (float)LuaDLL.luaL_checknumber(L, 2);
+			valueTweener.startDelay = startDelay;
+			result = 0;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index startDelay on a nil value");
+		}
+		return result;
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int set_overStay(IntPtr L)
+	{
+		object obj = null;
+		int result;
+		try
+		{
+			obj = ToLua.ToObject(L, 1);
+			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
+			float overStay = (float)LuaDLL.luaL_checknumber(L, 2);
+			valueTweener.overStay = overStay;
+			result = 0;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index overStay on a nil value");
+		}
+		return result;
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int set_play_mode(IntPtr L)
+	{
+		object obj = null;
+		int result;
+		try
+		{
+			obj = ToLua.ToObject(L, 1);
+			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
+			// The value must be an EN_TweenerPlayMode enum object, and it is unboxed through int.
+			// A plain Lua number can fail the check.
+			MTween.EN_TweenerPlayMode play_mode = (MTween.EN_TweenerPlayMode)((int)ToLua.CheckObject(L, 2, typeof(MTween.EN_TweenerPlayMode)));
+			valueTweener.play_mode = play_mode;
+			result = 0;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index play_mode on a nil value");
+		}
+		return result;
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int set_limit_number(IntPtr L)
+	{
+		object obj = null;
+		int result;
+		try
+		{
+			obj = ToLua.ToObject(L, 1);
+			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
+			// The (int) cast truncates toward zero, so 2.9 becomes 2 and -2.9 becomes -2.
+			int limit_number = (int)LuaDLL.luaL_checknumber(L, 2);
+			valueTweener.limit_number = limit_number;
+			result = 0;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index limit_number on a nil value");
+		}
+		return result;
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int set_ignore_time_scale(IntPtr L)
+	{
+		object obj = null;
+		int result;
+		try
+		{
+			obj = ToLua.ToObject(L, 1);
+			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
+			bool ignore_time_scale = LuaDLL.luaL_checkboolean(L, 2);
+			valueTweener.ignore_time_scale = ignore_time_scale;
+			result = 0;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index ignore_time_scale on a nil value");
+		}
+		return result;
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int set_OnValueChange(IntPtr L)
+	{
+		object obj = null;
+		int result;
+		try
+		{
+			obj = ToLua.ToObject(L, 1);
+			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
+			// Accepts a delegate from Lua, including one made with EventValueChange. CheckDelegate
+			// validates the argument type.
+			MTween.ValueTweener.EventValueChange onValueChange = (MTween.ValueTweener.EventValueChange)ToLua.CheckDelegate<MTween.ValueTweener.EventValueChange>(L, 2);
+			valueTweener.OnValueChange = onValueChange;
+			result = 0;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index OnValueChange on a nil value");
+		}
+		return result;
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int set_start_call_back(IntPtr L)
+	{
+		object obj = null;
+		int result;
+		try
+		{
+			obj = ToLua.ToObject(L, 1);
+			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
+			Action start_call_back = (Action)ToLua.CheckDelegate<Action>(L, 2);
+			valueTweener.start_call_back = start_call_back;
+			result = 0;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index start_call_back on a nil value");
+		}
+		return result;
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int set_over_call_back(IntPtr L)
+	{
+		object obj = null;
+		int result;
+		try
+		{
+			obj = ToLua.ToObject(L, 1);
+			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
+			Action over_call_back = (Action)ToLua.CheckDelegate<Action>(L, 2);
+			valueTweener.over_call_back = over_call_back;
+			result = 0;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index over_call_back on a nil value");
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Builds an EventValueChange delegate from a Lua function. An optional table in the second
+	/// slot is bound as the self receiver.
+	/// </summary>
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int MTween_ValueTweener_EventValueChange(IntPtr L)
+	{
+		int result;
+		try
+		{
+			int num = LuaDLL.lua_gettop(L);
+			LuaFunction func = ToLua.CheckLuaFunction(L, 1);
+			// Any count other than one reads index 2 as a table. Extra arguments beyond that are
+			// ignored.
+			if (num == 1)
+			{
+				Delegate d = DelegateTraits<MTween.ValueTweener.EventValueChange>.Create(func);
+				ToLua.Push(L, d);
+			}
+			else
+			{
+				LuaTable obj = ToLua.CheckLuaTable(L, 2);
+				Delegate d2 = DelegateTraits<MTween.ValueTweener.EventValueChange>.Create(func, obj);
+				ToLua.Push(L, d2);
+			}
+			result = 1;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e);
+		}
+		return result;
+	}
+}

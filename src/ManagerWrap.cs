@@ -1,0 +1,39 @@
+using System;
+using LuaInterface;
+
+/// <summary>
+/// Lua binding for Manager, which registers Base as its parent.
+/// </summary>
+public class ManagerWrap
+{
+	public static void Register(LuaState L)
+	{
+		L.BeginClass(typeof(Manager), typeof(Base), null);
+		L.RegFunction("__eq", new LuaCSFunction(ManagerWrap.op_Equality));
+		L.RegFunction("__tostring", new LuaCSFunction(ToLua.op_ToString));
+		L.EndClass();
+	}
+
+	/// <summary>
+	/// Equality uses Unity's Object ==, so a destroyed Manager compares equal to nil.
+	/// </summary>
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	private static int op_Equality(IntPtr L)
+	{
+		int result;
+		try
+		{
+			ToLua.CheckArgsCount(L, 2);
+			UnityEngine.Object o = (UnityEngine.Object)ToLua.ToObject(L, 1);
+			UnityEngine.Object o2 = (UnityEngine.Object)ToLua.ToObject(L, 2);
+			bool flag = o == o2;
+			LuaDLL.lua_pushboolean(L, flag);
+			result = 1;
+		}
+		catch (Exception e)
+		{
+			result = LuaDLL.toluaL_exception(L, e);
+		}
+		return result;
+	}
+}
