@@ -1,4 +1,3 @@
-using com.engine.networkmgr;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -3,10 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using SimpleJson;
-using SimpleJSON;
 using com.engine.massload;
-using com.engine.networkmgr;
-using GameDLL;
 
 
 

@@ -1,4 +1,3 @@
-using Common_Event;
 using UnityEngine;
 
 namespace TypeDataModel{
