@@ -135,7 +135,7 @@ public class U3DTypeBaseData {
     }
 }
 
-public class U3DTypeEvent: EventArgs {
+public class U3DTypeEvent: System.EventArgs {
 
     public TypeEventType evtType;
     public U3DTypeBaseData evtData;

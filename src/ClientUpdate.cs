@@ -217,7 +217,7 @@ public class ClientUpdate : MonoBehaviour {
 		double sizeMb = 0;
 		sizeMb = System.Math.Round (allsize / 1024f / 1024f, 2);
 
-		if (sizeMb > 0)
+		if (allsize > 0)
 		{
             string downTips = string.Empty;
 

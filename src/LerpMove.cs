@@ -5,7 +5,7 @@ public class LerpMove : MonoBehaviour
 	public Transform target;
 	public Transform startPosition;
 	public float moveSpeed = 1f;
-	private void start()
+	private void Start()
 	{
 		startPosition = transform;
 	}

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using BestHTTP;
 using LitJson;
+using UnityEngine;
 
 public class ServerCfg
 {

@@ -10,7 +10,7 @@ namespace MTween
 
     /// <summary>
     /// Subclasses supply Init, ChangeValue and Resume. The coroutine runs on Engine.instance, not
-    /// on this component, so disabling this component does not stop it.
+    /// on this component, so a replay and OnDisable stop it through the kept Coroutine.
     /// </summary>
     public abstract class BaseTweener : MonoBehaviour
     {
@@ -40,6 +40,8 @@ namespace MTween
 
         private int number_limit;
 
+        private Coroutine tween_coroutine;
+
         protected virtual void Init() { }
 
         protected virtual void ChangeValue(float _prossValue) { }
@@ -59,6 +61,7 @@ namespace MTween
             if (is_playing)
             {
                 is_playing = false;
+                Engine.instance.StopCoroutine(tween_coroutine);
                 Resume();
             }
         }
@@ -69,9 +72,7 @@ namespace MTween
         {
             if (is_playing)
             {
-                // This passes a new iterator instance, so it does not stop the coroutine already
-                // running, and two loops can end up driving the same component.
-                Engine.instance.StopCoroutine(IETween());
+                Engine.instance.StopCoroutine(tween_coroutine);
             }
 
             mode_play = _mode_play;
@@ -84,7 +85,7 @@ namespace MTween
             is_ignore_timeScale = _is_ignoreTimeScale;
             // Each play starts in the forward direction, even after a ping-pong ended reversed.
             is_plus = true;
-            Engine.instance.StartCoroutine(IETween());
+            tween_coroutine = Engine.instance.StartCoroutine(IETween());
         }
 
 
@@ -191,9 +192,6 @@ namespace MTween
                                 number_limit -= 1;
                                 if (number_limit > 0)
                                 {
-                                    // This limited-loop branch also flips direction, so it plays
-                                    // exactly like LimitNumberPingPong.
-                                    is_plus = !is_plus;
                                     cost_time = 0;
                                 }
                                 else

@@ -1,0 +1,5 @@
+public enum DayAndNightType
+{
+    day,
+    night
+}

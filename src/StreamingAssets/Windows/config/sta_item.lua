@@ -1,0 +1,1 @@
+jWfAokB0ON4Hz+3VrxfGNk4uhaVdNUFPMEOeR/EicTEKnFk+Kg+qunHAq/Utry85j2NQMx/4Q14=

@@ -1,0 +1,33 @@
+using System;
+
+namespace com.engine.massload
+{
+    /// <summary>
+    /// 一次加载请求：路径、回调和加载方式；完成后 asset 为资源包里的资源
+    /// </summary>
+    public class LoaderItem
+    {
+        public string path;
+        public Action<LoaderItem> onComplete;
+        public Action<LoaderItem> onError;
+        public bool unloadBundle;
+        public bool loadSync;
+        public bool loadAssetSync;
+        public int priority;
+        public UnityEngine.Object asset;
+
+        // type 只有 AssetBundle；isCache、param 不影响加载
+        public static LoaderItem build(LoaderType type, string path, Action<LoaderItem> onComplete, Action<LoaderItem> onError,
+            bool isCache, bool unloadBundle, object param, bool loadSync, int priority)
+        {
+            LoaderItem item = new LoaderItem();
+            item.path = path;
+            item.onComplete = onComplete;
+            item.onError = onError;
+            item.unloadBundle = unloadBundle;
+            item.loadSync = loadSync;
+            item.priority = priority;
+            return item;
+        }
+    }
+}

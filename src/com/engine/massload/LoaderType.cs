@@ -1,0 +1,7 @@
+namespace com.engine.massload
+{
+    public enum LoaderType
+    {
+        AssetBundle
+    }
+}

@@ -1,0 +1,75 @@
+// Stands in for BestHTTP's HTTPRequest: a GET sent through System.Net.Http, finished before Send returns.
+using System;
+using System.Collections;
+using System.IO;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace BestHTTP
+{
+    public delegate void OnRequestFinishedDelegate(HTTPRequest originalRequest, HTTPResponse response);
+
+    public class HTTPRequest : IEnumerator
+    {
+        static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { ConnectTimeout = TimeSpan.FromSeconds(20) }) { Timeout = TimeSpan.FromSeconds(60) };
+
+        readonly HttpMethod method;
+        readonly OnRequestFinishedDelegate callback;
+
+        public Uri Uri { get; private set; }
+        public HTTPResponse Response { get; private set; }
+        public HTTPRequestStates State { get; private set; }
+
+        public HTTPRequest(Uri uri, HTTPMethods methodType) : this(uri, methodType, null)
+        {
+        }
+
+        public HTTPRequest(Uri uri, HTTPMethods methodType, OnRequestFinishedDelegate callback)
+        {
+            Uri = uri;
+            method = new HttpMethod(methodType.ToString().ToUpperInvariant());
+            this.callback = callback;
+        }
+
+        public HTTPRequest Send()
+        {
+            try
+            {
+                using (HttpResponseMessage msg = client.Send(new HttpRequestMessage(method, Uri)))
+                {
+                    MemoryStream body = new MemoryStream();
+                    msg.Content.ReadAsStream().CopyTo(body);
+                    Response = new HTTPResponse((int)msg.StatusCode, body.ToArray());
+                    State = HTTPRequestStates.Finished;
+                }
+            }
+            catch (TaskCanceledException)
+            {
+                State = HTTPRequestStates.TimedOut;
+            }
+            catch (Exception e)
+            {
+                UnityEngine.Debug.LogWarning("HTTPRequest " + Uri + ": " + e.Message);
+                State = HTTPRequestStates.Error;
+            }
+            if (callback != null)
+            {
+                callback(this, Response);
+            }
+            return this;
+        }
+
+        // A coroutine yielding the request waits until it has finished.
+        public object Current { get { return null; } }
+
+        public bool MoveNext()
+        {
+            return State == HTTPRequestStates.Initial;
+        }
+
+        public void Reset()
+        {
+            throw new NotSupportedException();
+        }
+    }
+}

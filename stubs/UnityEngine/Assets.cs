@@ -1,0 +1,174 @@
+// Stands in for UnityEngine.WWW (local files only), AssetBundle (the stand-in's text format; the word "inactive" on a line makes that object inactive), TextAsset and Resources.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class WWW : CustomYieldInstruction
+    {
+        public WWW(string url)
+        {
+            string path = url.StartsWith("file://") ? url.Substring(7) : url;
+            if (path.Contains("://"))
+                error = "Unsupported URL";
+            else if (!File.Exists(path))
+                error = "Couldn't open file " + path;
+            else
+                bytes = File.ReadAllBytes(path);
+        }
+
+        public byte[] bytes { get; } = new byte[0];
+
+        public string error { get; }
+
+        public string text
+        {
+            get { return new StreamReader(new MemoryStream(bytes), Encoding.UTF8).ReadToEnd(); }
+        }
+
+        public bool isDone
+        {
+            get { return true; }
+        }
+
+        public override bool keepWaiting
+        {
+            get { return !isDone; }
+        }
+    }
+
+    public class TextAsset : Object
+    {
+        readonly string text;
+
+        internal TextAsset(byte[] bytes)
+        {
+            text = new StreamReader(new MemoryStream(bytes), Encoding.UTF8).ReadToEnd();
+        }
+
+        public override string ToString()
+        {
+            return text;
+        }
+    }
+
+    public sealed class AssetBundle : Object
+    {
+        Object asset;
+
+        public static AssetBundle LoadFromFile(string path)
+        {
+            if (!File.Exists(path))
+            {
+                Debug.LogError("Unable to open archive file: " + path);
+                return null;
+            }
+            byte[] data = File.ReadAllBytes(path);
+            int eol = Array.IndexOf(data, (byte)'\n');
+            string[] head = Encoding.UTF8.GetString(data, 0, eol < 0 ? data.Length : eol).Trim().Split(' ', 2);
+            if (head.Length < 2)
+            {
+                Debug.LogError("Unable to read header from archive file: " + path);
+                return null;
+            }
+            byte[] rest = eol < 0 ? new byte[0] : data[(eol + 1)..];
+            AssetBundle bundle = new AssetBundle();
+            bundle.name = Path.GetFileName(path);
+            if (head[0] == "TextAsset")
+                bundle.asset = new TextAsset(rest);
+            else if (head[0] == "Texture2D")
+                bundle.asset = new Texture2D(2, 2);
+            else
+                bundle.asset = Prefab(head[1], Encoding.UTF8.GetString(rest));
+            bundle.asset.name = head[1];
+            return bundle;
+        }
+
+        static GameObject Prefab(string name, string lines)
+        {
+            GameObject root = new GameObject(name, false);
+            foreach (string line in lines.Split('\n'))
+            {
+                string[] parts = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                if (parts.Length == 0)
+                    continue;
+                Transform t = root.transform;
+                if (parts[0] != ".")
+                {
+                    foreach (string step in parts[0].Split('/'))
+                    {
+                        Transform next = t.Find(step);
+                        if (next == null)
+                        {
+                            next = new GameObject(step, false).transform;
+                            next.SetParent(t, false);
+                        }
+                        t = next;
+                    }
+                }
+                for (int i = 1; i < parts.Length; i++)
+                {
+                    if (parts[i] == "inactive")
+                        t.gameObject.SetActive(false);
+                    else
+                        t.gameObject.AddComponent(FindType(parts[i]));
+                }
+            }
+            return root;
+        }
+
+        static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+
+        static Type FindType(string name)
+        {
+            if (types.TryGetValue(name, out Type found))
+                return found;
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] all;
+                try
+                {
+                    all = assembly.GetTypes();
+                }
+                catch (System.Reflection.ReflectionTypeLoadException e)
+                {
+                    all = e.Types;
+                }
+                foreach (Type t in all)
+                {
+                    if (t != null && (t.FullName == name || t.Name == name) && typeof(Component).IsAssignableFrom(t))
+                        return types[name] = t;
+                }
+            }
+            throw new ArgumentException("No component type " + name);
+        }
+
+        public Object LoadAsset(string name)
+        {
+            return string.Equals(name, asset.name, StringComparison.OrdinalIgnoreCase) ? asset : null;
+        }
+
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            if (unloadAllLoadedObjects)
+                DestroyImmediate(asset);
+            DestroyImmediate(this);
+        }
+    }
+
+    public static class Resources
+    {
+        public static void UnloadAsset(Object assetToUnload)
+        {
+            if (assetToUnload is GameObject || assetToUnload is Component || assetToUnload is AssetBundle)
+                Debug.LogError("UnloadAsset may only be used on individual assets and can not be used on GameObject's / Components / AssetBundles or GameManagers");
+        }
+
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object
+        {
+            return StandIn.objects.FindAll(o => o is T).ConvertAll(o => (T)o).ToArray();
+        }
+    }
+}

@@ -1,0 +1,258 @@
+// The engine stand-in's own API (not Unity's): world reset, settings Unity has no setter for, the frame loop, input, records.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Threading;
+
+namespace UnityEngine
+{
+    public static class StandIn
+    {
+        internal static readonly List<Object> objects = new List<Object>();
+        internal static readonly List<GameObject> gameObjects = new List<GameObject>();
+        internal static readonly List<Component> components = new List<Component>();
+        internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        internal static readonly Dictionary<int, string> layers = new Dictionary<int, string>();
+        internal static readonly Stopwatch clock = Stopwatch.StartNew();
+        internal static readonly List<int> buttons = new List<int>(), lastButtons = new List<int>(), buttonsDown = new List<int>(), buttonsUp = new List<int>();
+        internal static readonly List<KeyCode> keys = new List<KeyCode>(), lastKeys = new List<KeyCode>(), keysDown = new List<KeyCode>(), keysUp = new List<KeyCode>();
+        internal static double time, unscaledTime;
+        internal static float deltaTime, unscaledDeltaTime;
+        internal static int frameCount;
+        static readonly string tempRoot = Path.Combine(Path.GetTempPath(), "standin_" + Environment.ProcessId + "_" + Guid.NewGuid().ToString("N").Substring(0, 8));
+        static string repoSrc;
+
+        public static string dataPath, persistentDataPath, temporaryCachePath;
+        public static RuntimePlatform platform;
+        public static int screenWidth, screenHeight;
+        public static bool quit;
+        public static Vector3 mousePosition;
+        public static List<Touch> touches = new List<Touch>();
+        public static List<string> deviceCalls = new List<string>();
+        public static Dictionary<string, object> deviceAnswers = new Dictionary<string, object>();
+        public static List<string> openedUrls = new List<string>();
+        public static List<string> guiBoxes = new List<string>();
+        public static int drawnLines;
+
+        static StandIn()
+        {
+            AppDomain.CurrentDomain.ProcessExit += (s, e) =>
+            {
+                if (Directory.Exists(tempRoot))
+                    Directory.Delete(tempRoot, true);
+            };
+            Reset();
+        }
+
+        public static void Reset()
+        {
+            foreach (GameObject go in gameObjects.ToArray())
+            {
+                if (go.transform.parent == null)
+                    go.DestroyNow();
+            }
+            foreach (Object o in objects.ToArray())
+                o.DestroyNow();
+            coroutines.Clear();
+            time = unscaledTime = 0;
+            deltaTime = unscaledDeltaTime = 0;
+            frameCount = 0;
+            Time.timeScale = 1;
+            Application.targetFrameRate = 30;
+            Application.runInBackground = false;
+            Screen.sleepTimeout = SleepTimeout.SystemSetting;
+            mousePosition = Vector3.zero;
+            foreach (var list in new[] { buttons, lastButtons, buttonsDown, buttonsUp })
+                list.Clear();
+            foreach (var list in new[] { keys, lastKeys, keysDown, keysUp })
+                list.Clear();
+            touches = new List<Touch>();
+            deviceCalls = new List<string>();
+            deviceAnswers = new Dictionary<string, object>();
+            openedUrls = new List<string>();
+            guiBoxes = new List<string>();
+            drawnLines = 0;
+            quit = false;
+            platform = RuntimePlatform.WindowsPlayer;
+            screenWidth = 1136;
+            screenHeight = 640;
+            layers.Clear();
+            SetLayer(0, "Default");
+            SetLayer(8, "NGUI");
+            SetLayer(9, "Glow11");
+            if (dataPath == null)
+                dataPath = FindRepoSrc();
+            persistentDataPath = Fresh(Path.Combine(tempRoot, "persistent"));
+            temporaryCachePath = Fresh(Path.Combine(tempRoot, "cache"));
+            PlayerPrefs.Load();
+        }
+
+        static string Fresh(string dir)
+        {
+            if (Directory.Exists(dir))
+                Directory.Delete(dir, true);
+            Directory.CreateDirectory(dir);
+            return dir.Replace('\\', '/');
+        }
+
+        static string FindRepoSrc()
+        {
+            if (repoSrc != null)
+                return repoSrc;
+            foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory, SourceFile() })
+            {
+                for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+                {
+                    if (File.Exists(Path.Combine(d.FullName, "src", "Game.csproj")))
+                        return repoSrc = Path.Combine(d.FullName, "src").Replace('\\', '/');
+                }
+            }
+            return repoSrc = Path.GetFullPath("src").Replace('\\', '/');
+        }
+
+        static string SourceFile([CallerFilePath] string path = "")
+        {
+            return Path.GetDirectoryName(path);
+        }
+
+        public static void SetLayer(int layer, string name)
+        {
+            layers[layer] = name;
+        }
+
+        public static void SetMouseButton(int button, bool down)
+        {
+            Set(buttons, button, down);
+        }
+
+        public static void SetKey(KeyCode key, bool down)
+        {
+            Set(keys, key, down);
+        }
+
+        static void Set<T>(List<T> held, T item, bool down)
+        {
+            if (!down)
+                held.Remove(item);
+            else if (!held.Contains(item))
+                held.Add(item);
+        }
+
+        static void Edges<T>(List<T> held, List<T> last, List<T> down, List<T> up)
+        {
+            down.Clear();
+            up.Clear();
+            down.AddRange(held.FindAll(x => !last.Contains(x)));
+            up.AddRange(last.FindAll(x => !held.Contains(x)));
+            last.Clear();
+            last.AddRange(held);
+        }
+
+        // Components active this moment, in creation order: Behaviours only when enabled.
+        internal static List<T> Active<T>() where T : Component
+        {
+            List<T> list = new List<T>();
+            foreach (Component c in components)
+            {
+                if (c is T t && !c.destroyed && c.go.live && c.isOn)
+                    list.Add(t);
+            }
+            return list;
+        }
+
+        public static void Frame()
+        {
+            frameCount++;
+            unscaledDeltaTime = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
+            deltaTime = unscaledDeltaTime * Time.timeScale;
+            unscaledTime += unscaledDeltaTime;
+            time += deltaTime;
+            Edges(buttons, lastButtons, buttonsDown, buttonsUp);
+            Edges(keys, lastKeys, keysDown, keysUp);
+            drawnLines = 0;
+
+            Component[] all = components.ToArray();
+            foreach (Component c in all)
+            {
+                if (c.enabledState && !c.started && !c.destroyed)
+                {
+                    c.started = true;
+                    c.Send("Start");
+                }
+            }
+            Send(all, "Update");
+            foreach (Coroutine co in coroutines.ToArray())
+            {
+                if (co.ready)
+                    co.Step();
+            }
+            Send(all, "LateUpdate");
+
+            guiBoxes.Clear();
+            List<Event> events = new List<Event>();
+            foreach (KeyCode k in keysDown)
+                events.Add(new Event { type = EventType.KeyDown, keyCode = k });
+            events.Add(new Event { type = EventType.Layout });
+            events.Add(new Event { type = EventType.Repaint });
+            foreach (Event e in events)
+            {
+                Event.current = e;
+                Send(components.ToArray(), "OnGUI");
+            }
+            Event.current = null;
+
+            foreach (Coroutine co in coroutines.ToArray())
+            {
+                if (co.waitEndOfFrame && !co.done)
+                    co.Step();
+            }
+            foreach (Object o in objects.ToArray())
+            {
+                if (o.destroyPending && !o.destroyed)
+                    o.DestroyNow();
+            }
+        }
+
+        static void Send(Component[] all, string message)
+        {
+            foreach (Component c in all)
+            {
+                if (c.started && c.enabledState && !c.destroyed)
+                    c.Send(message);
+            }
+        }
+
+        public static void Frames(int n)
+        {
+            for (int i = 0; i < n; i++)
+                Frame();
+        }
+
+        public static bool RunUntil(Func<bool> done, int maxFrames = 1000)
+        {
+            for (int i = 0; i < maxFrames; i++)
+            {
+                if (done())
+                    return true;
+                Frame();
+            }
+            return done();
+        }
+
+        public static void Run(double seconds)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            double next = 0;
+            while (!quit && watch.Elapsed.TotalSeconds < seconds)
+            {
+                Frame();
+                next += 1.0 / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
+                double wait = next - watch.Elapsed.TotalSeconds;
+                if (wait > 0)
+                    Thread.Sleep(TimeSpan.FromSeconds(wait));
+            }
+        }
+    }
+}

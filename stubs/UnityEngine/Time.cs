@@ -1,0 +1,33 @@
+// Stands in for UnityEngine.Time: a fixed step of 1/targetFrameRate per frame.
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float time
+        {
+            get { return (float)StandIn.time; }
+        }
+
+        public static float deltaTime
+        {
+            get { return StandIn.deltaTime; }
+        }
+
+        public static float unscaledDeltaTime
+        {
+            get { return StandIn.unscaledDeltaTime; }
+        }
+
+        public static float realtimeSinceStartup
+        {
+            get { return (float)StandIn.clock.Elapsed.TotalSeconds; }
+        }
+
+        public static int frameCount
+        {
+            get { return StandIn.frameCount; }
+        }
+
+        public static float timeScale { get; set; } = 1;
+    }
+}

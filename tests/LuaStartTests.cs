@@ -1,0 +1,160 @@
+using System;
+using System.IO;
+using LuaFramework;
+using LuaInterface;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class LuaStartTests
+    {
+        // The LuaManager as Engine.Init registers it.
+        static LuaManager Lua()
+        {
+            StandIn.Reset();
+            LuaManager mgr = new GameObject("Engine").AddComponent<LuaManager>();
+            AppFacade.Instance.AddManager("LuaScriptMgr", mgr);
+            return mgr;
+        }
+
+        static string ErrorLog(Action run)
+        {
+            TextWriter old = Console.Error;
+            StringWriter log = new StringWriter();
+            Console.SetError(log);
+            try
+            {
+                run();
+            }
+            finally
+            {
+                Console.SetError(old);
+            }
+            return log.ToString();
+        }
+
+        static string WriteLua(string name, string text)
+        {
+            string path = GameConsts.PersistentDataPath + "lua/" + name;
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, text);
+            return path;
+        }
+
+        // J9: StartMain runs lua/Main.lua of the persistent folder (which can require its neighbours) and calls Main.
+        [Fact]
+        public void StartMainRunsMainLuaAndCallsMain()
+        {
+            LuaManager mgr = Lua();
+            WriteLua("Login.lua", "return { title = '登录' }");
+            WriteLua("Main.lua", "local login = require 'Login'\nfunction Main() started = login.title end");
+            mgr.StartMain();
+            Assert.Equal("登录", mgr.lua["started"]);
+        }
+
+        // J9: Util.CallMethod hands a string, a number, a GameObject, a RaycastHit and a KeyCode to M.f; a missing
+        // function or module gives null.
+        [Fact]
+        public void CallMethodPassesArgumentsAndSkipsMissingFunctions()
+        {
+            LuaManager mgr = Lua();
+            GameObject wall = new GameObject("wall");
+            wall.AddComponent<BoxCollider>();
+            wall.transform.position = new Vector3(0, 0, 5);
+            RaycastHit hit;
+            Assert.True(Physics.Raycast(new Ray(Vector3.zero, Vector3.forward), out hit));
+            GameObject player = new GameObject("player");
+            mgr.DoString(@"M = {}
+                function M.f(s, n, go, hit, key)
+                    got = { s = s, n = n, go = go, z = hit.point.z, collider = hit.collider, key = tostring(key) }
+                    return 'done'
+                end");
+
+            object[] result = Util.CallMethod("M", "f", "text", 7, player, hit, KeyCode.Space);
+
+            Assert.Equal(new object[] { "done" }, result);
+            LuaTable got = (LuaTable)mgr.lua["got"];
+            Assert.Equal("text", got["s"]);
+            Assert.Equal(7.0, got["n"]);
+            Assert.Same(player, got["go"]);
+            Assert.Equal(4.5, (double)got["z"], 3);
+            Assert.Same(hit.collider, got["collider"]);
+            Assert.Equal("Space", got["key"]);
+            Assert.Null(Util.CallMethod("M", "missing", 1));
+            Assert.Null(Util.CallMethod("Nobody", "f"));
+        }
+
+        // J9: a Lua error, at run time or in Main.lua itself, is logged and goes no further.
+        [Fact]
+        public void LuaErrorsAreLoggedNotThrown()
+        {
+            LuaManager mgr = Lua();
+            mgr.DoString("M = {} function M.bad() error('broken rule') end");
+            object[] result = new object[0];
+            WriteLua("Main.lua", "function Main( started = true");
+
+            string log = ErrorLog(() =>
+            {
+                result = Util.CallMethod("M", "bad");
+                mgr.StartMain();
+            });
+
+            Assert.Null(result);
+            Assert.Contains("broken rule", log);
+            Assert.Contains("Main.lua", log);
+            Assert.Null(mgr.lua["started"]);
+        }
+
+        // The rules the bindings rest on: what a wrap throws or reports reaches Lua's pcall as its message (C# never
+        // raises the Lua error), one object is one userdata, and a destroyed object comes to Lua as nil.
+        [Fact]
+        public void WrapErrorsReachPcallAndObjectsKeepTheirIdentity()
+        {
+            LuaManager mgr = Lua();
+            FollowTarget follow = new GameObject("follower").AddComponent<FollowTarget>();
+            GameObject target = new GameObject("target");
+            mgr.lua["a"] = follow;
+            mgr.lua["b"] = follow;
+            mgr.lua["target"] = target;
+            mgr.lua["tr"] = target.transform;
+
+            object[] r = mgr.lua.DoString(@"
+                local _, count = pcall(a.SetTarget, a)
+                local _, wrongType = pcall(a.SetTarget, a, target)
+                local _, nilSelf = pcall(function() return FollowTarget.offset end)
+                local ok = pcall(a.SetTarget, a, tr)
+                return count, wrongType, nilSelf, rawequal(a, b), ok");
+
+            Assert.Equal("invalid arguments to method: FollowTarget.SetTarget", r[0]);
+            Assert.Equal("bad argument #2 (UnityEngine.Transform expected, got UnityEngine.GameObject)", r[1]);
+            Assert.Equal("attempt to index offset on a nil value", r[2]);
+            Assert.Equal(true, r[3]);
+            Assert.Equal(true, r[4]);
+            Assert.Same(target.transform, follow.Target);
+            UnityEngine.Object.DestroyImmediate(target);
+            mgr.lua["gone"] = target;
+            Assert.Null(mgr.lua["gone"]);
+        }
+
+        // DoDESFile keeps what an encrypted config returns as TableConfig[name]; a broken one is logged and the rest stay.
+        [Fact]
+        public void DoDESFileKeepsConfigTablesAndLogsBrokenOnes()
+        {
+            LuaManager mgr = Lua();
+            string good = WriteLua("sta_item.lua", ConfigUpdate.EncryptDES("return { sword = { atk = 12 } }", ConfigUpdate.EncryptKey));
+            string bad = WriteLua("sta_skill.lua", ConfigUpdate.EncryptDES("return {", ConfigUpdate.EncryptKey));
+            mgr.DoString("TableConfig = {}");
+
+            string log = ErrorLog(() =>
+            {
+                mgr.DoDESFile("item", good);
+                mgr.DoDESFile("skill", bad);
+            });
+
+            Assert.Equal(12.0, mgr.lua.DoString("return TableConfig.item.sword.atk")[0]);
+            Assert.Null(mgr.lua.DoString("return TableConfig.skill")[0]);
+            Assert.Contains("skill", log);
+        }
+    }
+}
