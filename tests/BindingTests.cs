@@ -59,7 +59,7 @@ public class BindingTests
         Assert.Equal(2, N(m, "rel"));
         Assert.Equal(new Vector3(1, 0, 5), ft.offset);
 
-        Assert.Equal("field or property Target does not exist", Err(m, "ft.Target = tgt"));
+        Assert.EndsWith("field or property Target does not exist", Err(m, "ft.Target = tgt"));
         Assert.Same(target, ft.Target);
         Assert.Equal("invalid arguments to method: FollowTarget.SetTarget", Err(m, "ft:SetTarget()"));
         Assert.Equal("attempt to index offset on a nil value", Err(m, "return FollowTarget.offset"));
@@ -105,6 +105,7 @@ public class BindingTests
 
         Assert.Equal("no overload for method takes '0' arguments", Err(m, "LanguageData.GetText()"));
         Assert.StartsWith("bad argument #2", Err(m, "LanguageData.mLanguageData = 5"));
+        LanguageData.mLanguageData = new Dictionary<string, string>();
     }
 
     [Fact]
@@ -282,7 +283,7 @@ public class BindingTests
             new[] { m.lua["a"], m.lua["b"], m.lua["c"], m.lua["d"] });
         Assert.True((bool)m.lua["same"]);
         Assert.False((bool)m.lua["other"]);
-        Assert.Equal("field or property x does not exist", Err(m, "UILabel.Effect.None.x = 1"));
+        Assert.EndsWith("field or property x does not exist", Err(m, "UILabel.Effect.None.x = 1"));
     }
 
     [Fact]

@@ -233,11 +233,14 @@ namespace Game.Tests
             s.dn.StaticBatching();
             var batch = GameObject.Find("static_batch").transform;
             Assert.Same(batch, s.lit.transform.parent);
+            Assert.True(s.lit.isPartOfStaticBatch);
             Assert.Same(s.world, s.unlit.transform.parent);
-            Assert.Equal(new Vector3(10, 0, 0), s.lit.transform.position);
+            Assert.Equal(new Vector3(10, 0, 0), batch.position);
+            Assert.Equal(Vector3.zero, s.lit.transform.position);
             s.world.position = new Vector3(20, 0, 0);
             StandIn.Frame();
             Assert.Equal(new Vector3(20, 0, 0), batch.position);
+            Assert.Equal(new Vector3(10, 0, 0), s.lit.transform.position);
 
             var t = new Texture2D(1, 1);
             s.dn.SetLightMap(DayAndNightType.day, new ArrayList { t, "not a texture" });
@@ -293,6 +296,7 @@ namespace Game.Tests
         {
             StandIn.Reset();
             var main = Cam("Main Camera");
+            main.cullingMask = ~(1 << 8);
             var ui = Cam("UICamera");
             ui.cullingMask = 1 << 8;
             var mgr = new GameObject("mgr").AddComponent<CameraMgr>();
@@ -329,6 +333,7 @@ namespace Game.Tests
         {
             StandIn.Reset();
             var main = Cam("Main Camera");
+            main.cullingMask = ~(1 << 8);
             main.transform.position = new Vector3(0, 0, -10);
             var box = new GameObject("box");
             box.AddComponent<BoxCollider>();
@@ -341,9 +346,8 @@ namespace Game.Tests
             StandIn.Frame();
             StandIn.SetMouseButton(0, false);
             StandIn.Frame();
-            var hit = (RaycastHit)lua.lua["InputEvent.hit"];
-            Assert.Same(box.transform, hit.transform);
-            Assert.Equal(-0.5f, hit.point.z, 3);
+            Assert.Same(box.transform, lua.lua["InputEvent.hit.transform"]);
+            Assert.Equal(-0.5, (double)lua.lua["InputEvent.hit.point.z"], 3);
 
             lua.DoString("InputEvent.hit = nil");
             var uiCam = Cam("UICamera");

@@ -320,7 +320,7 @@ namespace Game.Tests
             using (FileServer server = new FileServer().WithShippedContent())
             {
                 string files = File.ReadAllText(Path.Combine(server.Root, "files.txt"))
-                    .Replace("view/startgame.ab|7ef", "view/startgame.ab|000") + "../../escape.txt|e|10\n";
+                    .Replace("view/startgame.ab|", "view/startgame.ab|0") + "../../escape.txt|e|10\n";
                 server.Put("files.txt", files);
                 server.Put("view/startgame.ab", "changed");
                 Boot(server.Url);
@@ -337,7 +337,9 @@ namespace Game.Tests
                 Assert.Equal("1.0.0,2", File.ReadAllText(Persistent + "version.txt").Trim());
                 Assert.Equal(files, File.ReadAllText(Persistent + "files.txt"));
 
-                Until(() => Lua("return Main ~= nil and TableConfig.item ~= nil and #TableConfig.item") == "2");
+                LuaMgr.DoString("printed = {} print = function(s) printed[#printed + 1] = s end");
+                Until(() => Lua("printed[1]") != "nil");
+                Assert.Equal("Main() reached, config item count: 2", Lua("printed[1]"));
             }
         }
 
@@ -374,14 +376,15 @@ namespace Game.Tests
                     File.Copy(f, to);
                 }
                 File.WriteAllText(Path.Combine(streaming, "Windows", "Windows.manifest"), "m");
+                string kept = File.ReadAllText(Shipped("view/startani.ab")) + "\n";
                 Boot(server.Url, () =>
                 {
                     StandIn.dataPath = data;
                     Directory.CreateDirectory(Persistent + "view");
-                    File.WriteAllText(Persistent + "view/startani.ab", "kept");
+                    File.WriteAllText(Persistent + "view/startani.ab", kept);
                 });
                 Until(() => Engine.instance.GetComponent<ClientUpdate>() != null);
-                Assert.Equal("kept", File.ReadAllText(Persistent + "view/startani.ab"));
+                Assert.Equal(kept, File.ReadAllText(Persistent + "view/startani.ab"));
                 Assert.Equal(File.ReadAllText(Shipped("view/startgame.ab")), File.ReadAllText(Persistent + "view/startgame.ab"));
                 Assert.True(File.Exists(Persistent + "ui/simple/texture/dynamic/startani/nornevik_00076.ab"));
                 Assert.Equal("m", File.ReadAllText(Persistent + "Windows.manifest"));
@@ -403,12 +406,13 @@ namespace Game.Tests
                 // The first start copies the shipped list and table before asking the server.
                 Until(() => File.Exists(Persistent + "config/sta_item.lua"));
                 Assert.Equal(File.ReadAllText(Shipped("config/sta_item.lua")), File.ReadAllText(Persistent + "config/sta_item.lua"));
-                Until(() => ConfigUpdate.Instance.Callback == null);
+                Until(() => Lua("TableConfig and TableConfig.item and #TableConfig.item") == "2");
+                Assert.Equal(File.ReadAllText(Path.Combine(server.Root, "config", "md5list.txt")), File.ReadAllText(Persistent + "config/md5list.txt"));
                 Assert.Equal(File.ReadAllText(Path.Combine(server.Root, "config", "sta_item.lua")), File.ReadAllText(Persistent + "config/sta_item.lua"));
                 Assert.False(server.WasAsked("x.lua"));
                 Assert.Equal("配置更新完成", Label("ui_pbBar/ui_text"));
                 Assert.Equal(new[] { "item" }, ConfigUpdate.Instance.configLuaFiles.Keys);
-                Assert.Equal("钻石", Lua("return TableConfig.item[2].name"));
+                Assert.Equal("钻石", Lua("TableConfig.item[2].name"));
             }
         }
 
@@ -425,11 +429,14 @@ namespace Game.Tests
         }
 
         // A Lua value read back as text through the LuaManager that Engine registered.
-        static string Lua(string chunk)
+        static LuaFramework.LuaManager LuaMgr
         {
-            LuaFramework.LuaManager lua = LuaFramework.AppFacade.Instance.GetManager<LuaFramework.LuaManager>("LuaScriptMgr");
-            lua.DoString("__probe = tostring((function() " + chunk + " end)())");
-            return (string)lua.CallFunction("tostring", "x");
+            get { return LuaFramework.AppFacade.Instance.GetManager<LuaFramework.LuaManager>("LuaScriptMgr"); }
+        }
+
+        static string Lua(string expression)
+        {
+            return Convert.ToString(LuaMgr.lua.DoString("return tostring(" + expression + ")", "probe")[0]);
         }
     }
 }

@@ -31,7 +31,7 @@ namespace BestHTTP
             this.callback = callback;
         }
 
-        public HTTPRequest Send()
+        public void Send()
         {
             try
             {
@@ -56,7 +56,6 @@ namespace BestHTTP
             {
                 callback(this, Response);
             }
-            return this;
         }
 
         // A coroutine yielding the request waits until it has finished.

@@ -1,10 +1,8 @@
 // Stands in for the Type SDK's event and local-push repeat enums.
 public enum TypeEventType
 {
-    InitFinish,
     LoginSuccess,
     Logout,
-    PayResult,
 }
 
 public enum TypePushRepeatIntervalType

@@ -90,7 +90,8 @@ namespace UnityEngine
             Deactivate(true);
             if (awoken)
                 Send("OnDestroy");
-            go.components.Remove(this);
+            if (go != null)
+                go.components.Remove(this);
             StandIn.components.Remove(this);
             base.DestroyNow();
         }

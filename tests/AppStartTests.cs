@@ -1,0 +1,43 @@
+using UnityEngine;
+using Xunit;
+
+public class AppStartTests
+{
+    // J1: AppStart on a desktop player (channel 101) in the scene the host builds.
+    [Fact]
+    public void J1_AppStart_SetsUpTheGame()
+    {
+        StandIn.Reset();
+        GameObject root = new GameObject("UIRoot");
+        root.AddComponent<UIRoot>();
+        new GameObject("Container_Main").transform.parent = root.transform;
+        GameObject ui = new GameObject("Camera");
+        ui.transform.parent = root.transform;
+        Camera uiCamera = ui.AddComponent<Camera>();
+        uiCamera.orthographic = true;
+        uiCamera.cullingMask = 1 << 8;
+        GameObject main = new GameObject("Main Camera");
+        main.tag = "MainCamera";
+        Camera mainCamera = main.AddComponent<Camera>();
+        mainCamera.cullingMask = ~(1 << 8);
+        GameObject app = new GameObject("AppStart");
+        app.transform.parent = new GameObject("App").transform;
+        app.AddComponent<AppStart>();
+        Time.timeScale = 0.5f;
+
+        StandIn.Frame();
+
+        Assert.Equal("101", SDK.Instance.GetChannel());
+        Assert.NotNull(app.GetComponent<SDKCallback>());
+        Assert.NotNull(app.GetComponent<BuglyMgr>());
+        Assert.Null(app.GetComponent<ShowFPS>());
+        Assert.NotNull(app.GetComponent<TalkingDataMgr>());
+        Assert.Same(mainCamera, CameraMgr.Instance.MainCamera);
+        Assert.Same(uiCamera, CameraMgr.Instance.UICamera);
+        Assert.NotNull(GameObject.Find("Engine").GetComponent<Engine>());
+        Assert.Same(GameObject.Find("Engine").GetComponent<Engine>(), Engine.instance);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(30, Application.targetFrameRate);
+        Assert.Null(app.GetComponent<AppStart>());
+    }
+}
