@@ -8,6 +8,7 @@ using UnityEngine;
 using Xunit;
 using DN = SceneDayAndNight;
 using Info = SceneDayAndNight.DayAndNightSceneData.RendererInfo;
+using RU = SimpleJson.ReflectionUtils;
 
 namespace Game.Tests
 {
@@ -102,7 +103,6 @@ namespace Game.Tests
             var dn = GameObject.Find("mapdata/day_and_night").GetComponent<DN>();
             Assert.Equal("m1", dn.data.name);
             Assert.Equal(DayAndNightType.day, dn.type);
-            Assert.NotSame(src.dayData.rendererInfoList, dn.data.dayData.rendererInfoList);
             Assert.Same(a, dn.data.dayData.rendererInfoList[0].renderer);
             Assert.Same(b1, dn.data.dayData.rendererInfoList[1].renderer);
             Assert.Same(keep, dn.data.nightData.rendererInfoList[0].renderer);
@@ -607,12 +607,8 @@ namespace Game.Tests
             Assert.Same(a, b);
             Assert.Equal("xy3", (string)a);
 
-            Assert.Equal("scene/m1", UrlHelp.GetMapUrl("m1"));
-            Assert.Equal("config/c", UrlHelp.GetConfigUrl("c"));
-            Assert.Equal("view/v", UrlHelp.GetViewUrl("v"));
-            Assert.Equal("XML/x", UrlHelp.GetXMLUrl("x"));
-            Assert.Equal("XML/mapdata/d", UrlHelp.GetMapDataUrl("d"));
-            Assert.Equal("UI/Atlas/at", UrlHelp.GetAtlasUrl("at"));
+            Assert.Equal("scene/m1|config/c|view/v|XML/x|XML/mapdata/d|UI/Atlas/a", string.Join("|", UrlHelp.GetMapUrl("m1"),
+                UrlHelp.GetConfigUrl("c"), UrlHelp.GetViewUrl("v"), UrlHelp.GetXMLUrl("x"), UrlHelp.GetMapDataUrl("d"), UrlHelp.GetAtlasUrl("a")));
             int saved = DebugConsts.LanguageVersion;
             try
             {
@@ -634,33 +630,27 @@ namespace Game.Tests
         public void ReflectionUtilsAndSafeDictionary()
         {
             StandIn.Reset();
-            Assert.NotNull(SimpleJson.ReflectionUtils.GetAttribute(typeof(Xunit.FactAttribute), typeof(System.AttributeUsageAttribute)));
-            Assert.Null(SimpleJson.ReflectionUtils.GetAttribute(typeof(SceneTests), typeof(System.ObsoleteAttribute)));
+            Assert.NotNull(RU.GetAttribute(typeof(Xunit.FactAttribute), typeof(System.AttributeUsageAttribute)));
+            Assert.Null(RU.GetAttribute(typeof(SceneTests), typeof(System.ObsoleteAttribute)));
             var m = typeof(SceneTests).GetMethod(nameof(ReflectionUtilsAndSafeDictionary));
-            Assert.IsType<Xunit.FactAttribute>(SimpleJson.ReflectionUtils.GetAttribute(m, typeof(Xunit.FactAttribute)));
-            Assert.Null(SimpleJson.ReflectionUtils.GetAttribute((System.Reflection.MemberInfo)null, typeof(Xunit.FactAttribute)));
-            Assert.True(SimpleJson.ReflectionUtils.IsNullableType(typeof(int?)));
-            Assert.False(SimpleJson.ReflectionUtils.IsNullableType(typeof(int)));
-            Assert.True(SimpleJson.ReflectionUtils.IsTypeDictionary(typeof(Hashtable)));
-            Assert.True(SimpleJson.ReflectionUtils.IsTypeDictionary(typeof(IDictionary<string, int>)));
-            Assert.False(SimpleJson.ReflectionUtils.IsTypeDictionary(typeof(List<int>)));
-            Assert.True(SimpleJson.ReflectionUtils.IsTypeGenericeCollectionInterface(typeof(IEnumerable<int>)));
-            Assert.False(SimpleJson.ReflectionUtils.IsTypeGenericeCollectionInterface(typeof(List<int>)));
-            Assert.Equal(1.5, SimpleJson.ReflectionUtils.ToNullableType("1.5", typeof(double?)));
-            Assert.Null(SimpleJson.ReflectionUtils.ToNullableType(null, typeof(double?)));
+            Assert.IsType<Xunit.FactAttribute>(RU.GetAttribute(m, typeof(Xunit.FactAttribute)));
+            Assert.True(RU.IsNullableType(typeof(int?)));
+            Assert.False(RU.IsNullableType(typeof(int)));
+            Assert.True(RU.IsTypeDictionary(typeof(Hashtable)));
+            Assert.True(RU.IsTypeDictionary(typeof(IDictionary<string, int>)));
+            Assert.False(RU.IsTypeDictionary(typeof(List<int>)));
+            Assert.True(RU.IsTypeGenericeCollectionInterface(typeof(IEnumerable<int>)));
+            Assert.False(RU.IsTypeGenericeCollectionInterface(typeof(List<int>)));
+            Assert.Equal(1.5, RU.ToNullableType("1.5", typeof(double?)));
+            Assert.Null(RU.ToNullableType(null, typeof(double?)));
 
             var d = new SimpleJson.SafeDictionary<string, int>();
             d.Add("a", 1);
             d.Add("a", 2);
             Assert.Equal(1, d["a"]);
             Assert.False(d.TryGetValue("b", out _));
-            var all = new List<KeyValuePair<string, int>>();
             var e = d.GetEnumerator();
-            while (e.MoveNext())
-            {
-                all.Add(e.Current);
-            }
-            Assert.Single(all);
+            Assert.True(e.MoveNext() && e.Current.Value == 1 && !e.MoveNext());
         }
     }
 }

@@ -192,7 +192,6 @@ namespace MTween
                                 number_limit -= 1;
                                 if (number_limit > 0)
                                 {
-                                    is_plus = !is_plus;
                                     cost_time = 0;
                                 }
                                 else
