@@ -71,7 +71,7 @@ namespace MTween
 
         protected override void Resume()
         {
-            // Destroying the component is the only cleanup. It does not stop a coroutine already
+            // Destroying the component is the only cleanup. Its OnDisable stops the coroutine
             // running on Engine.
             UnityEngine.Object.Destroy(this);
         }
