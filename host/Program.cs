@@ -2,7 +2,6 @@
 // the frame loop), turns each stdin line into a touch and prints the screen whenever it changes.
 using System;
 using System.Collections.Concurrent;
-using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Text;
@@ -32,22 +31,17 @@ static class Program
         new Thread(() => { string l; while ((l = Console.ReadLine()) != null) taps.Enqueue(l.Trim()); }) { IsBackground = true }.Start();
 
         string shown = null;
-        Stopwatch clock = Stopwatch.StartNew();
-        while (!StandIn.quit && clock.Elapsed.TotalSeconds < seconds)
+        StandIn.Run(seconds, () =>
         {
-            double next = clock.Elapsed.TotalSeconds + 1.0 / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
             string tap;
             while (taps.TryDequeue(out tap)) Touch(container, tap);
-            StandIn.Frame();
             string screen = ScreenText();
             if (screen != shown)
             {
                 Console.WriteLine("==== screen ====\n" + screen + "================");
                 shown = screen;
             }
-            double wait = next - clock.Elapsed.TotalSeconds;
-            if (wait > 0) Thread.Sleep(TimeSpan.FromSeconds(wait));
-        }
+        });
     }
 
     // The scene Unity would load: UIRoot/Container_Main, the UI camera, Main Camera and AppStart under a parent.
@@ -65,6 +59,8 @@ static class Program
         Camera camera = uiCamera.AddComponent<Camera>();
         camera.orthographic = true;
         camera.orthographicSize = 1;
+        camera.nearClipPlane = -10;
+        camera.farClipPlane = 10;
         camera.cullingMask = 1 << 8;
         camera.depth = 1;
         GameObject main = new GameObject("Main Camera");

@@ -13,26 +13,6 @@ namespace UnityEngine
             return StandIn.buttonsDown.Contains(button);
         }
 
-        public static bool GetMouseButtonUp(int button)
-        {
-            return StandIn.buttonsUp.Contains(button);
-        }
-
-        public static bool GetKey(KeyCode key)
-        {
-            return StandIn.keys.Contains(key);
-        }
-
-        public static bool GetKeyDown(KeyCode key)
-        {
-            return StandIn.keysDown.Contains(key);
-        }
-
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return StandIn.keysUp.Contains(key);
-        }
-
         public static bool anyKeyDown
         {
             get { return StandIn.keysDown.Count > 0 || StandIn.buttonsDown.Count > 0; }
@@ -46,11 +26,6 @@ namespace UnityEngine
         public static Touch GetTouch(int index)
         {
             return StandIn.touches[index];
-        }
-
-        public static Touch[] touches
-        {
-            get { return StandIn.touches.ToArray(); }
         }
     }
 

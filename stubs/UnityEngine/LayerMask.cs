@@ -30,10 +30,5 @@ namespace UnityEngine
             }
             return -1;
         }
-
-        public static string LayerToName(int layer)
-        {
-            return StandIn.layers.TryGetValue(layer, out string name) ? name : "";
-        }
     }
 }

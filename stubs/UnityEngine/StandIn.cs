@@ -16,8 +16,8 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly Dictionary<int, string> layers = new Dictionary<int, string>();
         internal static readonly Stopwatch clock = Stopwatch.StartNew();
-        internal static readonly List<int> buttons = new List<int>(), lastButtons = new List<int>(), buttonsDown = new List<int>(), buttonsUp = new List<int>();
-        internal static readonly List<KeyCode> keys = new List<KeyCode>(), lastKeys = new List<KeyCode>(), keysDown = new List<KeyCode>(), keysUp = new List<KeyCode>();
+        internal static readonly List<int> buttons = new List<int>(), lastButtons = new List<int>(), buttonsDown = new List<int>();
+        internal static readonly List<KeyCode> keys = new List<KeyCode>(), lastKeys = new List<KeyCode>(), keysDown = new List<KeyCode>();
         internal static double time, unscaledTime;
         internal static float deltaTime, unscaledDeltaTime;
         internal static int frameCount;
@@ -64,9 +64,9 @@ namespace UnityEngine
             Application.runInBackground = false;
             Screen.sleepTimeout = SleepTimeout.SystemSetting;
             mousePosition = Vector3.zero;
-            foreach (var list in new[] { buttons, lastButtons, buttonsDown, buttonsUp })
+            foreach (var list in new[] { buttons, lastButtons, buttonsDown })
                 list.Clear();
-            foreach (var list in new[] { keys, lastKeys, keysDown, keysUp })
+            foreach (var list in new[] { keys, lastKeys, keysDown })
                 list.Clear();
             touches = new List<Touch>();
             deviceCalls = new List<string>();
@@ -140,12 +140,10 @@ namespace UnityEngine
                 held.Add(item);
         }
 
-        static void Edges<T>(List<T> held, List<T> last, List<T> down, List<T> up)
+        static void Edges<T>(List<T> held, List<T> last, List<T> down)
         {
             down.Clear();
-            up.Clear();
             down.AddRange(held.FindAll(x => !last.Contains(x)));
-            up.AddRange(last.FindAll(x => !held.Contains(x)));
             last.Clear();
             last.AddRange(held);
         }
@@ -169,8 +167,8 @@ namespace UnityEngine
             deltaTime = unscaledDeltaTime * Time.timeScale;
             unscaledTime += unscaledDeltaTime;
             time += deltaTime;
-            Edges(buttons, lastButtons, buttonsDown, buttonsUp);
-            Edges(keys, lastKeys, keysDown, keysUp);
+            Edges(buttons, lastButtons, buttonsDown);
+            Edges(keys, lastKeys, keysDown);
             drawnLines = 0;
 
             Component[] all = components.ToArray();
@@ -241,12 +239,15 @@ namespace UnityEngine
             return done();
         }
 
-        public static void Run(double seconds)
+        // Real-time frames; eachFrame runs before each one (the host's taps and screen).
+        public static void Run(double seconds, Action eachFrame = null)
         {
             Stopwatch watch = Stopwatch.StartNew();
             double next = 0;
             while (!quit && watch.Elapsed.TotalSeconds < seconds)
             {
+                if (eachFrame != null)
+                    eachFrame();
                 Frame();
                 next += 1.0 / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
                 double wait = next - watch.Elapsed.TotalSeconds;
