@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -394,12 +395,13 @@ namespace Game.Tests
             var rot = r.gameObject.AddComponent<RotateUV>();
             rot.mfSpeed = 90;
             StandIn.RunUntil(() => Time.time >= 1f);
-            float a = Time.time * 90 * Mathf.Deg2Rad;
+            float a = Time.time * 90 * (float)Math.PI / 180;
             var m = r.sharedMaterial.GetMatrix("_Rotation");
-            var c = m.MultiplyPoint(new Vector3(0.5f, 0.5f, 0));
+            Func<float, float, Vector2> uv = (x, y) => new Vector2(m.m00 * x + m.m01 * y + m.m03, m.m10 * x + m.m11 * y + m.m13);
+            var c = uv(0.5f, 0.5f);
             Assert.Equal(0.5f, c.x, 4);
             Assert.Equal(0.5f, c.y, 4);
-            var p = m.MultiplyPoint(new Vector3(1f, 0.5f, 0));
+            var p = uv(1f, 0.5f);
             Assert.Equal(0.5f + 0.5f * Mathf.Cos(a), p.x, 4);
             Assert.Equal(0.5f + 0.5f * Mathf.Sin(a), p.y, 4);
         }
