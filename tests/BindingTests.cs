@@ -11,10 +11,9 @@ public class BindingTests
     static LuaManager NewLua()
     {
         StandIn.Reset();
-        GameObject go = new GameObject("GameManager");
-        go.AddComponent<Engine>();
-        AppFacade.Instance.AddManager("LuaScriptMgr", go.AddComponent<LuaManager>());
-        return AppFacade.Instance.GetManager<LuaManager>("LuaScriptMgr");
+        LuaManager m = TestLua.Register();
+        m.gameObject.AddComponent<Engine>();
+        return m;
     }
 
     // The message pcall sees for the statement, or null when it runs.
@@ -219,7 +218,7 @@ public class BindingTests
         m.DoString("same = a == b diff = a == o s = tostring(a)");
         Assert.True((bool)m.lua["same"]);
         Assert.False((bool)m.lua["diff"]);
-        Assert.Contains("GameManager", (string)m.lua["s"]);
+        Assert.Contains("Engine", (string)m.lua["s"]);
 
         Object.DestroyImmediate(other.gameObject);
         Object.DestroyImmediate(third.gameObject);

@@ -13,8 +13,7 @@ public class LanguageDataTests
     {
         StandIn.Reset();
         LanguageData.mLanguageData = new Dictionary<string, string>();
-        GameObject go = new GameObject("GameManager");
-        AppFacade.Instance.AddManager("LuaScriptMgr", go.AddComponent<LuaManager>());
+        LuaManager lua = TestLua.Register();
         Directory.CreateDirectory(GameConsts.PersistentDataPath + "xml");
         File.WriteAllText(GameConsts.PersistentDataPath + "xml/languagedata.ab", "TextAsset LanguageData\n"
             + "hello,Hi\\nthere\r\nempty,\r\nno comma\r\nhello,again\r\nlf,one\nlf2,two\r\ncut,a,b\r\n");
@@ -24,7 +23,7 @@ public class LanguageDataTests
         Console.SetError(log);
         try
         {
-            AppFacade.Instance.GetManager<LuaManager>("LuaScriptMgr").DoString("LanguageData.LoadLanguageCsv()");
+            lua.DoString("LanguageData.LoadLanguageCsv()");
             Assert.True(StandIn.RunUntil(() => LanguageData.mLanguageData.Count > 0, 10));
         }
         finally

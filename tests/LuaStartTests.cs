@@ -13,9 +13,7 @@ namespace Game.Tests
         static LuaManager Lua()
         {
             StandIn.Reset();
-            LuaManager mgr = new GameObject("Engine").AddComponent<LuaManager>();
-            AppFacade.Instance.AddManager("LuaScriptMgr", mgr);
-            return mgr;
+            return TestLua.Register();
         }
 
         static string ErrorLog(Action run)

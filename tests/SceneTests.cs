@@ -57,14 +57,6 @@ namespace Game.Tests
             return cam;
         }
 
-        static LuaManager Lua(string chunk)
-        {
-            var lua = new GameObject("Lua").AddComponent<LuaManager>();
-            AppFacade.Instance.AddManager("LuaScriptMgr", lua);
-            lua.DoString(chunk);
-            return lua;
-        }
-
         // J27 rules: both sides present, same count, same names in order.
         [Fact]
         public void DayNightCheckData()
@@ -306,7 +298,7 @@ namespace Game.Tests
             Assert.Same(main, mgr.MainCamera);
             Assert.Same(ui, mgr.UICamera);
 
-            var lua = Lua("shakes = 0 function onShake() shakes = shakes + 1 end");
+            var lua = TestLua.Register("shakes = 0 function onShake() shakes = shakes + 1 end");
             var shake = main.gameObject.AddComponent<CameraShake>();
             Assert.False(shake.enabled);
             main.transform.localPosition = new Vector3(1, 2, 3);
@@ -338,7 +330,7 @@ namespace Game.Tests
             main.transform.position = new Vector3(0, 0, -10);
             var box = new GameObject("box");
             box.AddComponent<BoxCollider>();
-            var lua = Lua("InputEvent = {} function InputEvent.LeftMouseDownNotUI(hit) InputEvent.hit = hit end "
+            var lua = TestLua.Register("InputEvent = {} function InputEvent.LeftMouseDownNotUI(hit) InputEvent.hit = hit end "
                 + "function InputEvent.KeyboardDown(key) InputEvent.key = key end");
             new GameObject("input").AddComponent<com.game.InputEventHandler>();
 

@@ -27,14 +27,6 @@ namespace Game.Tests
         }
 
         // The LuaManager as Engine.Init registers it, with the given Lua scripts loaded.
-        static LuaManager Lua(string chunk)
-        {
-            LuaManager mgr = new GameObject("Engine").AddComponent<LuaManager>();
-            AppFacade.Instance.AddManager("LuaScriptMgr", mgr);
-            mgr.DoString(chunk);
-            return mgr;
-        }
-
         // Device calls other than the channel queries.
         static string[] Native()
         {
@@ -182,7 +174,7 @@ namespace Game.Tests
         public void J23_LoginCallbacks_ReachLuaLoginCtrl()
         {
             Fresh(RuntimePlatform.Android);
-            LuaManager lua = Lua(@"LoginCtrl = {}
+            LuaManager lua = TestLua.Register(@"LoginCtrl = {}
                 function LoginCtrl.ReqVerify(a, t, e, l) verified = a .. '|' .. t .. '|' .. e .. '|' .. l end
                 function LoginCtrl.OnReturnLogin() returned = (returned or 0) + 1 end");
             SDKCallback cb = new GameObject("cb").AddComponent<SDKCallback>();
@@ -315,7 +307,7 @@ namespace Game.Tests
             TalkingDataMgr.OnBegin("m1");
             TalkingDataMgr.OnCompleted("m1");
             TalkingDataMgr.OnFailed("m2", "dead");
-            LuaManager lua = Lua("evt = {level = 3, name = 'boss'}");
+            LuaManager lua = TestLua.Register("evt = {level = 3, name = 'boss'}");
             TalkingDataMgr.OnEvent("kill", (LuaTable)lua.lua["evt"]);
             TalkingDataMgr.OnEvent("plain", null);
             Assert.Equal(new[] { "OnChargeRequest(o1,gem,6,USD,60,PT)", "OnChargeRequest(o2,gem,6,CNY,60,PT)",
@@ -327,7 +319,7 @@ namespace Game.Tests
         public void J26_Share_AsksShareSdkAndReportsSuccessToLua()
         {
             Fresh(RuntimePlatform.Android);
-            LuaManager lua = Lua("ShareCtrl = {} function ShareCtrl.ShareSucces(go) shared = go count = (count or 0) + 1 end");
+            LuaManager lua = TestLua.Register("ShareCtrl = {} function ShareCtrl.ShareSucces(go) shared = go count = (count or 0) + 1 end");
             GameObject go = new GameObject("share");
             ShareSDK sdk = go.AddComponent<ShareSDK>();
             ShareMgr mgr = go.AddComponent<ShareMgr>();
