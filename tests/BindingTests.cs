@@ -102,7 +102,7 @@ public class BindingTests
         Assert.Equal("v", m.lua["v"]);
         Assert.Same(other, LanguageData.mLanguageData);
 
-        Assert.Equal("no overload for method takes '0' arguments", Err(m, "LanguageData.GetText()"));
+        Assert.Equal("0 arguments given, 1 expected", Err(m, "LanguageData.GetText()"));
         Assert.StartsWith("bad argument #2", Err(m, "LanguageData.mLanguageData = 5"));
         LanguageData.mLanguageData = new Dictionary<string, string>();
     }
@@ -200,7 +200,7 @@ public class BindingTests
         m.DoString("o = MacroDefinition.New()");
         Assert.IsType<MacroDefinition>(m.lua["o"]);
 
-        Assert.Equal("no overload for method takes '1' arguments", Err(m, "MacroDefinition:IsIOS()"));
+        Assert.Equal("1 arguments given, 0 expected", Err(m, "MacroDefinition:IsIOS()"));
         Assert.Equal("invalid arguments to ctor method: MacroDefinition.New", Err(m, "MacroDefinition.New(1)"));
     }
 
@@ -227,7 +227,7 @@ public class BindingTests
         Assert.True((bool)m.lua["goneNil"]);
         Assert.True((bool)m.lua["bothGone"]);
 
-        Assert.Equal("no overload for method takes '1' arguments", Err(m, "return Manager.__eq(a)"));
+        Assert.Equal("1 arguments given, 2 expected", Err(m, "return Manager.__eq(a)"));
     }
 
     [Fact]
@@ -356,7 +356,7 @@ public class BindingTests
         Assert.Equal(new Vector3(1, 2, 3), d.transform.position);
         Assert.Equal(dir.rotation, d.transform.rotation);
 
-        Assert.Equal("no overload for method takes '2' arguments", Err(m, "d:UpdateTransform(1)"));
+        Assert.Equal("2 arguments given, 1 expected", Err(m, "d:UpdateTransform(1)"));
         Assert.StartsWith("bad argument #2 (DynamicShadowProjector.DrawTargetObject+TextureAlignment expected", Err(m, "d.textureAlignment = 1"));
         Assert.Equal("attempt to index layerMask on a nil value", Err(m, "return DynamicShadowProjector.DrawTargetObject.layerMask"));
     }

@@ -10,7 +10,7 @@ namespace LuaInterface
         public static void CheckArgsCount(IntPtr L, int count)
         {
             int n = LuaDLL.lua_gettop(L);
-            if (n != count) throw new LuaException(string.Format("no overload for method takes '{0}' arguments", n));
+            if (n != count) throw new LuaException(string.Format("{0} arguments given, {1} expected", n, count));
         }
 
         // The C# object of a userdata this runtime pushed; null for anything else.

@@ -62,7 +62,7 @@ namespace UnityEngine
         {
             if (!File.Exists(path))
             {
-                Debug.LogError("Unable to open archive file: " + path);
+                Debug.LogError("No bundle file: " + path);
                 return null;
             }
             byte[] data = File.ReadAllBytes(path);
@@ -70,7 +70,7 @@ namespace UnityEngine
             string[] head = Encoding.UTF8.GetString(data, 0, eol < 0 ? data.Length : eol).Trim().Split(' ', 2);
             if (head.Length < 2)
             {
-                Debug.LogError("Unable to read header from archive file: " + path);
+                Debug.LogError("Not a bundle file: " + path);
                 return null;
             }
             byte[] rest = eol < 0 ? new byte[0] : data[(eol + 1)..];
@@ -163,7 +163,7 @@ namespace UnityEngine
         public static void UnloadAsset(Object assetToUnload)
         {
             if (assetToUnload is GameObject || assetToUnload is Component || assetToUnload is AssetBundle)
-                Debug.LogError("UnloadAsset may only be used on individual assets and can not be used on GameObject's / Components / AssetBundles or GameManagers");
+                Debug.LogError("UnloadAsset takes a single asset, not " + assetToUnload.GetType().Name);
         }
 
         public static T[] FindObjectsOfTypeAll<T>() where T : Object

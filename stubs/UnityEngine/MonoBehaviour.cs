@@ -16,7 +16,7 @@ namespace UnityEngine
         {
             if (!go.live)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + go.name + "' is inactive!");
+                Debug.LogError("StartCoroutine on inactive object " + go.name);
                 return null;
             }
             Coroutine c = new Coroutine(this, routine);
