@@ -16,8 +16,8 @@ static class Program
         int at = Array.IndexOf(args, "--seconds");
         if (at >= 0) seconds = double.Parse(args[at + 1], CultureInfo.InvariantCulture);
 
+        // Reset points Application.dataPath at the repository's src, so streamingAssetsPath is src/StreamingAssets.
         StandIn.Reset();
-        StandIn.dataPath = Path.Combine(FindRepo(), "src");
         StandIn.persistentDataPath = Path.GetFullPath("persistent");
         Directory.CreateDirectory(StandIn.persistentDataPath);
         StandIn.platform = RuntimePlatform.WindowsPlayer;
@@ -100,17 +100,5 @@ static class Program
         }
         foreach (string box in StandIn.guiBoxes) text.Append("[").Append(box).Append("]\n");
         return text.ToString();
-    }
-
-    static string FindRepo()
-    {
-        foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
-        {
-            for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
-            {
-                if (File.Exists(Path.Combine(dir.FullName, "Game.sln"))) return dir.FullName;
-            }
-        }
-        return Directory.GetCurrentDirectory();
     }
 }
