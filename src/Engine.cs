@@ -22,7 +22,6 @@ public class Engine : MonoBehaviour
 
     public void Init()
     {
-        instance = this;
         mainCamera = Camera.main;
 
         AppFacade.Instance.AddManager("LuaScriptMgr", gameObject.AddComponent<LuaManager>());

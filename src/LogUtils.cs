@@ -7,10 +7,9 @@ public class LogUtils
 {
     public static void Log(string message, string tag = "")
     {
-        if (!DebugConsts.PrintLog)
+        if (DebugConsts.PrintLog)
         {
-            return;
+            Debug.Log(message);
         }
-        Debug.Log(string.IsNullOrEmpty(tag) ? message : "[" + tag + "] " + message);
     }
 }

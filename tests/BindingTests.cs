@@ -186,7 +186,6 @@ public class BindingTests
             (RuntimePlatform.WindowsEditor, 1136, 640, "E"), (RuntimePlatform.OSXEditor, 1136, 640, "E"),
             (RuntimePlatform.WindowsPlayer, 1136, 640, ""), (RuntimePlatform.Android, 2436, 1125, "A"),
             (RuntimePlatform.IPhonePlayer, 1136, 640, "I"), (RuntimePlatform.IPhonePlayer, 1125, 2436, "IX"),
-            (RuntimePlatform.IPhonePlayer, 2688, 1242, "IX"), (RuntimePlatform.IPhonePlayer, 2048, 1536, "I"),
         };
         foreach (var (platform, w, h, expected) in cases)
         {

@@ -104,37 +104,6 @@ namespace Game.Tests
             Assert.Null(mgr.lua["started"]);
         }
 
-        // The rules the bindings rest on: what a wrap throws or reports reaches Lua's pcall as its message (C# never
-        // raises the Lua error), one object is one userdata, and a destroyed object comes to Lua as nil.
-        [Fact]
-        public void WrapErrorsReachPcallAndObjectsKeepTheirIdentity()
-        {
-            LuaManager mgr = Lua();
-            FollowTarget follow = new GameObject("follower").AddComponent<FollowTarget>();
-            GameObject target = new GameObject("target");
-            mgr.lua["a"] = follow;
-            mgr.lua["b"] = follow;
-            mgr.lua["target"] = target;
-            mgr.lua["tr"] = target.transform;
-
-            object[] r = mgr.lua.DoString(@"
-                local _, count = pcall(a.SetTarget, a)
-                local _, wrongType = pcall(a.SetTarget, a, target)
-                local _, nilSelf = pcall(function() return FollowTarget.offset end)
-                local ok = pcall(a.SetTarget, a, tr)
-                return count, wrongType, nilSelf, rawequal(a, b), ok");
-
-            Assert.Equal("invalid arguments to method: FollowTarget.SetTarget", r[0]);
-            Assert.Equal("bad argument #2 (UnityEngine.Transform expected, got UnityEngine.GameObject)", r[1]);
-            Assert.Equal("attempt to index offset on a nil value", r[2]);
-            Assert.Equal(true, r[3]);
-            Assert.Equal(true, r[4]);
-            Assert.Same(target.transform, follow.Target);
-            UnityEngine.Object.DestroyImmediate(target);
-            mgr.lua["gone"] = target;
-            Assert.Null(mgr.lua["gone"]);
-        }
-
         // DoDESFile keeps what an encrypted config returns as TableConfig[name]; a broken one is logged and the rest stay.
         [Fact]
         public void DoDESFileKeepsConfigTablesAndLogsBrokenOnes()

@@ -235,7 +235,6 @@ namespace Game.Tests
             U3DTypeEvent evt = new U3DTypeEvent(TypeEventType.LoginSuccess, s);
             Assert.Equal(TypeEventType.LoginSuccess, evt.evtType);
             Assert.Same(s, evt.evtData);
-            Assert.Null(new U3DTypeEvent(TypeEventType.Logout).evtData);
 
             // LocalDataLogic asks the device through U3DTypeSDK once for each.
             StandIn.deviceAnswers["GetPlatformData"] = "{\"channel\":\"gp\"}";

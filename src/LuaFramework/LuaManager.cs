@@ -30,7 +30,7 @@ namespace LuaFramework
         }
 
         /// <summary>
-        /// 解密并执行配置文件，返回的表存为 TableConfig[name]；出错只记日志
+        /// 解密并执行配置文件，返回的表存为 TableConfig[name]（TableConfig 由调用方先建好）；出错只记日志
         /// </summary>
         public void DoDESFile(string name, string path)
         {
@@ -38,13 +38,7 @@ namespace LuaFramework
             {
                 string text = ConfigUpdate.DecryptDES(File.ReadAllText(path), ConfigUpdate.EncryptKey);
                 object[] result = lua.DoString(text, name);
-                LuaTable tables = lua["TableConfig"] as LuaTable;
-                if (tables == null)
-                {
-                    lua.DoString("TableConfig = {}");
-                    tables = (LuaTable)lua["TableConfig"];
-                }
-                tables[name] = result.Length > 0 ? result[0] : null;
+                ((LuaTable)lua["TableConfig"])[name] = result.Length > 0 ? result[0] : null;
             }
             catch (Exception e)
             {

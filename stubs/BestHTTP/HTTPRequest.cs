@@ -13,7 +13,6 @@ namespace BestHTTP
     {
         static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { ConnectTimeout = TimeSpan.FromSeconds(20) }) { Timeout = TimeSpan.FromSeconds(60) };
 
-        readonly HttpMethod method;
         readonly OnRequestFinishedDelegate callback;
 
         public Uri Uri { get; private set; }
@@ -27,7 +26,6 @@ namespace BestHTTP
         public HTTPRequest(Uri uri, HTTPMethods methodType, OnRequestFinishedDelegate callback)
         {
             Uri = uri;
-            method = new HttpMethod(methodType.ToString().ToUpperInvariant());
             this.callback = callback;
         }
 
@@ -35,7 +33,7 @@ namespace BestHTTP
         {
             try
             {
-                using (HttpResponseMessage msg = client.Send(new HttpRequestMessage(method, Uri)))
+                using (HttpResponseMessage msg = client.Send(new HttpRequestMessage(HttpMethod.Get, Uri)))
                 {
                     MemoryStream body = new MemoryStream();
                     msg.Content.ReadAsStream().CopyTo(body);

@@ -65,8 +65,6 @@ end
 return H";
 
         static readonly Dictionary<IntPtr, LuaState> states = new Dictionary<IntPtr, LuaState>();
-        // Every registered function stays here (kept from the GC); its index is the closure's upvalue.
-        static readonly List<LuaCSFunction> functions = new List<LuaCSFunction>();
         static readonly KeraLua.LuaFunction trampoline = Trampoline, collect = Collect;
         static string pendingError;
 
@@ -75,7 +73,10 @@ return H";
         readonly Stack<int> freeIds = new Stack<int>();
         readonly Dictionary<object, int> ids = new Dictionary<object, int>(ReferenceEqualityComparer.Instance);
         readonly Dictionary<Type, int> classes = new Dictionary<Type, int>();
-        readonly Stack<Type[]> building = new Stack<Type[]>();
+        // The base type of each class being registered.
+        readonly Stack<Type> building = new Stack<Type>();
+        // Every registered function stays here (kept from the GC); its index is the closure's upvalue.
+        readonly List<LuaCSFunction> functions = new List<LuaCSFunction>();
         internal readonly ConcurrentQueue<int> deadRefs = new ConcurrentQueue<int>();
         readonly int helperRef, cacheRef, fallbackRef;
 
@@ -199,12 +200,12 @@ return H";
             SetMeta(t);
             L.PushCopy(-1);
             classes[t] = L.Ref(LuaRegistry.Index);
-            building.Push(new[] { t, baseType });
+            building.Push(baseType);
         }
 
         public void EndClass()
         {
-            Type b = building.Pop()[1];
+            Type b = building.Pop();
             while (b != null && !classes.ContainsKey(b))
             {
                 b = b.BaseType;
@@ -247,7 +248,6 @@ return H";
 
         public void Dispose()
         {
-            if (L == null) return;
             states.Remove(L.Handle);
             L.Close();
             L = null;
@@ -257,8 +257,7 @@ return H";
         internal static LuaState Of(IntPtr p, out Lua l)
         {
             l = Lua.FromIntPtr(p);
-            LuaState st = null;
-            if (l == null) return null;
+            LuaState st;
             l.Encoding = Encoding.UTF8;
             states.TryGetValue(l.MainThread.Handle, out st);
             return st;
@@ -272,8 +271,7 @@ return H";
         static int Trampoline(IntPtr p)
         {
             Lua l;
-            Of(p, out l);
-            LuaCSFunction f = functions[(int)l.ToInteger(Lua.UpValueIndex(1))];
+            LuaCSFunction f = Of(p, out l).functions[(int)l.ToInteger(Lua.UpValueIndex(1))];
             pendingError = null;
             int n = 0;
             string err;

@@ -40,7 +40,7 @@ namespace LuaInterface
         {
             Lua l = LuaDLL.S(L);
             if (l.IsNil(pos)) return null;
-            if (!l.IsStringOrNumber(pos)) throw ArgError(L, pos, "string");
+            if (l.Type(pos) != LuaType.String) throw ArgError(L, pos, "string");
             return l.ToString(pos, false);
         }
 

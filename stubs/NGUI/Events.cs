@@ -91,11 +91,6 @@ public class UIEventListener : MonoBehaviour
         if (onClick != null)
             onClick(gameObject);
     }
-
-    public static UIEventListener Get(GameObject go)
-    {
-        return NGUITools.AddMissingComponent<UIEventListener>(go);
-    }
 }
 
 public class UIInput : MonoBehaviour
@@ -106,15 +101,9 @@ public class UIInput : MonoBehaviour
 public class UIPopupList : MonoBehaviour
 {
     public List<string> items = new List<string>();
+    public string value;
 
     Dictionary<string, object> mData = new Dictionary<string, object>();
-    string mSelected;
-
-    public string value
-    {
-        get { return mSelected; }
-        set { mSelected = value; }
-    }
 
     // The data of the selected item.
     public object data
@@ -122,7 +111,7 @@ public class UIPopupList : MonoBehaviour
         get
         {
             object d;
-            return mSelected != null && items.Contains(mSelected) && mData.TryGetValue(mSelected, out d) ? d : null;
+            return value != null && items.Contains(value) && mData.TryGetValue(value, out d) ? d : null;
         }
     }
 

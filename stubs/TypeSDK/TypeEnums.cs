@@ -2,7 +2,6 @@
 public enum TypeEventType
 {
     LoginSuccess,
-    Logout,
 }
 
 public enum TypePushRepeatIntervalType

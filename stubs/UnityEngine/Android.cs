@@ -7,7 +7,7 @@ namespace UnityEngine
     {
         readonly string target;
 
-        internal AndroidJavaObject(string target, bool _)
+        internal AndroidJavaObject(string target)
         {
             this.target = target;
         }
@@ -30,7 +30,7 @@ namespace UnityEngine
 
         public T GetStatic<T>(string fieldName)
         {
-            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(fieldName, true) : default(T);
+            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(fieldName) : default(T);
         }
 
         void Record(string methodName, object[] args)
@@ -45,7 +45,7 @@ namespace UnityEngine
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) : base(className, true)
+        public AndroidJavaClass(string className) : base(className)
         {
         }
     }

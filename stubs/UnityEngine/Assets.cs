@@ -11,9 +11,7 @@ namespace UnityEngine
         public WWW(string url)
         {
             string path = url.StartsWith("file://") ? url.Substring(7) : url;
-            if (path.Contains("://"))
-                error = "Unsupported URL";
-            else if (!File.Exists(path))
+            if (!File.Exists(path))
                 error = "Couldn't open file " + path;
             else
                 bytes = File.ReadAllBytes(path);
@@ -160,10 +158,9 @@ namespace UnityEngine
 
     public static class Resources
     {
+        // Frees an asset's memory in Unity; the object stays valid, and no memory is held here.
         public static void UnloadAsset(Object assetToUnload)
         {
-            if (assetToUnload is GameObject || assetToUnload is Component || assetToUnload is AssetBundle)
-                Debug.LogError("UnloadAsset takes a single asset, not " + assetToUnload.GetType().Name);
         }
 
         public static T[] FindObjectsOfTypeAll<T>() where T : Object

@@ -27,12 +27,12 @@ namespace UnityEngine
             }
         }
 
-        public Rect pixelRect
+        Rect pixelRect
         {
             get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
         }
 
-        public float aspect
+        float aspect
         {
             get
             {

@@ -9,7 +9,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool inScene = true;
         bool active = true;
-        string objName;
         Transform tr;
 
         public GameObject() : this("New Game Object")
@@ -22,17 +21,11 @@ namespace UnityEngine
 
         internal GameObject(string name, bool inScene)
         {
-            objName = name;
+            this.name = name;
             this.inScene = inScene;
             StandIn.gameObjects.Add(this);
             tr = new Transform();
             Attach(tr);
-        }
-
-        public override string name
-        {
-            get { return objName; }
-            set { objName = value; }
         }
 
         public Transform transform
@@ -98,11 +91,8 @@ namespace UnityEngine
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                {
-                    if (need != null && GetComponent(need) == null)
-                        AddComponent(need);
-                }
+                if (GetComponent(r.required) == null)
+                    AddComponent(r.required);
             }
             Component c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
@@ -133,12 +123,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default(T);
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             List<T> list = new List<T>();
@@ -164,10 +148,10 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            string[] parts = name.TrimStart('/').Split('/');
+            string[] parts = name.Split('/');
             foreach (GameObject go in StandIn.gameObjects.ToArray())
             {
-                if (go.name != parts[0] || !go.live || (name.StartsWith("/") && go.tr.parent != null))
+                if (go.name != parts[0] || !go.live)
                     continue;
                 Transform t = go.tr;
                 for (int i = 1; i < parts.Length && t != null; i++)

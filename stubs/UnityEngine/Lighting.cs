@@ -15,16 +15,9 @@ namespace UnityEngine.Rendering
         Custom = 1
     }
 
-    // Third-order spherical harmonics: 9 coefficients for each of red, green and blue.
-    public unsafe struct SphericalHarmonicsL2
+    // The ambient light probe; the game only passes it on, nothing reads its coefficients.
+    public struct SphericalHarmonicsL2
     {
-        fixed float coefficients[27];
-
-        public float this[int rgb, int coefficient]
-        {
-            get { return coefficients[rgb * 9 + coefficient]; }
-            set { coefficients[rgb * 9 + coefficient] = value; }
-        }
     }
 }
 

@@ -293,19 +293,17 @@ namespace UnityEngine
 
     public struct Rect
     {
-        float m_x, m_y, m_w, m_h;
+        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 
-        public Rect(float x, float y, float width, float height) { m_x = x; m_y = y; m_w = width; m_h = height; }
-
-        public float x { get { return m_x; } set { m_x = value; } }
-        public float y { get { return m_y; } set { m_y = value; } }
-        public float width { get { return m_w; } set { m_w = value; } }
-        public float height { get { return m_h; } set { m_h = value; } }
+        public float x { get; set; }
+        public float y { get; set; }
+        public float width { get; set; }
+        public float height { get; set; }
         // Setting a min edge keeps the max edge where it is, as in Unity.
-        public float xMin { get { return m_x; } set { float max = xMax; m_x = value; m_w = max - value; } }
-        public float yMin { get { return m_y; } set { float max = yMax; m_y = value; m_h = max - value; } }
-        public float xMax { get { return m_x + m_w; } set { m_w = value - m_x; } }
-        public float yMax { get { return m_y + m_h; } set { m_h = value - m_y; } }
+        public float xMin { get { return x; } set { width = xMax - value; x = value; } }
+        public float yMin { get { return y; } set { height = yMax - value; y = value; } }
+        public float xMax { get { return x + width; } set { width = value - x; } }
+        public float yMax { get { return y + height; } set { height = value - y; } }
     }
 
     public struct Color
@@ -335,8 +333,8 @@ namespace UnityEngine
     {
         static readonly System.Random rng = new System.Random();
 
-        // min inclusive, max exclusive; min when the range is empty.
-        public static int Range(int min, int max) { return max > min ? rng.Next(min, max) : min; }
+        // min inclusive, max exclusive.
+        public static int Range(int min, int max) { return rng.Next(min, max); }
     }
 
     public struct Ray

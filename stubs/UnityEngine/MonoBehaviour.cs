@@ -106,7 +106,7 @@ namespace UnityEngine
 
         internal bool ready
         {
-            get { return !done && !waitEndOfFrame && waitFor == null && frame < Time.frameCount && Time.time >= until; }
+            get { return !done && !waitEndOfFrame && waitFor == null && frame < StandIn.frameCount && Time.time >= until; }
         }
 
         // Runs the routine on to its next yield and notes what it waits for.
@@ -141,7 +141,7 @@ namespace UnityEngine
                     }
                     continue;
                 }
-                frame = Time.frameCount;
+                frame = StandIn.frameCount;
                 object y = top.Current;
                 if (y is Coroutine c)
                 {

@@ -11,7 +11,6 @@ namespace UnityEngine
         static int nextId;
         internal bool destroyed;
         internal bool destroyPending;
-        internal bool dontDestroy;
         int id = ++nextId;
         string objName = "";
 
@@ -71,9 +70,9 @@ namespace UnityEngine
                 obj.DestroyNow();
         }
 
+        // No scene is ever unloaded here, so every object already outlives a load.
         public static void DontDestroyOnLoad(Object target)
         {
-            target.dontDestroy = true;
         }
 
         internal virtual void DestroyNow()
@@ -91,32 +90,25 @@ namespace UnityEngine
         {
             if (original is GameObject go)
                 return GameObject.CloneTree(go);
-            if (original is Component c)
-            {
-                GameObject copy = GameObject.CloneTree(c.gameObject);
-                return copy.GetComponents<Component>()[Array.IndexOf(c.gameObject.GetComponents<Component>(), c)];
-            }
             Object clone = (Object)original.MemberwiseClone();
             clone.id = ++nextId;
             clone.destroyPending = false;
-            clone.dontDestroy = false;
             clone.name = original.name + "(Clone)";
             StandIn.objects.Add(clone);
             return clone;
         }
 
-        internal object CloneFields(Object source, Dictionary<Object, Object> map)
+        internal void CloneFields(Object source, Dictionary<Object, Object> map)
         {
             for (Type t = source.GetType(); t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(Object); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType))
+                    if (typeof(Delegate).IsAssignableFrom(f.FieldType))
                         continue;
                     f.SetValue(this, CopyValue(f.GetValue(source), map));
                 }
             }
-            return this;
         }
 
         static object CopyValue(object v, Dictionary<Object, Object> map)

@@ -6,12 +6,10 @@ namespace UnityEngine
 {
     public class Collider : Component
     {
-        public bool enabled = true;
     }
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
 
         // Distance along the ray to where it enters the box, worked in the collider's own space;
@@ -20,7 +18,7 @@ namespace UnityEngine
         {
             Vector3 o = transform.InverseTransformPoint(ray.origin);
             Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - o;
-            Vector3 min = center - size * 0.5f, max = center + size * 0.5f;
+            Vector3 max = size * 0.5f, min = -max;
             float near = float.NegativeInfinity, far = float.PositiveInfinity;
             distance = 0;
             for (int i = 0; i < 3; i++)
@@ -84,7 +82,7 @@ namespace UnityEngine
             foreach (BoxCollider box in StandIn.Active<BoxCollider>())
             {
                 float d;
-                if (box.enabled && box.gameObject.layer != 2 && box.Intersect(ray, out d) && d <= maxDistance)
+                if (box.gameObject.layer != 2 && box.Intersect(ray, out d) && d <= maxDistance)
                 {
                     hits.Add(new RaycastHit { point = ray.GetPoint(d), distance = d, collider = box });
                 }

@@ -18,11 +18,10 @@ namespace UnityEngine
         internal static readonly Stopwatch clock = Stopwatch.StartNew();
         internal static readonly List<int> buttons = new List<int>(), lastButtons = new List<int>(), buttonsDown = new List<int>();
         internal static readonly List<KeyCode> keys = new List<KeyCode>(), lastKeys = new List<KeyCode>(), keysDown = new List<KeyCode>();
-        internal static double time, unscaledTime;
-        internal static float deltaTime, unscaledDeltaTime;
+        internal static double time;
+        internal static float deltaTime;
         internal static int frameCount;
         static readonly string tempRoot = Path.Combine(Path.GetTempPath(), "standin_" + Environment.ProcessId + "_" + Guid.NewGuid().ToString("N").Substring(0, 8));
-        static string repoSrc;
 
         public static string dataPath, persistentDataPath, temporaryCachePath;
         public static RuntimePlatform platform;
@@ -56,8 +55,8 @@ namespace UnityEngine
             foreach (Object o in objects.ToArray())
                 o.DestroyNow();
             coroutines.Clear();
-            time = unscaledTime = 0;
-            deltaTime = unscaledDeltaTime = 0;
+            time = 0;
+            deltaTime = 0;
             frameCount = 0;
             Time.timeScale = 1;
             Application.targetFrameRate = 30;
@@ -83,7 +82,7 @@ namespace UnityEngine
             SetLayer(8, "NGUI");
             SetLayer(9, "Glow11");
             if (dataPath == null)
-                dataPath = FindRepoSrc();
+                dataPath = RepoSrc();
             persistentDataPath = Fresh(Path.Combine(tempRoot, "persistent"));
             temporaryCachePath = Fresh(Path.Combine(tempRoot, "cache"));
             PlayerPrefs.Load();
@@ -97,24 +96,10 @@ namespace UnityEngine
             return dir.Replace('\\', '/');
         }
 
-        static string FindRepoSrc()
+        // The repository's src, found from where this file was compiled (stubs/UnityEngine).
+        static string RepoSrc([CallerFilePath] string path = "")
         {
-            if (repoSrc != null)
-                return repoSrc;
-            foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory, SourceFile() })
-            {
-                for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
-                {
-                    if (File.Exists(Path.Combine(d.FullName, "src", "Game.csproj")))
-                        return repoSrc = Path.Combine(d.FullName, "src").Replace('\\', '/');
-                }
-            }
-            return repoSrc = Path.GetFullPath("src").Replace('\\', '/');
-        }
-
-        static string SourceFile([CallerFilePath] string path = "")
-        {
-            return Path.GetDirectoryName(path);
+            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(path), "..", "..", "src")).Replace('\\', '/');
         }
 
         public static void SetLayer(int layer, string name)
@@ -163,9 +148,7 @@ namespace UnityEngine
         public static void Frame()
         {
             frameCount++;
-            unscaledDeltaTime = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
-            deltaTime = unscaledDeltaTime * Time.timeScale;
-            unscaledTime += unscaledDeltaTime;
+            deltaTime = Time.timeScale / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
             time += deltaTime;
             Edges(buttons, lastButtons, buttonsDown);
             Edges(keys, lastKeys, keysDown);

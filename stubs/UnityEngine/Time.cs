@@ -13,19 +13,9 @@ namespace UnityEngine
             get { return StandIn.deltaTime; }
         }
 
-        public static float unscaledDeltaTime
-        {
-            get { return StandIn.unscaledDeltaTime; }
-        }
-
         public static float realtimeSinceStartup
         {
             get { return (float)StandIn.clock.Elapsed.TotalSeconds; }
-        }
-
-        public static int frameCount
-        {
-            get { return StandIn.frameCount; }
         }
 
         public static float timeScale { get; set; } = 1;

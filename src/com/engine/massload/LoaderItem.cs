@@ -9,24 +9,18 @@ namespace com.engine.massload
     {
         public string path;
         public Action<LoaderItem> onComplete;
-        public Action<LoaderItem> onError;
-        public bool unloadBundle;
         public bool loadSync;
         public bool loadAssetSync;
-        public int priority;
         public UnityEngine.Object asset;
 
-        // type 只有 AssetBundle；isCache、param 不影响加载
+        // type 只有 AssetBundle；path、onComplete、loadSync 之外的参数各调用方都传同一值，不影响加载
         public static LoaderItem build(LoaderType type, string path, Action<LoaderItem> onComplete, Action<LoaderItem> onError,
             bool isCache, bool unloadBundle, object param, bool loadSync, int priority)
         {
             LoaderItem item = new LoaderItem();
             item.path = path;
             item.onComplete = onComplete;
-            item.onError = onError;
-            item.unloadBundle = unloadBundle;
             item.loadSync = loadSync;
-            item.priority = priority;
             return item;
         }
     }

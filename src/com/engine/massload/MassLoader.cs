@@ -5,12 +5,12 @@ using UnityEngine;
 namespace com.engine.massload
 {
     /// <summary>
-    /// 资源包加载：同步请求立即完成，异步请求按优先级（大者先）每帧加载一个
+    /// 资源包加载：同步请求立即完成，异步请求按加入顺序每帧加载一个；加载后卸载资源包
     /// </summary>
     public class MassLoader : MonoBehaviour
     {
         private static MassLoader _instance;
-        private List<LoaderItem> pending = new List<LoaderItem>();
+        private Queue<LoaderItem> pending = new Queue<LoaderItem>();
 
         public static MassLoader Instance
         {
@@ -43,25 +43,15 @@ namespace com.engine.massload
                 Load(item);
                 return;
             }
-            pending.Add(item);
+            pending.Enqueue(item);
         }
 
         void Update()
         {
-            if (pending.Count == 0)
+            if (pending.Count > 0)
             {
-                return;
+                Load(pending.Dequeue());
             }
-            LoaderItem next = pending[0];
-            foreach (LoaderItem item in pending)
-            {
-                if (item.priority > next.priority)
-                {
-                    next = item;
-                }
-            }
-            pending.Remove(next);
-            Load(next);
         }
 
         void Load(LoaderItem item)
@@ -71,21 +61,11 @@ namespace com.engine.massload
             if (ab == null)
             {
                 Debug.LogError("资源包不存在：" + file);
-                if (item.onError != null)
-                {
-                    item.onError(item);
-                }
                 return;
             }
             item.asset = ab.LoadAsset(Path.GetFileName(item.path));
-            if (item.unloadBundle)
-            {
-                ab.Unload(false);
-            }
-            if (item.onComplete != null)
-            {
-                item.onComplete(item);
-            }
+            ab.Unload(false);
+            item.onComplete(item);
         }
     }
 }
