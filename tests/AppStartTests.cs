@@ -8,18 +8,7 @@ public class AppStartTests
     public void J1_AppStart_SetsUpTheGame()
     {
         StandIn.Reset();
-        GameObject root = new GameObject("UIRoot");
-        root.AddComponent<UIRoot>();
-        new GameObject("Container_Main").transform.parent = root.transform;
-        GameObject ui = new GameObject("Camera");
-        ui.transform.parent = root.transform;
-        Camera uiCamera = ui.AddComponent<Camera>();
-        uiCamera.orthographic = true;
-        uiCamera.cullingMask = 1 << 8;
-        GameObject main = new GameObject("Main Camera");
-        main.tag = "MainCamera";
-        Camera mainCamera = main.AddComponent<Camera>();
-        mainCamera.cullingMask = ~(1 << 8);
+        Camera[] cameras = TestWorld.Scene();
         GameObject app = new GameObject("AppStart");
         app.transform.parent = new GameObject("App").transform;
         app.AddComponent<AppStart>();
@@ -32,8 +21,8 @@ public class AppStartTests
         Assert.NotNull(app.GetComponent<BuglyMgr>());
         Assert.Null(app.GetComponent<ShowFPS>());
         Assert.NotNull(app.GetComponent<TalkingDataMgr>());
-        Assert.Same(mainCamera, CameraMgr.Instance.MainCamera);
-        Assert.Same(uiCamera, CameraMgr.Instance.UICamera);
+        Assert.Same(cameras[0], CameraMgr.Instance.MainCamera);
+        Assert.Same(cameras[1], CameraMgr.Instance.UICamera);
         Assert.NotNull(GameObject.Find("Engine").GetComponent<Engine>());
         Assert.Same(GameObject.Find("Engine").GetComponent<Engine>(), Engine.instance);
         Assert.Equal(1f, Time.timeScale);

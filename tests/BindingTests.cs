@@ -11,7 +11,7 @@ public class BindingTests
     static LuaManager NewLua()
     {
         StandIn.Reset();
-        LuaManager m = TestLua.Register();
+        LuaManager m = TestWorld.Lua();
         m.gameObject.AddComponent<Engine>();
         return m;
     }

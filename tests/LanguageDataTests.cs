@@ -13,7 +13,7 @@ public class LanguageDataTests
     {
         StandIn.Reset();
         LanguageData.mLanguageData = new Dictionary<string, string>();
-        LuaManager lua = TestLua.Register();
+        LuaManager lua = TestWorld.Lua();
         Directory.CreateDirectory(GameConsts.PersistentDataPath + "xml");
         File.WriteAllText(GameConsts.PersistentDataPath + "xml/languagedata.ab", "TextAsset LanguageData\n"
             + "hello,Hi\\nthere\r\nempty,\r\nno comma\r\nhello,again\r\nlf,one\nlf2,two\r\ncut,a,b\r\n");

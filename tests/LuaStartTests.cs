@@ -13,7 +13,7 @@ namespace Game.Tests
         static LuaManager Lua()
         {
             StandIn.Reset();
-            return TestLua.Register();
+            return TestWorld.Lua();
         }
 
         static string ErrorLog(Action run)

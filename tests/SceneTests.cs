@@ -298,7 +298,7 @@ namespace Game.Tests
             Assert.Same(main, mgr.MainCamera);
             Assert.Same(ui, mgr.UICamera);
 
-            var lua = TestLua.Register("shakes = 0 function onShake() shakes = shakes + 1 end");
+            var lua = TestWorld.Lua("shakes = 0 function onShake() shakes = shakes + 1 end");
             var shake = main.gameObject.AddComponent<CameraShake>();
             Assert.False(shake.enabled);
             main.transform.localPosition = new Vector3(1, 2, 3);
@@ -330,7 +330,7 @@ namespace Game.Tests
             main.transform.position = new Vector3(0, 0, -10);
             var box = new GameObject("box");
             box.AddComponent<BoxCollider>();
-            var lua = TestLua.Register("InputEvent = {} function InputEvent.LeftMouseDownNotUI(hit) InputEvent.hit = hit end "
+            var lua = TestWorld.Lua("InputEvent = {} function InputEvent.LeftMouseDownNotUI(hit) InputEvent.hit = hit end "
                 + "function InputEvent.KeyboardDown(key) InputEvent.key = key end");
             new GameObject("input").AddComponent<com.game.InputEventHandler>();
 

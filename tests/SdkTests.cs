@@ -57,12 +57,7 @@ namespace Game.Tests
             foreach (string channel in new[] { "10101", "105" })
             {
                 Fresh(RuntimePlatform.Android, channel);
-                GameObject ui = new GameObject("UIRoot");
-                ui.AddComponent<UIRoot>();
-                new GameObject("Container_Main").transform.parent = ui.transform;
-                GameObject cam = new GameObject("Main Camera");
-                cam.AddComponent<Camera>();
-                cam.tag = "MainCamera";
+                TestWorld.Scene();
                 GameObject app = new GameObject("AppStart");
                 app.transform.parent = new GameObject("Root").transform;
                 app.AddComponent<AppStart>();
@@ -174,7 +169,7 @@ namespace Game.Tests
         public void J23_LoginCallbacks_ReachLuaLoginCtrl()
         {
             Fresh(RuntimePlatform.Android);
-            LuaManager lua = TestLua.Register(@"LoginCtrl = {}
+            LuaManager lua = TestWorld.Lua(@"LoginCtrl = {}
                 function LoginCtrl.ReqVerify(a, t, e, l) verified = a .. '|' .. t .. '|' .. e .. '|' .. l end
                 function LoginCtrl.OnReturnLogin() returned = (returned or 0) + 1 end");
             SDKCallback cb = new GameObject("cb").AddComponent<SDKCallback>();
@@ -306,7 +301,7 @@ namespace Game.Tests
             TalkingDataMgr.OnBegin("m1");
             TalkingDataMgr.OnCompleted("m1");
             TalkingDataMgr.OnFailed("m2", "dead");
-            LuaManager lua = TestLua.Register("evt = {level = 3, name = 'boss'}");
+            LuaManager lua = TestWorld.Lua("evt = {level = 3, name = 'boss'}");
             TalkingDataMgr.OnEvent("kill", (LuaTable)lua.lua["evt"]);
             TalkingDataMgr.OnEvent("plain", null);
             Assert.Equal(new[] { "OnChargeRequest(o1,gem,6,USD,60,PT)", "OnChargeRequest(o2,gem,6,CNY,60,PT)",
@@ -318,7 +313,7 @@ namespace Game.Tests
         public void J26_Share_AsksShareSdkAndReportsSuccessToLua()
         {
             Fresh(RuntimePlatform.Android);
-            LuaManager lua = TestLua.Register("ShareCtrl = {} function ShareCtrl.ShareSucces(go) shared = go count = (count or 0) + 1 end");
+            LuaManager lua = TestWorld.Lua("ShareCtrl = {} function ShareCtrl.ShareSucces(go) shared = go count = (count or 0) + 1 end");
             GameObject go = new GameObject("share");
             ShareSDK sdk = go.AddComponent<ShareSDK>();
             ShareMgr mgr = go.AddComponent<ShareMgr>();

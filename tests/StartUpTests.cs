@@ -108,12 +108,7 @@ namespace Game.Tests
             DebugConsts.LanguageVersion = (int)DebugConsts.LanguageType.Simplified;
             DebugConsts.StaServerUrl = DebugConsts.UpdateUrl = string.Empty;
             ServerCfg.intranetUpdateUrl = ServerCfg.apkFroceUpdateUrl = ServerCfg.apkFroceUpdateTips = string.Empty;
-            GameObject root = new GameObject("UIRoot");
-            root.AddComponent<UIRoot>();
-            new GameObject("Container_Main").transform.parent = root.transform;
-            GameObject cam = new GameObject("Main Camera");
-            cam.AddComponent<Camera>();
-            cam.tag = "MainCamera";
+            TestWorld.Scene();
             if (staServerUrl != null)
                 PlayerPrefs.SetString("staServerUrl", staServerUrl);
         }
