@@ -126,15 +126,7 @@ return H";
                 {
                     foreach (string part in name.Substring(0, dot).Split('.'))
                     {
-                        L.PushString(part);
-                        if (L.RawGet(-2) != LuaType.Table)
-                        {
-                            L.Pop(1);
-                            L.NewTable();
-                            L.PushString(part);
-                            L.PushCopy(-2);
-                            L.RawSet(-4);
-                        }
+                        PushSubTable(part);
                         L.Remove(-2);
                     }
                 }
@@ -175,6 +167,12 @@ return H";
                 L.PushGlobalTable();
                 return;
             }
+            PushSubTable(name);
+        }
+
+        // Pushes the field name of the table on top, made a new table when it is none.
+        void PushSubTable(string name)
+        {
             L.PushString(name);
             if (L.RawGet(-2) != LuaType.Table)
             {
