@@ -6,7 +6,8 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    // Reads the whole file at once; a yielded WWW waits one frame like any other object.
+    public class WWW
     {
         public WWW(string url)
         {
@@ -29,11 +30,6 @@ namespace UnityEngine
         public bool isDone
         {
             get { return true; }
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !isDone; }
         }
     }
 
