@@ -85,8 +85,10 @@ static class Program
             Console.WriteLine("(nothing to touch at " + path + ")");
             return;
         }
+        UIInput input = target.GetComponent<UIInput>();
         if (eq < 0) UICamera.Notify(target.gameObject, "OnClick", null);
-        else target.GetComponent<UIInput>().value = tap.Substring(eq + 1);
+        else if (input == null) Console.WriteLine("(no input field at " + path + ")");
+        else input.value = tap.Substring(eq + 1);
     }
 
     // The text of each active UILabel and of each GUILayout box of the last frame.

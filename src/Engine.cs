@@ -42,31 +42,23 @@ public class Engine : MonoBehaviour
         yield return StartCoroutine(ServerCfg.Request());
         DebugConsts.UpdateUrl = ServerCfg.intranetUpdateUrl;
 
-        bool done = false;
-        System.Action end = delegate { done = true; };
-
-        AddStep<AssetBunldDecryption>().Callback = end;
-        while (!done)
-        {
-            yield return null;
-        }
-
-        done = false;
-        AddStep<ClientUpdate>().Callback = end;
-        while (!done)
-        {
-            yield return null;
-        }
-
-        done = false;
-        AddStep<ConfigUpdate>().Callback = end;
-        while (!done)
-        {
-            yield return null;
-        }
+        yield return Step(end => AddStep<AssetBunldDecryption>().Callback = end);
+        yield return Step(end => AddStep<ClientUpdate>().Callback = end);
+        yield return Step(end => AddStep<ConfigUpdate>().Callback = end);
 
         ConfigUpdate.Instance.DoLuaFiles();
         AppFacade.Instance.GetManager<LuaManager>("LuaScriptMgr").StartMain();
+    }
+
+    // 开始一步（add 把结束回调交给它），等到它回调
+    IEnumerator Step(System.Action<System.Action> add)
+    {
+        bool done = false;
+        add(delegate { done = true; });
+        while (!done)
+        {
+            yield return null;
+        }
     }
 
     // 重试时先移除上一次的组件，新组件的 Awake 才会设置 Instance 和 view

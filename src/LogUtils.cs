@@ -9,7 +9,7 @@ public class LogUtils
     {
         if (DebugConsts.PrintLog)
         {
-            Debug.Log(message);
+            Debug.Log(tag + message);
         }
     }
 }

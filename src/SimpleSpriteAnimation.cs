@@ -38,8 +38,10 @@ public class SimpleSpriteAnimation : MonoBehaviour
 		}
 		else
 		{
-			_renderer.sharedMaterials[matIndex] = new Material(_renderer.sharedMaterials[matIndex]);
-			mat = _renderer.sharedMaterials[matIndex];
+			Material[] mats = _renderer.sharedMaterials;
+			mats[matIndex] = new Material(mats[matIndex]);
+			_renderer.sharedMaterials = mats;
+			mat = mats[matIndex];
 		}
 
 		if(mat == null)

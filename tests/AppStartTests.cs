@@ -28,5 +28,11 @@ public class AppStartTests
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(30, Application.targetFrameRate);
         Assert.Null(app.GetComponent<AppStart>());
+
+        // The quit destroys everything: TalkingDataMgr ends its session.
+        TalkingDataGA.calls.Clear();
+        Application.Quit();
+        StandIn.Run(1);
+        Assert.Equal(new[] { "OnEnd()" }, TalkingDataGA.calls);
     }
 }

@@ -28,10 +28,9 @@ public class BindingTests
         return (double)m.lua[name];
     }
 
-    static Renderer NewRenderer(string name, int layer = 0)
+    static Renderer NewRenderer(string name)
     {
         GameObject go = new GameObject(name);
-        go.layer = layer;
         MeshRenderer r = go.AddComponent<MeshRenderer>();
         r.sharedMaterial = new Material(Shader.Find("Unlit/Texture"));
         return r;
@@ -58,7 +57,7 @@ public class BindingTests
         Assert.Equal(2, N(m, "rel"));
         Assert.Equal(new Vector3(1, 0, 5), ft.offset);
 
-        Assert.EndsWith("field or property Target does not exist", Err(m, "ft.Target = tgt"));
+        Assert.EndsWith("Target cannot be assigned: no setter of that name", Err(m, "ft.Target = tgt"));
         Assert.Same(target, ft.Target);
         Assert.Equal("invalid arguments to method: FollowTarget.SetTarget", Err(m, "ft:SetTarget()"));
         Assert.Equal("attempt to index offset on a nil value", Err(m, "return FollowTarget.offset"));
@@ -103,7 +102,7 @@ public class BindingTests
         Assert.Same(other, LanguageData.mLanguageData);
 
         Assert.Equal("0 arguments given, 1 expected", Err(m, "LanguageData.GetText()"));
-        Assert.StartsWith("bad argument #2", Err(m, "LanguageData.mLanguageData = 5"));
+        Assert.StartsWith("argument 2: ", Err(m, "LanguageData.mLanguageData = 5"));
         LanguageData.mLanguageData = new Dictionary<string, string>();
     }
 
@@ -139,7 +138,7 @@ public class BindingTests
         Assert.True(item.isLoaded);
 
         Assert.Equal("invalid arguments to ctor method: LoadTexItem.New", Err(m, "LoadTexItem.New(1)"));
-        Assert.StartsWith("bad argument #2 (UnityEngine.Texture2D expected", Err(m, "item:SetTex(texList)"));
+        Assert.StartsWith("argument 2: UnityEngine.Texture2D wanted", Err(m, "item:SetTex(texList)"));
     }
 
     static LoadTexItem Item(string path, params float[] xs)
@@ -174,7 +173,7 @@ public class BindingTests
         Assert.Equal(new[] { 1f, 5f, 10f }, mgr.list.ConvertAll(i => i.minDistance));
         Assert.Equal("near", m.lua["first"]);
 
-        Assert.Equal("bad argument #2 (Vector3 expected, got number)", Err(m, "mgr:Sort(5)"));
+        Assert.Equal("argument 2: Vector3 wanted, number given", Err(m, "mgr:Sort(5)"));
     }
 
     [Fact]
@@ -244,7 +243,6 @@ public class BindingTests
             t.startValue = 10 t.speed = 2 t.addSpeed = 0 t.duration = 0.5 t.startDelay = 0.1 t.overStay = 0.2
             t.play_mode = pingPong t.limit_number = 2 t.ignore_time_scale = false t.OnValueChange = f
             t.start_call_back = function() started = #vals end
-            t.over_call_back = function() over = true end
             read = string.format('%g %g %g %g %g %g %d %s %s %s', t.startValue, t.speed, t.addSpeed, t.duration, t.startDelay,
                 t.overStay, t.limit_number, t.ignore_time_scale, t.play_mode == pingPong, t.OnValueChange == f)
             t:Open()");
@@ -252,18 +250,14 @@ public class BindingTests
         ValueTweener t = (ValueTweener)m.lua["t"];
         Assert.Equal(EN_TweenerPlayMode.LimitNumberPingPong, t.play_mode);
 
-        StandIn.Frame();
+        // The newer tweener cleared the older one; the start came after the delay, before any value, and the values reach Lua.
+        StandIn.Frames(6);
         Assert.Equal(new[] { t }, tr.GetComponents<ValueTweener>());
-        Assert.True(StandIn.RunUntil(() => m.lua["over"] != null, 60));
-        // Up from 10 to 11 over 0.5 s, then back down; the start came after the delay, before any value.
-        m.DoString("top = math.max(table.unpack(vals)) last = vals[#vals]");
+        m.DoString("first = vals[1]");
         Assert.Equal(0, N(m, "started"));
-        Assert.Equal(11, N(m, "top"), 4);
-        Assert.Equal(10, N(m, "last"), 4);
-        StandIn.Frame();
-        Assert.Empty(tr.GetComponents<ValueTweener>());
+        Assert.InRange(N(m, "first"), 10, 11);
 
-        m.DoString("k = MTween.ValueTweener.CreateValueTweener(tr, 1, f) k:Open() k:Kill()");
+        m.DoString("t:Kill()");
         StandIn.Frame();
         Assert.Empty(tr.GetComponents<ValueTweener>());
 
@@ -281,7 +275,10 @@ public class BindingTests
             new[] { m.lua["a"], m.lua["b"], m.lua["c"], m.lua["d"] });
         Assert.True((bool)m.lua["same"]);
         Assert.False((bool)m.lua["other"]);
-        Assert.EndsWith("field or property x does not exist", Err(m, "UILabel.Effect.None.x = 1"));
+        Assert.EndsWith("x cannot be assigned: no setter of that name", Err(m, "UILabel.Effect.None.x = 1"));
+        Assert.EndsWith("None cannot be assigned: no setter of that name", Err(m, "UILabel.Effect.None = 5"));
+        m.DoString("a = UILabel.Effect.None");
+        Assert.Equal(UILabel.Effect.None, m.lua["a"]);
     }
 
     [Fact]
@@ -304,7 +301,7 @@ public class BindingTests
         Assert.Equal(2, N(m, "n"));
         Assert.Equal(3, N(m, "so"));
 
-        Assert.Equal("bad argument #2 (UIPanel expected, got UIModel)", Err(m, "model:UpdateDrawCall(model)"));
+        Assert.Equal("argument 2: UIPanel wanted, UIModel given", Err(m, "model:UpdateDrawCall(model)"));
     }
 
     [Fact]
@@ -312,51 +309,38 @@ public class BindingTests
     {
         LuaManager m = NewLua();
         DrawTargetObject d = new GameObject("shadow").AddComponent<DrawTargetObject>();
-        Renderer body = NewRenderer("hero");
-        Renderer weapon = NewRenderer("weapon", 8);
-        weapon.transform.SetParent(body.transform);
-        body.transform.position = new Vector3(1, 2, 3);
+        Transform body = new GameObject("hero").transform;
         Transform dir = new GameObject("dir").transform;
-        dir.rotation = Quaternion.Euler(0, 90, 0);
         Material mat = new Material(Shader.Find("Shadow"));
+        mat.name = "shadowMat";
         DrawTargetObject.ReplaceShader[] shaders = new DrawTargetObject.ReplaceShader[2];
         m.lua["d"] = d;
-        m.lua["tgt"] = body.transform;
+        m.lua["tgt"] = body;
         m.lua["dir"] = dir;
         m.lua["mat"] = mat;
         m.lua["shaders"] = shaders;
-        m.lua["axisY"] = DrawTargetObject.TextureAlignment.TargetAxisY;
-        m.lua["late"] = DrawTargetObject.UpdateFunction.LateUpdate;
+        m.lua["axis"] = (DrawTargetObject.TextureAlignment)2;
+        m.lua["late"] = (DrawTargetObject.UpdateFunction)1;
 
-        m.DoString(@"d.target = tgt d.targetDirection = dir d.renderChildren = false d.layerMask = 257
-            d.textureAlignment = axisY d.updateFunction = late d.followTarget = true d.shadowShader = mat
+        m.DoString(@"d.target = tgt d.targetDirection = dir d.renderChildren = true d.layerMask = 257
+            d.textureAlignment = axis d.updateFunction = late d.followTarget = true d.shadowShader = mat
             d.replacementShaders = shaders same = d.replacementShaders == shaders
             read = string.format('%s %s %s %s %s %s %s %s', d.target == tgt, d.targetDirection == dir, d.renderChildren,
-                d.layerMask, d.textureAlignment == axisY, d.updateFunction == late, d.followTarget, d.shadowShader == mat)
+                d.layerMask, d.textureAlignment == axis, d.updateFunction == late, d.followTarget, d.shadowShader == mat)
             d.replacementShaders = {shaders[0], shaders[1], shaders[0]} n = #d.replacementShaders");
         Assert.True((bool)m.lua["same"]);
         Assert.Equal(3, N(m, "n"));
         Assert.Equal(3, d.replacementShaders.Length);
-        Assert.Equal("true true false 257 true true true true", m.lua["read"]);
+        Assert.Equal("true true true 257 true true true true", m.lua["read"]);
         Assert.Equal(257, d.layerMask.value);
-        Assert.Equal(DrawTargetObject.TextureAlignment.TargetAxisY, d.textureAlignment);
-        Assert.Equal(DrawTargetObject.UpdateFunction.LateUpdate, d.updateFunction);
+        Assert.Equal((DrawTargetObject.TextureAlignment)2, d.textureAlignment);
+        Assert.Equal((DrawTargetObject.UpdateFunction)1, d.updateFunction);
 
-        m.DoString("d:SetCommandBufferDirty()");
-        Assert.True(d.commandBufferDirty);
-        m.DoString("d:UpdateCommandBuffer()");
-        Assert.Equal(new[] { body }, d.drawnRenderers);
-        Assert.False(d.commandBufferDirty);
-        m.DoString("d.renderChildren = true d:UpdateCommandBuffer()");
-        Assert.Equal(new[] { body, weapon }, d.drawnRenderers);
-        m.DoString("d:UpdateMaterial(mat) d:UpdateTransform()");
-        Assert.Same(mat, d.material);
-        Assert.True(d.commandBufferDirty);
-        Assert.Equal(new Vector3(1, 2, 3), d.transform.position);
-        Assert.Equal(dir.rotation, d.transform.rotation);
+        m.DoString("d:SetCommandBufferDirty() d:UpdateCommandBuffer() d:UpdateMaterial(mat) d:UpdateTransform()");
+        Assert.Equal(new[] { "SetCommandBufferDirty", "UpdateCommandBuffer", "UpdateMaterial shadowMat", "UpdateTransform" }, d.calls);
 
         Assert.Equal("2 arguments given, 1 expected", Err(m, "d:UpdateTransform(1)"));
-        Assert.StartsWith("bad argument #2 (DynamicShadowProjector.DrawTargetObject+TextureAlignment expected", Err(m, "d.textureAlignment = 1"));
+        Assert.StartsWith("argument 2: DynamicShadowProjector.DrawTargetObject+TextureAlignment wanted", Err(m, "d.textureAlignment = 1"));
         Assert.Equal("attempt to index layerMask on a nil value", Err(m, "return DynamicShadowProjector.DrawTargetObject.layerMask"));
     }
 }

@@ -18,23 +18,16 @@ public class LanguageDataTests
         File.WriteAllText(GameConsts.PersistentDataPath + "xml/languagedata.ab", "TextAsset LanguageData\n"
             + "hello,Hi\\nthere\r\nempty,\r\nno comma\r\nhello,again\r\nlf,one\nlf2,two\r\ncut,a,b\r\n");
 
-        TextWriter console = Console.Error;
-        StringWriter log = new StringWriter();
-        Console.SetError(log);
-        try
+        string log = TestWorld.ErrorLog(() =>
         {
             lua.DoString("LanguageData.LoadLanguageCsv()");
             Assert.True(StandIn.RunUntil(() => LanguageData.mLanguageData.Count > 0, 10));
-        }
-        finally
-        {
-            Console.SetError(console);
-        }
+        });
 
         // CRLF separates lines; a comma-less line is skipped; the first of two same keys stays and the second is logged.
         Assert.Equal(new[] { "hello", "empty", "lf", "cut" }, LanguageData.mLanguageData.Keys);
         Assert.Equal("Hi\\nthere", LanguageData.mLanguageData["hello"]);
-        Assert.Contains("已经有:hello 的翻译", log.ToString());
+        Assert.Contains("已经有:hello 的翻译", log);
         Assert.Equal("one\nlf2", LanguageData.mLanguageData["lf"]);
         Assert.Equal("a", LanguageData.mLanguageData["cut"]);
 

@@ -16,22 +16,6 @@ namespace Game.Tests
             return TestWorld.Lua();
         }
 
-        static string ErrorLog(Action run)
-        {
-            TextWriter old = Console.Error;
-            StringWriter log = new StringWriter();
-            Console.SetError(log);
-            try
-            {
-                run();
-            }
-            finally
-            {
-                Console.SetError(old);
-            }
-            return log.ToString();
-        }
-
         static string WriteLua(string name, string text)
         {
             string path = GameConsts.PersistentDataPath + "lua/" + name;
@@ -92,7 +76,7 @@ namespace Game.Tests
             object[] result = new object[0];
             WriteLua("Main.lua", "function Main( started = true");
 
-            string log = ErrorLog(() =>
+            string log = TestWorld.ErrorLog(() =>
             {
                 result = Util.CallMethod("M", "bad");
                 mgr.StartMain();
@@ -104,22 +88,16 @@ namespace Game.Tests
             Assert.Null(mgr.lua["started"]);
         }
 
-        // DoDESFile keeps what an encrypted config returns as TableConfig[name]; a broken one is logged and the rest stay.
+        // A broken encrypted config is logged and leaves no TableConfig entry (the config-update test reads good ones).
         [Fact]
-        public void DoDESFileKeepsConfigTablesAndLogsBrokenOnes()
+        public void DoDESFileLogsBrokenConfigs()
         {
             LuaManager mgr = Lua();
-            string good = WriteLua("sta_item.lua", ConfigUpdate.EncryptDES("return { sword = { atk = 12 } }", ConfigUpdate.EncryptKey));
             string bad = WriteLua("sta_skill.lua", ConfigUpdate.EncryptDES("return {", ConfigUpdate.EncryptKey));
             mgr.DoString("TableConfig = {}");
 
-            string log = ErrorLog(() =>
-            {
-                mgr.DoDESFile("item", good);
-                mgr.DoDESFile("skill", bad);
-            });
+            string log = TestWorld.ErrorLog(() => mgr.DoDESFile("skill", bad));
 
-            Assert.Equal(12.0, mgr.lua.DoString("return TableConfig.item.sword.atk")[0]);
             Assert.Null(mgr.lua.DoString("return TableConfig.skill")[0]);
             Assert.Contains("skill", log);
         }

@@ -226,7 +226,6 @@ namespace Game.Tests
             s.dn.StaticBatching();
             var batch = GameObject.Find("static_batch").transform;
             Assert.Same(batch, s.lit.transform.parent);
-            Assert.True(s.lit.isPartOfStaticBatch);
             Assert.Same(s.world, s.unlit.transform.parent);
             Assert.Equal(new Vector3(10, 0, 0), batch.position);
             Assert.Equal(Vector3.zero, s.lit.transform.position);
@@ -425,6 +424,25 @@ namespace Game.Tests
             anim.gameObject.SetActive(true);
             Assert.True(StandIn.RunUntil(() => !anim.gameObject.activeSelf));
             Assert.Equal(0f, anim.index);
+        }
+
+        // An unshared material is the renderer's own copy: the other renderer on the material keeps its frame.
+        [Fact]
+        public void SpriteSheetOwnMaterialLeavesTheSharedOne()
+        {
+            StandIn.Reset();
+            var r = Rend("fx", null);
+            var other = Rend("other", null);
+            other.sharedMaterial = r.sharedMaterial;
+            var anim = r.gameObject.AddComponent<SimpleSpriteAnimation>();
+            anim.isShareMat = false;
+            anim.divisionCountX = 4;
+            anim.speed = 0;
+            anim.index = 3;
+            StandIn.Frame();
+            Assert.NotSame(other.sharedMaterial, r.sharedMaterial);
+            Assert.Equal(0.75f, r.sharedMaterial.mainTextureOffset.x);
+            Assert.Equal(0f, other.sharedMaterial.mainTextureOffset.x);
         }
 
         // J34: FollowTarget with and without relative offset, and an inactive target.

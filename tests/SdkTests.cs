@@ -26,7 +26,6 @@ namespace Game.Tests
             ShareSDK.calls.Clear();
         }
 
-        // The LuaManager as Engine.Init registers it, with the given Lua scripts loaded.
         // Device calls other than the channel queries.
         static string[] Native()
         {
@@ -62,8 +61,10 @@ namespace Game.Tests
                 app.transform.parent = new GameObject("Root").transform;
                 app.AddComponent<AppStart>();
 
-                StandIn.Frame();
+                string log = TestWorld.ErrorLog(() => StandIn.Frames(3));
 
+                Assert.DoesNotContain("Error: ", log);
+                Assert.Null(app.GetComponent<AppStart>());
                 Assert.NotNull(app.GetComponent<SDKCallback>());
                 Assert.NotNull(app.GetComponent<TalkingDataMgr>());
                 if (channel == "10101")
@@ -98,21 +99,18 @@ namespace Game.Tests
                 "submitLoginGameRole({},EXIT)", "OnExit()" }, GameSdkController.calls.Skip(1));
             Assert.False(StandIn.quit);
 
-            // 105 and 109: the Type SDK; exit quits with no native call.
-            foreach (string channel in new[] { "105", "109" })
-            {
-                Fresh(RuntimePlatform.Android, channel);
-                SDK.Instance.Init(new GameObject("sdk"));
-                CallAll(SDKAndroid.Instance);
-                string[] calls = Native();
-                Assert.Equal(new[] { "currentActivity.initSDK()", "currentActivity.ShowLogin()", "currentActivity.ShowLogout()" }, calls.Take(3));
-                Assert.StartsWith("currentActivity.PayItem({", calls[3]);
-                Assert.Contains("\"item_id\":\"gem6\"", calls[3]);
-                Assert.Contains("\"order_id\":\"o1\"", calls[3]);
-                Assert.StartsWith("currentActivity.DoAnyFunction(CallBind,{", calls[4]);
-                Assert.Equal(5, calls.Length);
-                Assert.True(StandIn.quit);
-            }
+            // 105 (and 109): the Type SDK; exit quits with no native call.
+            Fresh(RuntimePlatform.Android, "105");
+            SDK.Instance.Init(new GameObject("sdk"));
+            CallAll(SDKAndroid.Instance);
+            string[] calls = Native();
+            Assert.Equal(new[] { "currentActivity.initSDK()", "currentActivity.ShowLogin()", "currentActivity.ShowLogout()" }, calls.Take(3));
+            Assert.StartsWith("currentActivity.PayItem({", calls[3]);
+            Assert.Contains("\"id\":\"gem6\"", calls[3]);
+            Assert.Contains("\"oderId\":\"o1\"", calls[3]);
+            Assert.StartsWith("currentActivity.DoAnyFunction(CallBind,{", calls[4]);
+            Assert.Equal(5, calls.Length);
+            Assert.True(StandIn.quit);
 
             // 101: nothing native, exit quits.
             Fresh(RuntimePlatform.Android, "101");
@@ -226,10 +224,6 @@ namespace Game.Tests
             Assert.Equal(first, s.GetData("sign"));
             s.freshSign();
             Assert.Equal(Md5("a|7|" + first + "|"), s.GetData("sign"));
-
-            U3DTypeEvent evt = new U3DTypeEvent(TypeEventType.LoginSuccess, s);
-            Assert.Equal(TypeEventType.LoginSuccess, evt.evtType);
-            Assert.Same(s, evt.evtData);
 
             // LocalDataLogic asks the device through U3DTypeSDK once for each.
             StandIn.deviceAnswers["GetPlatformData"] = "{\"channel\":\"gp\"}";

@@ -98,13 +98,18 @@ namespace Game.Tests
         static string Persistent { get { return GameConsts.PersistentDataPath; } }
         static string Shipped(string rel) { return Path.Combine(Repo, "src", "StreamingAssets", "Windows", rel); }
 
-        // A fresh process: the stand-in's world, the views' singletons and the static settings.
+        // A fresh process: the stand-in's world, the views' singletons, the static settings and the
+        // file paths ClientUpdate and ConfigUpdate take for this platform when first used.
         static void Fresh(string staServerUrl)
         {
             StandIn.dataPath = null;
             StandIn.Reset();
             foreach (Type t in new[] { typeof(StartGameView), typeof(StartAniView) })
                 t.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Static;
+            typeof(ClientUpdate).GetField("outFile", hidden).SetValue(null, Persistent + "files.txt");
+            ClientUpdate.outVerFile = Persistent + "version.txt";
+            typeof(ConfigUpdate).GetField("outFile", hidden).SetValue(null, Persistent + UrlHelp.GetConfigUrl("md5list.txt"));
             DebugConsts.LanguageVersion = (int)DebugConsts.LanguageType.Simplified;
             DebugConsts.StaServerUrl = DebugConsts.UpdateUrl = string.Empty;
             ServerCfg.intranetUpdateUrl = ServerCfg.apkFroceUpdateUrl = ServerCfg.apkFroceUpdateTips = string.Empty;

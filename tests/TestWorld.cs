@@ -1,7 +1,9 @@
+using System;
+using System.IO;
 using LuaFramework;
 using UnityEngine;
 
-// Shared setup: the scene the host builds, and the Lua manager registered as Engine registers it.
+// Shared setup: the scene the host builds, the Lua manager registered as Engine registers it, and the log of a run.
 static class TestWorld
 {
     // UIRoot/Container_Main, the UI camera on the NGUI layer and the Main Camera; gives { main, ui }.
@@ -29,5 +31,22 @@ static class TestWorld
         if (chunk != null)
             mgr.DoString(chunk);
         return mgr;
+    }
+
+    // What the run writes to the console's error stream, where Debug logs.
+    internal static string ErrorLog(Action run)
+    {
+        TextWriter old = Console.Error;
+        StringWriter log = new StringWriter();
+        Console.SetError(log);
+        try
+        {
+            run();
+        }
+        finally
+        {
+            Console.SetError(old);
+        }
+        return log.ToString();
     }
 }

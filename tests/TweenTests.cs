@@ -130,7 +130,6 @@ namespace Game.Tests
             Assert.Equal(n + 5, vals.Count);
 
             tw.Kill();
-            StandIn.Frames(1);
             n = vals.Count;
             StandIn.Frames(10);
             Assert.Equal(n, vals.Count);

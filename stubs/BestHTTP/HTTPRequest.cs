@@ -11,7 +11,7 @@ namespace BestHTTP
 
     public class HTTPRequest : IEnumerator
     {
-        static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { ConnectTimeout = TimeSpan.FromSeconds(20) }) { Timeout = TimeSpan.FromSeconds(60) };
+        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
         readonly OnRequestFinishedDelegate callback;
 

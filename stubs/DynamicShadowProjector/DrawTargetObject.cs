@@ -1,4 +1,5 @@
-// Stands in for the Dynamic Shadow Projector plug-in's DrawTargetObject (draws a target's renderers into a shadow).
+// Stands in for the Dynamic Shadow Projector plug-in's DrawTargetObject, a renderer plug-in: a plain stand-in that
+// keeps the fields its binding reads and writes, and records each method call in calls.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -6,59 +7,40 @@ namespace DynamicShadowProjector
 {
     public class DrawTargetObject : MonoBehaviour
     {
-        public enum TextureAlignment { None, TargetAxisX, TargetAxisY, TargetAxisZ }
-        public enum UpdateFunction { OnPreCull, LateUpdate, UpdateTransform }
+        public enum TextureAlignment { }
+        public enum UpdateFunction { }
         public struct ReplaceShader { }
 
         public Transform target;
         public Transform targetDirection;
-        public bool renderChildren = true;
-        public LayerMask layerMask = -1;
+        public bool renderChildren;
+        public LayerMask layerMask;
         public TextureAlignment textureAlignment;
         public UpdateFunction updateFunction;
-        public bool followTarget = true;
+        public bool followTarget;
         public Material shadowShader;
         public ReplaceShader[] replacementShaders;
 
-        public bool commandBufferDirty;
-        public List<Renderer> drawnRenderers = new List<Renderer>();
-        public Material material;
+        public List<string> calls = new List<string>();
 
         public void SetCommandBufferDirty()
         {
-            commandBufferDirty = true;
+            calls.Add("SetCommandBufferDirty");
         }
 
         public void UpdateCommandBuffer()
         {
-            drawnRenderers.Clear();
-            Renderer[] renderers = renderChildren ? target.GetComponentsInChildren<Renderer>() : target.GetComponents<Renderer>();
-            foreach (Renderer r in renderers)
-            {
-                if ((layerMask.value & (1 << r.gameObject.layer)) != 0)
-                {
-                    drawnRenderers.Add(r);
-                }
-            }
-            commandBufferDirty = false;
+            calls.Add("UpdateCommandBuffer");
         }
 
         public void UpdateMaterial(Material mat)
         {
-            material = mat;
-            commandBufferDirty = true;
+            calls.Add("UpdateMaterial " + mat.name);
         }
 
         public void UpdateTransform()
         {
-            if (followTarget)
-            {
-                transform.position = target.position;
-            }
-            if (targetDirection != null)
-            {
-                transform.rotation = targetDirection.rotation;
-            }
+            calls.Add("UpdateTransform");
         }
     }
 }

@@ -21,7 +21,7 @@ namespace LuaInterface
 
     public static class Debugger
     {
-        public static bool useLog = true;
+        public static bool useLog;
 
         public static void Log(string format, params object[] args)
         {

@@ -13,7 +13,7 @@ namespace LuaInterface
         // Lua side of the classes. A C# function comes back from the trampoline as (true, results...) or
         // (false, message); wrap turns the second into a Lua error, so C# never raises one itself.
         const string Boot = @"
-local rawget, rawset, setmetatable, error, tostring = rawget, rawset, setmetatable, error, tostring
+local rawget, setmetatable, error, tostring = rawget, setmetatable, error, tostring
 local G, S, B, H = {}, {}, {}, {}
 local function chk(ok, ...)
   if ok then return ... end
@@ -45,13 +45,10 @@ function H.class(c)
   end
   c.__newindex = function(o, k, v)
     local s = set(c, k)
-    if not s then error('field or property ' .. tostring(k) .. ' does not exist', 2) end
+    if not s then error(tostring(k) .. ' cannot be assigned: no setter of that name', 2) end
     s(o, v)
   end
-  return setmetatable(c, {__index = c.__index, __newindex = function(t, k, v)
-    local s = set(c, k)
-    if s then s(t, v) else rawset(t, k, v) end
-  end})
+  return setmetatable(c, {__index = c.__index, __newindex = c.__newindex})
 end
 function H.var(c, k, g, s) G[c][k] = g S[c][k] = s end
 function H.base(c, b) B[c] = b end
@@ -138,7 +135,7 @@ return H";
         }
 
         // Runs a chunk; gives back what it returns. A Lua error comes out as LuaException.
-        public object[] DoString(string chunk, string chunkName = "LuaState.DoString")
+        public object[] DoString(string chunk, string chunkName = "chunk")
         {
             Lua l = L;
             int top = l.GetTop();
@@ -390,7 +387,7 @@ return H";
             }
             if (l.PCall(nargs, -1, 0) != LuaStatus.OK)
             {
-                string msg = l.ToString(-1, false) ?? "error object is not a string";
+                string msg = l.ToString(-1, false) ?? "Lua error without a message";
                 l.SetTop(top);
                 throw new LuaException(msg);
             }

@@ -161,7 +161,7 @@ namespace LuaInterface
             Lua l = LuaDLL.S(L);
             object o = l.Type(pos) == LuaType.UserData ? ToObject(L, pos) : null;
             string got = o != null ? o.GetType().FullName : l.TypeName(pos);
-            return new LuaException(string.Format("bad argument #{0} ({1} expected, got {2})", pos, expected, got));
+            return new LuaException(string.Format("argument {0}: {1} wanted, {2} given", pos, expected, got));
         }
 
         // The runtime's default __eq: Equals of the two objects.
@@ -184,10 +184,6 @@ namespace LuaInterface
             else if (l.Type(2) == LuaType.String && o is IDictionary && ((IDictionary)o).Contains(l.ToString(2, false)))
             {
                 PushAny(L, ((IDictionary)o)[l.ToString(2, false)]);
-            }
-            else if (l.Type(2) == LuaType.String && o is ICollection && (l.ToString(2, false) == "Count" || l.ToString(2, false) == "Length"))
-            {
-                l.PushInteger(((ICollection)o).Count);
             }
             else
             {

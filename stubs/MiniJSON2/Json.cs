@@ -1,6 +1,6 @@
 // Stands in for MiniJSON2's Json (dictionaries, lists, strings, numbers, bools), handing on to System.Text.Json.
+using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 
@@ -22,7 +22,7 @@ namespace MiniJSON2
             {
                 using (JsonDocument doc = JsonDocument.Parse(json))
                 {
-                    return Convert(doc.RootElement);
+                    return Convert(doc.RootElement, () => new Dictionary<string, object>(), () => new List<object>());
                 }
             }
             catch (JsonException)
@@ -31,14 +31,21 @@ namespace MiniJSON2
             }
         }
 
-        static object Convert(JsonElement e)
+        // The value of a JSON element, objects and arrays made by newObject and newArray; SimpleJson uses it too.
+        internal static object Convert(JsonElement e, Func<IDictionary<string, object>> newObject, Func<IList<object>> newArray)
         {
             switch (e.ValueKind)
             {
                 case JsonValueKind.Object:
-                    return e.EnumerateObject().ToDictionary(p => p.Name, p => Convert(p.Value));
+                    IDictionary<string, object> obj = newObject();
+                    foreach (JsonProperty p in e.EnumerateObject())
+                        obj[p.Name] = Convert(p.Value, newObject, newArray);
+                    return obj;
                 case JsonValueKind.Array:
-                    return e.EnumerateArray().Select(Convert).ToList();
+                    IList<object> arr = newArray();
+                    foreach (JsonElement v in e.EnumerateArray())
+                        arr.Add(Convert(v, newObject, newArray));
+                    return arr;
                 case JsonValueKind.String:
                     return e.GetString();
                 case JsonValueKind.Number:

@@ -56,17 +56,17 @@ public class EventDelegate
 {
     public delegate void Callback();
 
-    Callback mCallback;
+    Callback callback;
 
     public EventDelegate(Callback call)
     {
-        mCallback = call;
+        callback = call;
     }
 
     public static void Execute(List<EventDelegate> list)
     {
         for (int i = 0; i < list.Count; i++)
-            list[i].mCallback();
+            list[i].callback();
     }
 }
 
@@ -103,7 +103,7 @@ public class UIPopupList : MonoBehaviour
     public List<string> items = new List<string>();
     public string value;
 
-    Dictionary<string, object> mData = new Dictionary<string, object>();
+    Dictionary<string, object> itemData = new Dictionary<string, object>();
 
     // The data of the selected item.
     public object data
@@ -111,14 +111,14 @@ public class UIPopupList : MonoBehaviour
         get
         {
             object d;
-            return value != null && items.Contains(value) && mData.TryGetValue(value, out d) ? d : null;
+            return value != null && items.Contains(value) && itemData.TryGetValue(value, out d) ? d : null;
         }
     }
 
     public void AddItem(string text, object data)
     {
         items.Add(text);
-        mData[text] = data;
+        itemData[text] = data;
     }
 }
 

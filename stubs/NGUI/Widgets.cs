@@ -7,7 +7,7 @@ public class UIRoot : MonoBehaviour
     const float manualHeight = 640f;
 
     public bool fitWidth;
-    public bool fitHeight = true;
+    public bool fitHeight;
 
     // The root is scaled so that the UI camera (orthographic size 1) shows the design size fitted as the flags ask:
     // width only, height only, both (the whole design is visible) or neither (the screen is filled).
@@ -33,7 +33,6 @@ public class UIWidget : MonoBehaviour
     public AnchorPoint bottomAnchor = new AnchorPoint();
     public int width = 100;
     public int height = 100;
-    public float alpha = 1f;
 
     // Each edge sits at the same edge of the parent's widget (or of the screen) plus its absolute offset;
     // the widget is centred on its local position.
@@ -83,12 +82,12 @@ public class UIPanel : MonoBehaviour
 
 public class UIProgressBar : MonoBehaviour
 {
-    float mValue = 1f;
+    float current = 1f;
 
     public float value
     {
-        get { return mValue; }
-        set { mValue = Mathf.Clamp01(value); }
+        get { return current; }
+        set { current = Mathf.Clamp01(value); }
     }
 }
 
@@ -96,13 +95,11 @@ public class UISlider : UIProgressBar
 {
 }
 
-// Plays only when asked (ResetToBeginning, PlayForward), fading the alpha of the widget on its object from `from`
-// to `to` over `duration` seconds of scaled time, then disables itself.
+// Plays only when asked (ResetToBeginning, PlayForward) for `duration` seconds of scaled time, then disables itself;
+// the fade is drawing, which nothing here does.
 public class TweenAlpha : MonoBehaviour
 {
-    public float from = 0f;
-    public float to = 1f;
-    public float duration = 1f;
+    public float duration;
 
     float factor;
     bool playing;
@@ -111,7 +108,6 @@ public class TweenAlpha : MonoBehaviour
     {
         factor = 0f;
         playing = false;
-        Sample();
     }
 
     public void PlayForward()
@@ -125,18 +121,10 @@ public class TweenAlpha : MonoBehaviour
         if (!playing)
             return;
         factor = duration > 0f ? Mathf.Min(1f, factor + Time.deltaTime / duration) : 1f;
-        Sample();
         if (factor >= 1f)
         {
             playing = false;
             enabled = false;
         }
-    }
-
-    void Sample()
-    {
-        UIWidget widget = GetComponent<UIWidget>();
-        if (widget != null)
-            widget.alpha = from + (to - from) * factor;
     }
 }

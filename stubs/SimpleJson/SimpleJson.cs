@@ -26,40 +26,13 @@ namespace SimpleJson
         {
             using (JsonDocument doc = JsonDocument.Parse(json))
             {
-                return Convert(doc.RootElement);
+                return MiniJSON2.Json.Convert(doc.RootElement, () => new JsonObject(), () => new JsonArray());
             }
         }
 
         public static T DeserializeObject<T>(string json)
         {
             return JsonSerializer.Deserialize<T>(json, options);
-        }
-
-        static object Convert(JsonElement e)
-        {
-            switch (e.ValueKind)
-            {
-                case JsonValueKind.Object:
-                    JsonObject obj = new JsonObject();
-                    foreach (JsonProperty p in e.EnumerateObject())
-                        obj[p.Name] = Convert(p.Value);
-                    return obj;
-                case JsonValueKind.Array:
-                    JsonArray arr = new JsonArray();
-                    foreach (JsonElement v in e.EnumerateArray())
-                        arr.Add(Convert(v));
-                    return arr;
-                case JsonValueKind.String:
-                    return e.GetString();
-                case JsonValueKind.Number:
-                    return e.TryGetInt64(out long l) ? (object)l : e.GetDouble();
-                case JsonValueKind.True:
-                    return true;
-                case JsonValueKind.False:
-                    return false;
-                default:
-                    return null;
-            }
         }
     }
 }

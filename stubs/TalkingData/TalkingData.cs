@@ -1,4 +1,4 @@
-// Stands in for the TalkingData game analytics SDK: each report is recorded in TalkingDataGA.calls.
+// Stands in for the TalkingData game analytics SDK: each report is recorded in TalkingDataGA.calls and logged.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -9,6 +9,7 @@ public static class TalkingDataGA
     internal static void Record(string call, params object[] args)
     {
         calls.Add(call + "(" + string.Join(",", args) + ")");
+        UnityEngine.Debug.Log("TalkingData: " + calls[calls.Count - 1]);
     }
 
     public static void OnStart(string appId, string channelId) { Record("OnStart", appId, channelId); }

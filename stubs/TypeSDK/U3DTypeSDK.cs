@@ -25,10 +25,10 @@ public class U3DTypeSDK
     public void ActionPayCurrentOrder(PayParam param)
     {
         U3DTypeBaseData data = new U3DTypeBaseData();
-        data.SetData("item_id", param.id);
+        data.SetData("id", param.id);
         data.SetData("price", param.price.ToString(CultureInfo.InvariantCulture));
-        data.SetData("order_id", param.oderId);
-        data.SetData("extra", param.extendInfo);
+        data.SetData("oderId", param.oderId);
+        data.SetData("extendInfo", param.extendInfo);
         bonjour.PayItem(data);
     }
 

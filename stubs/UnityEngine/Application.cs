@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Application, Screen and SleepTimeout.
+// Stands in for UnityEngine.Application and Screen.
 namespace UnityEngine
 {
     public static class Application
@@ -28,7 +28,7 @@ namespace UnityEngine
             get { return StandIn.temporaryCachePath; }
         }
 
-        public static int targetFrameRate { get; set; } = 30;
+        public static int targetFrameRate { get; set; } = -1;
 
         public static bool runInBackground { get; set; }
 
@@ -55,12 +55,6 @@ namespace UnityEngine
             get { return StandIn.screenHeight; }
         }
 
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-    }
-
-    public static class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
+        public static int sleepTimeout { get; set; }
     }
 }

@@ -12,15 +12,11 @@ namespace UnityEngine
         public WWW(string url)
         {
             string path = url.StartsWith("file://") ? url.Substring(7) : url;
-            if (!File.Exists(path))
-                error = "Couldn't open file " + path;
-            else
+            if (File.Exists(path))
                 bytes = File.ReadAllBytes(path);
         }
 
         public byte[] bytes { get; } = new byte[0];
-
-        public string error { get; }
 
         public string text
         {

@@ -1,6 +1,4 @@
 // Stands in for UnityEngine.Camera: plain perspective/orthographic projection from the transform and Screen size.
-using System;
-
 namespace UnityEngine
 {
     public class Camera : Behaviour
@@ -9,10 +7,9 @@ namespace UnityEngine
         public float depth;
         public int cullingMask = -1;
         public bool orthographic;
-        public float orthographicSize = 5;
-        public float fieldOfView = 60;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000;
+        public float orthographicSize = 1;
+        public float nearClipPlane = 0.1f;
+        public float farClipPlane = 100;
 
         // The first enabled camera tagged "MainCamera".
         public static Camera main
@@ -41,10 +38,10 @@ namespace UnityEngine
             }
         }
 
-        // Half the view's height and width at distance d along forward.
+        // Half the view's height at distance d along forward; a perspective view here is 90 degrees high.
         float HalfHeight(float d)
         {
-            return orthographic ? orthographicSize : d * (float)Math.Tan(fieldOfView * Math.PI / 360.0);
+            return orthographic ? orthographicSize : d;
         }
 
         // Pixels from the bottom-left; z is the distance along the camera's forward.

@@ -22,7 +22,7 @@ namespace UnityEngine
 
         static void Write(string kind, object message)
         {
-            Console.Error.WriteLine(kind + (message == null ? "Null" : message.ToString()));
+            Console.Error.WriteLine(kind + (message == null ? "null" : message.ToString()));
         }
 
         public static void DrawLine(Vector3 start, Vector3 end, Color color)

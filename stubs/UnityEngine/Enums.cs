@@ -1,33 +1,32 @@
-// Stands in for UnityEngine's enums Space, RuntimePlatform, KeyCode, TouchPhase and the Touch struct (Unity's values).
+// Stands in for UnityEngine's enums Space, RuntimePlatform, KeyCode, TouchPhase and the Touch struct.
 namespace UnityEngine
 {
     public enum Space
     {
-        World = 0,
-        Self = 1
+        World,
+        Self
     }
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxEditor = 16
+        OSXEditor,
+        WindowsPlayer,
+        WindowsEditor,
+        IPhonePlayer,
+        Android
     }
 
     public enum KeyCode
     {
-        None = 0,
-        Space = 32
+        None,
+        Space
     }
 
     public enum TouchPhase
     {
-        Began = 0,
-        Moved = 1,
-        Ended = 3
+        Began,
+        Moved,
+        Ended
     }
 
     public struct Touch

@@ -11,7 +11,7 @@ namespace UnityEngine
         bool active = true;
         Transform tr;
 
-        public GameObject() : this("New Game Object")
+        public GameObject() : this("GameObject")
         {
         }
 
@@ -35,7 +35,7 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public string tag { get; set; } = "Untagged";
+        public string tag { get; set; } = "";
 
         public bool activeSelf
         {
@@ -180,7 +180,6 @@ namespace UnityEngine
         {
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject root = Copy(original, null, map);
-            root.name = original.name + "(Clone)";
             foreach (KeyValuePair<Object, Object> pair in map)
             {
                 if (pair.Key is Component c && !(c is Transform))

@@ -31,9 +31,9 @@ namespace UnityEngine
 
     public enum EventType
     {
-        KeyDown = 4,
-        Repaint = 7,
-        Layout = 8
+        KeyDown,
+        Repaint,
+        Layout
     }
 
     public sealed class Event

@@ -5,14 +5,12 @@ namespace UnityEngine.Rendering
 {
     public enum AmbientMode
     {
-        Skybox = 0,
-        Custom = 4
+        Custom
     }
 
     public enum DefaultReflectionMode
     {
-        Skybox = 0,
-        Custom = 1
+        Custom
     }
 
     // The ambient light probe; the game only passes it on, nothing reads its coefficients.
@@ -42,23 +40,19 @@ namespace UnityEngine
     {
         public static AmbientMode ambientMode;
         public static Color ambientLight;
-        public static float ambientIntensity = 1;
+        public static float ambientIntensity;
         public static SphericalHarmonicsL2 ambientProbe;
         public static DefaultReflectionMode defaultReflectionMode;
-        public static int defaultReflectionResolution = 128;
-        public static int reflectionBounces = 1;
-        public static float reflectionIntensity = 1;
+        public static int defaultReflectionResolution;
+        public static int reflectionBounces;
+        public static float reflectionIntensity;
     }
 
     public static class StaticBatchingUtility
     {
-        // Marks the mesh renderers under the root as batched together.
+        // Batching is drawing work: nothing here draws, so nothing changes.
         public static void Combine(GameObject staticBatchRoot)
         {
-            foreach (MeshRenderer r in staticBatchRoot.GetComponentsInChildren<MeshRenderer>())
-            {
-                r.isPartOfStaticBatch = true;
-            }
         }
     }
 }

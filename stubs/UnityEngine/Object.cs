@@ -37,7 +37,7 @@ namespace UnityEngine
 
         public override string ToString()
         {
-            return name + " (" + GetType().FullName + ")";
+            return GetType().Name + " " + name;
         }
 
         public static implicit operator bool(Object o)
@@ -93,7 +93,6 @@ namespace UnityEngine
             Object clone = (Object)original.MemberwiseClone();
             clone.id = ++nextId;
             clone.destroyPending = false;
-            clone.name = original.name + "(Clone)";
             StandIn.objects.Add(clone);
             return clone;
         }

@@ -75,14 +75,14 @@ namespace UnityEngine
             return hits.Length > 0;
         }
 
-        // Nearest first; a collider on the "Ignore Raycast" layer is never hit.
+        // Nearest first.
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance)
         {
             List<RaycastHit> hits = new List<RaycastHit>();
             foreach (BoxCollider box in StandIn.Active<BoxCollider>())
             {
                 float d;
-                if (box.gameObject.layer != 2 && box.Intersect(ray, out d) && d <= maxDistance)
+                if (box.Intersect(ray, out d) && d <= maxDistance)
                 {
                     hits.Add(new RaycastHit { point = ray.GetPoint(d), distance = d, collider = box });
                 }

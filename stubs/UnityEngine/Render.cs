@@ -11,8 +11,6 @@ namespace UnityEngine
         public Vector4 lightmapScaleOffset = new Vector4(1, 1, 0, 0);
         public int sortingOrder;
 
-        public bool isPartOfStaticBatch { get; internal set; }
-
         public Material sharedMaterial
         {
             get { return materials.Length > 0 ? materials[0] : null; }

@@ -47,21 +47,15 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (GameObject go in gameObjects.ToArray())
-            {
-                if (go.transform.parent == null)
-                    go.DestroyNow();
-            }
-            foreach (Object o in objects.ToArray())
-                o.DestroyNow();
+            DestroyAll();
             coroutines.Clear();
             time = 0;
             deltaTime = 0;
             frameCount = 0;
             Time.timeScale = 1;
-            Application.targetFrameRate = 30;
+            Application.targetFrameRate = -1;
             Application.runInBackground = false;
-            Screen.sleepTimeout = SleepTimeout.SystemSetting;
+            Screen.sleepTimeout = 0;
             mousePosition = Vector3.zero;
             foreach (var list in new[] { buttons, lastButtons, buttonsDown })
                 list.Clear();
@@ -78,7 +72,6 @@ namespace UnityEngine
             screenWidth = 1136;
             screenHeight = 640;
             layers.Clear();
-            SetLayer(0, "Default");
             SetLayer(8, "NGUI");
             SetLayer(9, "Glow11");
             if (dataPath == null)
@@ -86,6 +79,18 @@ namespace UnityEngine
             persistentDataPath = Fresh(Path.Combine(tempRoot, "persistent"));
             temporaryCachePath = Fresh(Path.Combine(tempRoot, "cache"));
             PlayerPrefs.Load();
+        }
+
+        // What a player's quit does: every object is destroyed, so OnDestroy runs.
+        static void DestroyAll()
+        {
+            foreach (GameObject go in gameObjects.ToArray())
+            {
+                if (go.transform.parent == null)
+                    go.DestroyNow();
+            }
+            foreach (Object o in objects.ToArray())
+                o.DestroyNow();
         }
 
         static string Fresh(string dir)
@@ -170,6 +175,12 @@ namespace UnityEngine
                     co.Step();
             }
             Send(all, "LateUpdate");
+            // Destroyed after the update loop, before OnGUI and the end-of-frame coroutines.
+            foreach (Object o in objects.ToArray())
+            {
+                if (o.destroyPending && !o.destroyed)
+                    o.DestroyNow();
+            }
 
             guiBoxes.Clear();
             List<Event> events = new List<Event>();
@@ -188,11 +199,6 @@ namespace UnityEngine
             {
                 if (co.waitEndOfFrame && !co.done)
                     co.Step();
-            }
-            foreach (Object o in objects.ToArray())
-            {
-                if (o.destroyPending && !o.destroyed)
-                    o.DestroyNow();
             }
         }
 
@@ -222,7 +228,7 @@ namespace UnityEngine
             return done();
         }
 
-        // Real-time frames; eachFrame runs before each one (the host's taps and screen).
+        // Real-time frames until Quit or the time is up, then the quit; eachFrame runs before each frame (the host's taps and screen).
         public static void Run(double seconds, Action eachFrame = null)
         {
             Stopwatch watch = Stopwatch.StartNew();
@@ -237,6 +243,7 @@ namespace UnityEngine
                 if (wait > 0)
                     Thread.Sleep(TimeSpan.FromSeconds(wait));
             }
+            DestroyAll();
         }
     }
 }
