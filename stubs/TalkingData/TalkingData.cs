@@ -8,8 +8,9 @@ public static class TalkingDataGA
 
     internal static void Record(string call, params object[] args)
     {
-        calls.Add(call + "(" + string.Join(",", args) + ")");
-        UnityEngine.Debug.Log("TalkingData: " + calls[calls.Count - 1]);
+        string line = call + "(" + string.Join(",", args) + ")";
+        calls.Add(line);
+        UnityEngine.Debug.Log("TalkingData: " + line);
     }
 
     public static void OnStart(string appId, string channelId) { Record("OnStart", appId, channelId); }
