@@ -423,7 +423,7 @@ public class ClientUpdate : MonoBehaviour {
   
 			return true;
 		}
-        else if (request.State == HTTPRequestStates.Error || request.State == HTTPRequestStates.TimedOut || request.State == HTTPRequestStates.ConnectionTimedOut)
+        else if (request.State == HTTPRequestStates.Error || request.State == HTTPRequestStates.TimedOut || request.State == HTTPRequestStates.ConnectionTimedOut || (request.Response != null && !request.Response.IsSuccess))
         {
             switch (DebugConsts.LanguageVersion)
             {
@@ -451,7 +451,7 @@ public class ClientUpdate : MonoBehaviour {
 		{
 			FileStream fs = new FileStream(file, FileMode.Open);
 			StreamReader sr = new StreamReader(fs); 
-			ver = sr.ReadLine().Split(new char[] { ',' });
+			ver = sr.ReadLine()?.Split(new char[] { ',' });
  			sr.Close();
 			fs.Close();
 		}

@@ -101,7 +101,7 @@ public class ConfigUpdate:MonoBehaviour
                 }
             }));
         }
-        while (!copeyFinish)
+        while (!copeyFinish && copyTotaNum > 0)
             yield return null;
 
         yield return new WaitForEndOfFrame();
@@ -333,7 +333,7 @@ public class ConfigUpdate:MonoBehaviour
             view.SetText("地址不存在：" + request.Uri.ToString().Replace(DebugConsts.UpdateUrl, string.Empty));
             return true;
         }
-        else if (request.State == BestHTTP.HTTPRequestStates.Error || request.State == BestHTTP.HTTPRequestStates.TimedOut || request.State == BestHTTP.HTTPRequestStates.ConnectionTimedOut)
+        else if (request.State == BestHTTP.HTTPRequestStates.Error || request.State == BestHTTP.HTTPRequestStates.TimedOut || request.State == BestHTTP.HTTPRequestStates.ConnectionTimedOut || (request.Response != null && !request.Response.IsSuccess))
         {
             switch (DebugConsts.LanguageVersion)
             {

@@ -40,7 +40,9 @@ public class Engine : MonoBehaviour
         yield return StartCoroutine(StartGameView.Instance.EnterNext());
 
         yield return StartCoroutine(ServerCfg.Request());
-        DebugConsts.UpdateUrl = ServerCfg.intranetUpdateUrl;
+        // 不用静态配置服务器时，更新地址保持 DebugConsts 里设的值
+        if (DebugConsts.isUseStaServer)
+            DebugConsts.UpdateUrl = ServerCfg.intranetUpdateUrl;
 
         yield return Step(end => AddStep<AssetBunldDecryption>().Callback = end);
         yield return Step(end => AddStep<ClientUpdate>().Callback = end);

@@ -95,7 +95,7 @@ public class NGUIJoystick : MonoBehaviour
                         {
                             AnchorRocker();
                         }
-                        Drag(cur_press_pos - (Vector3)uiCamera.WorldToScreenPoint(rockerTr.position));
+                        Drag((cur_press_pos - (Vector3)uiCamera.WorldToScreenPoint(rockerTr.position)) * Size_UI.x / Screen.width);
                     }
                 }
             }
@@ -110,7 +110,7 @@ public class NGUIJoystick : MonoBehaviour
                         cur_press_pos = touch_pos;
                         finger_id = touch.fingerId;
                         AnchorRocker();
-                        Drag(cur_press_pos - (Vector3)uiCamera.WorldToScreenPoint(rockerTr.position));
+                        Drag((cur_press_pos - (Vector3)uiCamera.WorldToScreenPoint(rockerTr.position)) * Size_UI.x / Screen.width);
                     }
                 }
             }

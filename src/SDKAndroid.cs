@@ -199,17 +199,13 @@ public class SDKAndroid : SDKSuper
                 return GameSdkController.getInstance().GetHasExitFun();
             case "105":
             case "109":
-                base.GetHasExitFun();
-                break;
+                return base.GetHasExitFun();
             case "101":
             case "10101":
-                base.GetHasExitFun();
-                break;
+                return base.GetHasExitFun();
             default:
-                base.GetHasExitFun();
-                break;
+                return base.GetHasExitFun();
         }
-        return false;
     }
 
     /// <summary>

@@ -172,7 +172,7 @@ public class SDKIOS : SDKSuper
     }
 
     /// <summary>
-    /// Results from the base calls are thrown away, so this always returns false.
+    /// Channel "103" has no exit dialog; the others answer as the base does.
     /// </summary>
     public override bool GetHasExitFun()
     {
@@ -181,17 +181,13 @@ public class SDKIOS : SDKSuper
             case "103":
                 return false;
             case "105":
-                base.GetHasExitFun();
-                break;
+                return base.GetHasExitFun();
             case "101":
             case "10101":
-                base.GetHasExitFun();
-                break;
+                return base.GetHasExitFun();
             default:
-                base.GetHasExitFun();
-                break;
+                return base.GetHasExitFun();
         }
-        return false;
     }
 
     /// <summary>

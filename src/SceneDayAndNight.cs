@@ -459,6 +459,10 @@ public class SceneDayAndNight : MonoBehaviour
     public void ReleaseLightMap(DayAndNightType _type)
     {
         var tempData = GetDNData(_type);
+        if (tempData == null)
+        {
+            return;
+        }
         // Textures are unloaded, but the entries stay in the list.
         foreach (var item in tempData.lightMapList)
         {

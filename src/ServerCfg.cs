@@ -28,7 +28,7 @@ public class ServerCfg
         }
       
 		if (!DebugConsts.isUseStaServer)
-			yield return null;
+			yield break;
         HTTPRequest request = new HTTPRequest(new Uri(DebugConsts.StaServerUrl + "/config.json"), HTTPMethods.Get, (req, resp) =>
         {
             

@@ -115,5 +115,10 @@ public class StartAniView
     public void Unload()
     {
         UnityEngine.Object.Destroy(go);
+        for (int i = 0; i < assets.Count; ++i)
+            (assets[i] as AssetBundle).Unload(true);
+        for (int i = 0; i < textures.Count; ++i)
+            Resources.UnloadAsset(textures[i]);
+        textures.Clear();
     }
 }

@@ -50,6 +50,8 @@ public class StartGameView
 
     public void InitGui()
     {
+        for (int i = 0; i < assets.Count; ++i)
+            (assets[i] as AssetBundle).Unload(false);
         assets = new List<UnityEngine.Object>();
 
         string urlAtlas = MassLoader.Instance.getAssetBundleLoaderPath("ui/atlas/common_v2/atlas_common_v2") + "ui/atlas/common_v2/atlas_common_v2.ab";
@@ -151,7 +153,7 @@ public class StartGameView
 
         yield return LoadLocalCfg();
 
-        if (cfgData == null) yield break;
+        if (cfgData.Count == 0) yield break;
 
         Dictionary<string, string> dataList = cfgData["serverurlList"] as Dictionary<string, string>;
         serverList.items.Clear();
@@ -168,7 +170,7 @@ public class StartGameView
     {
         string path = GameConsts.StreamingAssetsUrl + "config.txt";
         WWW www = new WWW(path);
-        yield return null;
+        yield return www;
         string jsonTxt = string.Empty;
         if (www.isDone)
         {

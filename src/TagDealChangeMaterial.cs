@@ -30,7 +30,7 @@ public class TagDealChangeMaterial : BaseTagDeal
                             // The renderer may have been destroyed before the load finishes.
                             if (render != null)
                             {
-                                render.sharedMaterial.mainTexture = p.asset as Texture2D;
+                                dayMat.mainTexture = p.asset as Texture2D;
                             }
                         }, false, true, null, false, 200);
                     }
@@ -43,7 +43,7 @@ public class TagDealChangeMaterial : BaseTagDeal
                         {
                             if (render != null)
                             {
-                                render.sharedMaterial.mainTexture = p.asset as Texture2D;
+                                nightMat.mainTexture = p.asset as Texture2D;
                             }
                         }, false, true, null, false, 200);
                     }

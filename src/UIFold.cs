@@ -85,6 +85,7 @@ public class UIFold : MonoBehaviour {
 		target_proportion = 1;
 		stayTime = this.delayTime;
 		isPlay = true;
+		frameTime = Time.realtimeSinceStartup;
 	}
 
 	public void SetCallBack(Action mCallback)
@@ -97,6 +98,7 @@ public class UIFold : MonoBehaviour {
 		target_proportion = 0; 
 		stayTime = this.delayTime;
 		isPlay = true;
+		frameTime = Time.realtimeSinceStartup;
 	}
 
 	//重新覆盖缩放效果
@@ -142,6 +144,7 @@ public class UIFold : MonoBehaviour {
 
 		isPlay = true;
 		stayTime = this.delayTime;
+		frameTime = Time.realtimeSinceStartup;
 	}
 
 	private void FordFinish()

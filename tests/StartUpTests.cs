@@ -16,6 +16,7 @@ namespace Game.Tests
         public readonly string Root = Path.Combine(Path.GetTempPath(), "upd_" + Guid.NewGuid().ToString("N"));
         public readonly string Url;
         public readonly List<string> Asked = new List<string>();
+        public readonly Dictionary<string, int> Status = new Dictionary<string, int>();
         readonly HttpListener listener = new HttpListener();
 
         public FileServer(int port = 0)
@@ -45,7 +46,11 @@ namespace Game.Tests
                 string rel = Uri.UnescapeDataString(ctx.Request.Url.AbsolutePath).TrimStart('/');
                 lock (Asked) Asked.Add(rel);
                 string file = Path.Combine(Root, rel);
-                if (File.Exists(file))
+                if (Status.TryGetValue(rel, out int status))
+                {
+                    ctx.Response.StatusCode = status;
+                }
+                else if (File.Exists(file))
                 {
                     byte[] b = File.ReadAllBytes(file);
                     ctx.Response.ContentLength64 = b.Length;
@@ -244,6 +249,7 @@ namespace Game.Tests
             StandIn.Frames(10);
             Assert.True(ani != null);
             Until(() => ani == null, 10);
+            Assert.DoesNotContain(Resources.FindObjectsOfTypeAll<AssetBundle>(), b => b.name == "startani.ab");
         }
 
         [Fact]
@@ -258,6 +264,24 @@ namespace Game.Tests
                 Assert.Equal("tips {0}", ServerCfg.apkFroceUpdateTips);
                 Assert.Equal(server.Url + "/upd", ServerCfg.intranetUpdateUrl);
                 Assert.Equal(server.Url + "/upd", DebugConsts.UpdateUrl);
+            }
+        }
+
+        [Fact]
+        public void J5_StaticServerOff_NotAsked_UpdateUrlKept()
+        {
+            using (FileServer server = new FileServer().WithShippedContent())
+            {
+                Boot(server.Url, () => { DebugConsts.isUseStaServer = false; DebugConsts.UpdateUrl = server.Url; });
+                try
+                {
+                    Until(() => server.WasAsked("version.txt"));
+                    Assert.False(server.WasAsked("config.json"));
+                }
+                finally
+                {
+                    DebugConsts.isUseStaServer = true;
+                }
             }
         }
 
@@ -360,6 +384,18 @@ namespace Game.Tests
                 Assert.Equal("网络错误，请检查网络连接", Label("ui_pbBar/ui_text"));
                 Assert.Equal("网络错误，是否重试？", Label("download/ui_tipsContent"));
             }
+            // A server error is no file: nothing is written, the version stays and a retry is offered.
+            using (FileServer server = new FileServer().WithShippedContent())
+            {
+                server.Status["lua/Main.lua"] = 500;
+                Boot(server.Url);
+                Until(Prompt);
+                Tap("download/ok");
+                Until(() => Label("download/ui_tipsContent") == "网络错误，是否重试？");
+                Assert.Equal("网络错误，请检查网络连接", Label("ui_pbBar/ui_text"));
+                Assert.False(File.Exists(Persistent + "lua/Main.lua"));
+                Assert.Equal(File.ReadAllText(Shipped("version.txt")), File.ReadAllText(Persistent + "version.txt"));
+            }
         }
 
         [Fact]
@@ -413,6 +449,16 @@ namespace Game.Tests
                 Assert.Equal("配置更新完成", Label("ui_pbBar/ui_text"));
                 Assert.Equal(new[] { "item" }, ConfigUpdate.Instance.configLuaFiles.Keys);
                 Assert.Equal("钻石", Lua("TableConfig.item[2].name"));
+            }
+            // A server error on a table keeps the copied one and its list, and offers a retry.
+            using (FileServer server = new FileServer().WithShippedContent())
+            {
+                server.Put("version.txt", File.ReadAllText(Shipped("version.txt")));
+                server.Status["config/sta_item.lua"] = 403;
+                Boot(server.Url);
+                Until(Prompt);
+                Assert.Equal(File.ReadAllText(Shipped("config/sta_item.lua")), File.ReadAllText(Persistent + "config/sta_item.lua"));
+                Assert.Equal(File.ReadAllText(Shipped("config/md5list.txt")), File.ReadAllText(Persistent + "config/md5list.txt"));
             }
         }
 

@@ -123,6 +123,14 @@ public class UiTests
         StandIn.Frames(20);
         Assert.Equal(10, sprite.leftAnchor.absolute);
         Assert.Equal(2, calls);
+
+        // Unscaled time counts from FoldOpen, so the delay holds however long the fold stood still.
+        fold.ignoreTimeScale = true;
+        fold.delayTime = 0.3f;
+        System.Threading.Thread.Sleep(400);
+        fold.FoldOpen();
+        StandIn.Frame();
+        Assert.Equal(10, sprite.leftAnchor.absolute);
     }
 
     static UIWidget ShiftedWidget(IPXAdaptation.AnchorType type)

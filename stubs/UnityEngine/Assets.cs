@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.WWW (local files only), AssetBundle (the stand-in's text format; the word "inactive" on a line makes that object inactive), TextAsset and Resources.
+// Stands in for UnityEngine.WWW (local files only), AssetBundle (the stand-in's text format; the word "inactive" on a line makes that object inactive; one load of a content at a time), TextAsset and Resources.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -47,6 +47,7 @@ namespace UnityEngine
     public sealed class AssetBundle : Object
     {
         Object asset;
+        string id;
 
         public static AssetBundle LoadFromFile(string path)
         {
@@ -63,8 +64,15 @@ namespace UnityEngine
                 Debug.LogError("Not a bundle file: " + path);
                 return null;
             }
+            // As Unity does, a bundle whose content is still loaded is not loaded again until unloaded.
+            if (StandIn.objects.Exists(o => o is AssetBundle b && b.id == head[0] + " " + head[1]))
+            {
+                Debug.LogError("Bundle already loaded: " + path);
+                return null;
+            }
             byte[] rest = eol < 0 ? new byte[0] : data[(eol + 1)..];
             AssetBundle bundle = new AssetBundle();
+            bundle.id = head[0] + " " + head[1];
             bundle.name = Path.GetFileName(path);
             if (head[0] == "TextAsset")
                 bundle.asset = new TextAsset(rest);
