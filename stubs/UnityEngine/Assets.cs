@@ -65,14 +65,15 @@ namespace UnityEngine
                 return null;
             }
             // As Unity does, a bundle whose content is still loaded is not loaded again until unloaded.
-            if (StandIn.objects.Exists(o => o is AssetBundle b && b.id == head[0] + " " + head[1]))
+            string id = head[0] + " " + head[1];
+            if (StandIn.objects.Exists(o => o is AssetBundle b && b.id == id))
             {
                 Debug.LogError("Bundle already loaded: " + path);
                 return null;
             }
             byte[] rest = eol < 0 ? new byte[0] : data[(eol + 1)..];
             AssetBundle bundle = new AssetBundle();
-            bundle.id = head[0] + " " + head[1];
+            bundle.id = id;
             bundle.name = Path.GetFileName(path);
             if (head[0] == "TextAsset")
                 bundle.asset = new TextAsset(rest);
