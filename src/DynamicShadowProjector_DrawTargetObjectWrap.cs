@@ -44,45 +44,40 @@ public class DynamicShadowProjector_DrawTargetObjectWrap
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int SetCommandBufferDirty(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 1);
 			DynamicShadowProjector.DrawTargetObject drawTargetObject = (DynamicShadowProjector.DrawTargetObject)ToLua.CheckObject<DynamicShadowProjector.DrawTargetObject>(L, 1);
 			drawTargetObject.SetCommandBufferDirty();
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
 			// A thrown exception becomes a Lua error raised by toluaL_exception, so the Lua caller
 			// sees a failed call and no return values.
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int UpdateCommandBuffer(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 1);
 			DynamicShadowProjector.DrawTargetObject drawTargetObject = (DynamicShadowProjector.DrawTargetObject)ToLua.CheckObject<DynamicShadowProjector.DrawTargetObject>(L, 1);
 			drawTargetObject.UpdateCommandBuffer();
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int UpdateMaterial(IntPtr L)
 	{
-		int result;
 		try
 		{
 			// UpdateMaterial needs exactly two stack values: the component itself (self) and the
@@ -93,37 +88,33 @@ public class DynamicShadowProjector_DrawTargetObjectWrap
 			// value passes through as null into UpdateMaterial.
 			Material mat = (Material)ToLua.CheckObject<Material>(L, 2);
 			drawTargetObject.UpdateMaterial(mat);
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int UpdateTransform(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 1);
 			DynamicShadowProjector.DrawTargetObject drawTargetObject = (DynamicShadowProjector.DrawTargetObject)ToLua.CheckObject<DynamicShadowProjector.DrawTargetObject>(L, 1);
 			drawTargetObject.UpdateTransform();
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int op_Equality(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 2);
@@ -133,13 +124,12 @@ public class DynamicShadowProjector_DrawTargetObjectWrap
 			UnityEngine.Object y = (UnityEngine.Object)ToLua.ToObject(L, 2);
 			bool b = x == y;
 			LuaDLL.lua_pushboolean(L, b);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, null);
+			return LuaDLL.toluaL_exception(L, e, null);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
@@ -149,7 +139,6 @@ public class DynamicShadowProjector_DrawTargetObjectWrap
 		// obj is null, the "attempt to index ... on a nil value" message is reported instead of
 		// the raw exception.
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
@@ -160,60 +149,54 @@ public class DynamicShadowProjector_DrawTargetObjectWrap
 			// The cast to UnityEngine.Object selects the Push overload that maps null or destroyed
 			// objects to nil.
 			ToLua.Push(L, (UnityEngine.Object)target);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index target on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index target on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_targetDirection(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			DynamicShadowProjector.DrawTargetObject drawTargetObject = (DynamicShadowProjector.DrawTargetObject)obj;
 			Transform targetDirection = drawTargetObject.targetDirection;
 			ToLua.Push(L, (UnityEngine.Object)targetDirection);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index targetDirection on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index targetDirection on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_renderChildren(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			DynamicShadowProjector.DrawTargetObject drawTargetObject = (DynamicShadowProjector.DrawTargetObject)obj;
 			bool renderChildren = drawTargetObject.renderChildren;
 			LuaDLL.lua_pushboolean(L, renderChildren);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index renderChildren on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index renderChildren on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_layerMask(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
@@ -222,20 +205,18 @@ public class DynamicShadowProjector_DrawTargetObjectWrap
 			// The layer mask goes to Lua as a plain integer bitmask, and set_layerMask reads it
 			// back the same way. For example, layers 0 and 8 become 257.
 			ToLua.PushLayerMask(L, layerMask);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index layerMask on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index layerMask on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_textureAlignment(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
@@ -244,80 +225,72 @@ public class DynamicShadowProjector_DrawTargetObjectWrap
 			// Enums are pushed as boxed enum userdata, not as numbers, so Lua compares them
 			// against the enum table values.
 			ToLua.Push(L, (Enum)textureAlignment);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index textureAlignment on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index textureAlignment on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_updateFunction(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			DynamicShadowProjector.DrawTargetObject drawTargetObject = (DynamicShadowProjector.DrawTargetObject)obj;
 			DynamicShadowProjector.DrawTargetObject.UpdateFunction updateFunction = drawTargetObject.updateFunction;
 			ToLua.Push(L, (Enum)updateFunction);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index updateFunction on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index updateFunction on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_followTarget(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			DynamicShadowProjector.DrawTargetObject drawTargetObject = (DynamicShadowProjector.DrawTargetObject)obj;
 			bool followTarget = drawTargetObject.followTarget;
 			LuaDLL.lua_pushboolean(L, followTarget);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index followTarget on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index followTarget on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_shadowShader(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			DynamicShadowProjector.DrawTargetObject drawTargetObject = (DynamicShadowProjector.DrawTargetObject)obj;
 			Material shadowShader = drawTargetObject.shadowShader;
 			ToLua.Push(L, (UnityEngine.Object)shadowShader);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index shadowShader on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index shadowShader on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_replacementShaders(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
@@ -327,20 +300,18 @@ public class DynamicShadowProjector_DrawTargetObjectWrap
 			// are value types, so changing an element read in Lua may not change the stored entry;
 			// assign a whole array through the setter instead.
 			ToLua.Push(L, (Array)replacementShaders);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index replacementShaders on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index replacementShaders on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_target(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
@@ -348,40 +319,36 @@ public class DynamicShadowProjector_DrawTargetObjectWrap
 			// CheckObject rejects values of a different type. Assigning nil clears the target.
 			Transform target = (Transform)ToLua.CheckObject<Transform>(L, 2);
 			drawTargetObject.target = target;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index target on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index target on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_targetDirection(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			DynamicShadowProjector.DrawTargetObject drawTargetObject = (DynamicShadowProjector.DrawTargetObject)obj;
 			Transform targetDirection = (Transform)ToLua.CheckObject<Transform>(L, 2);
 			drawTargetObject.targetDirection = targetDirection;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index targetDirection on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index targetDirection on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_renderChildren(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
@@ -390,122 +357,110 @@ public class DynamicShadowProjector_DrawTargetObjectWrap
 			// instead of being coerced.
 			bool renderChildren = LuaDLL.luaL_checkboolean(L, 2);
 			drawTargetObject.renderChildren = renderChildren;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index renderChildren on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index renderChildren on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_layerMask(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			DynamicShadowProjector.DrawTargetObject drawTargetObject = (DynamicShadowProjector.DrawTargetObject)obj;
 			LayerMask layerMask = ToLua.ToLayerMask(L, 2);
 			drawTargetObject.layerMask = layerMask;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index layerMask on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index layerMask on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_textureAlignment(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			DynamicShadowProjector.DrawTargetObject drawTargetObject = (DynamicShadowProjector.DrawTargetObject)obj;
-			// CheckObject verifies that the value is this enum type before the unbox and cast. A
+			// CheckObject verifies that the value is this enum type before the unbox. A
 			// plain Lua number is not accepted here.
-			DynamicShadowProjector.DrawTargetObject.TextureAlignment textureAlignment = (DynamicShadowProjector.DrawTargetObject.TextureAlignment)((int)ToLua.CheckObject(L, 2, typeof(DynamicShadowProjector.DrawTargetObject.TextureAlignment)));
+			DynamicShadowProjector.DrawTargetObject.TextureAlignment textureAlignment = (DynamicShadowProjector.DrawTargetObject.TextureAlignment)ToLua.CheckObject(L, 2, typeof(DynamicShadowProjector.DrawTargetObject.TextureAlignment));
 			drawTargetObject.textureAlignment = textureAlignment;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index textureAlignment on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index textureAlignment on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_updateFunction(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			DynamicShadowProjector.DrawTargetObject drawTargetObject = (DynamicShadowProjector.DrawTargetObject)obj;
-			DynamicShadowProjector.DrawTargetObject.UpdateFunction updateFunction = (DynamicShadowProjector.DrawTargetObject.UpdateFunction)((int)ToLua.CheckObject(L, 2, typeof(DynamicShadowProjector.DrawTargetObject.UpdateFunction)));
+			DynamicShadowProjector.DrawTargetObject.UpdateFunction updateFunction = (DynamicShadowProjector.DrawTargetObject.UpdateFunction)ToLua.CheckObject(L, 2, typeof(DynamicShadowProjector.DrawTargetObject.UpdateFunction));
 			drawTargetObject.updateFunction = updateFunction;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index updateFunction on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index updateFunction on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_followTarget(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			DynamicShadowProjector.DrawTargetObject drawTargetObject = (DynamicShadowProjector.DrawTargetObject)obj;
 			bool followTarget = LuaDLL.luaL_checkboolean(L, 2);
 			drawTargetObject.followTarget = followTarget;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index followTarget on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index followTarget on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_shadowShader(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			DynamicShadowProjector.DrawTargetObject drawTargetObject = (DynamicShadowProjector.DrawTargetObject)obj;
 			Material shadowShader = (Material)ToLua.CheckObject<Material>(L, 2);
 			drawTargetObject.shadowShader = shadowShader;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index shadowShader on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index shadowShader on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_replacementShaders(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
@@ -514,12 +469,11 @@ public class DynamicShadowProjector_DrawTargetObjectWrap
 			// the Lua table do not reach the component.
 			DynamicShadowProjector.DrawTargetObject.ReplaceShader[] replacementShaders = ToLua.CheckStructArray<DynamicShadowProjector.DrawTargetObject.ReplaceShader>(L, 2);
 			drawTargetObject.replacementShaders = replacementShaders;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index replacementShaders on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index replacementShaders on a nil value");
 		}
-		return result;
 	}
 }

@@ -42,51 +42,49 @@ public class MTween_ValueTweenerWrap
 	}
 
 	/// <summary>
-	/// Marshals a Lua call of CreateValueTweener(transform, startValue, onChange [,
+	/// Marshals a Lua call of CreateValueTweener(transform, duration, onChange [,
 	/// ignoreTimeScale]) and pushes the new tweener.
 	/// </summary>
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int CreateValueTweener(IntPtr L)
 	{
-		int result;
 		try
 		{
-			int num = LuaDLL.lua_gettop(L);
+			int count = LuaDLL.lua_gettop(L);
 			// With three arguments the fourth parameter is passed as true, so a tweener made
-			// without the flag ignores time scale.
-			if (num == 3)
+			// without the flag first kills the earlier tweeners of that transform.
+			if (count == 3)
 			{
 				UnityEngine.Transform transform = (UnityEngine.Transform)ToLua.CheckObject<UnityEngine.Transform>(L, 1);
-				float startValue = (float)LuaDLL.luaL_checknumber(L, 2);
+				float duration = (float)LuaDLL.luaL_checknumber(L, 2);
 				MTween.ValueTweener.EventValueChange eventValueChange = (MTween.ValueTweener.EventValueChange)ToLua.CheckDelegate<MTween.ValueTweener.EventValueChange>(L, 3);
-				MTween.ValueTweener o = MTween.ValueTweener.CreateValueTweener(transform, startValue, eventValueChange, true);
+				MTween.ValueTweener o = MTween.ValueTweener.CreateValueTweener(transform, duration, eventValueChange, true);
 				ToLua.Push(L, o);
-				result = 1;
+				return 1;
 			}
-			else if (num == 4)
+			else if (count == 4)
 			{
-				UnityEngine.Transform transform2 = (UnityEngine.Transform)ToLua.CheckObject<UnityEngine.Transform>(L, 1);
-				float startValue2 = (float)LuaDLL.luaL_checknumber(L, 2);
-				MTween.ValueTweener.EventValueChange eventValueChange2 = (MTween.ValueTweener.EventValueChange)ToLua.CheckDelegate<MTween.ValueTweener.EventValueChange>(L, 3);
-				bool ignore_time_scale = LuaDLL.luaL_checkboolean(L, 4);
-				MTween.ValueTweener o2 = MTween.ValueTweener.CreateValueTweener(transform2, startValue2, eventValueChange2, ignore_time_scale);
-				ToLua.Push(L, o2);
-				result = 1;
+				UnityEngine.Transform transform = (UnityEngine.Transform)ToLua.CheckObject<UnityEngine.Transform>(L, 1);
+				float duration = (float)LuaDLL.luaL_checknumber(L, 2);
+				MTween.ValueTweener.EventValueChange eventValueChange = (MTween.ValueTweener.EventValueChange)ToLua.CheckDelegate<MTween.ValueTweener.EventValueChange>(L, 3);
+				bool is_clear = LuaDLL.luaL_checkboolean(L, 4);
+				MTween.ValueTweener o = MTween.ValueTweener.CreateValueTweener(transform, duration, eventValueChange, is_clear);
+				ToLua.Push(L, o);
+				return 1;
 			}
 			else
 			{
 				// Any argument count other than 3 or 4 raises a Lua error and does not return a
 				// tweener.
-				result = LuaDLL.luaL_throw(L, "invalid arguments to method: MTween.ValueTweener.CreateValueTweener");
+				return LuaDLL.luaL_throw(L, "invalid arguments to method: MTween.ValueTweener.CreateValueTweener");
 			}
 		}
 		catch (Exception e)
 		{
 			// Converts a managed exception into a Lua error so it does not unwind across the
 			// native boundary.
-			result = LuaDLL.toluaL_exception(L, e);
+			return LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 
 	/// <summary>
@@ -95,19 +93,17 @@ public class MTween_ValueTweenerWrap
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int KillValueTweener(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 1);
 			UnityEngine.Transform relatedTransform = (UnityEngine.Transform)ToLua.CheckObject<UnityEngine.Transform>(L, 1);
 			MTween.ValueTweener.KillValueTweener(relatedTransform);
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e);
+			return LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 
 	/// <summary>
@@ -116,37 +112,33 @@ public class MTween_ValueTweenerWrap
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int Open(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 1);
 			MTween.ValueTweener valueTweener = (MTween.ValueTweener)ToLua.CheckObject<MTween.ValueTweener>(L, 1);
 			valueTweener.Open();
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e);
+			return LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int Kill(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 1);
 			MTween.ValueTweener valueTweener = (MTween.ValueTweener)ToLua.CheckObject<MTween.ValueTweener>(L, 1);
 			valueTweener.Kill();
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e);
+			return LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 
 	/// <summary>
@@ -156,7 +148,6 @@ public class MTween_ValueTweenerWrap
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int SetProperty(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 6);
@@ -169,13 +160,12 @@ public class MTween_ValueTweenerWrap
 			float add_speed = (float)LuaDLL.luaL_checknumber(L, 5);
 			MTween.ValueTweener.EventValueChange _event = (MTween.ValueTweener.EventValueChange)ToLua.CheckDelegate<MTween.ValueTweener.EventValueChange>(L, 6);
 			valueTweener.SetProperty(s_value, e_value, speed, add_speed, _event);
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e);
+			return LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 
 	/// <summary>
@@ -185,23 +175,21 @@ public class MTween_ValueTweenerWrap
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int op_Equality(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 2);
 			// ToObject is not a checked read. A non-Object argument fails at the cast and comes
 			// back as a Lua error.
-			UnityEngine.Object o = (UnityEngine.Object)ToLua.ToObject(L, 1);
-			UnityEngine.Object o2 = (UnityEngine.Object)ToLua.ToObject(L, 2);
-			bool flag = o == o2;
-			LuaDLL.lua_pushboolean(L, flag);
-			result = 1;
+			UnityEngine.Object arg0 = (UnityEngine.Object)ToLua.ToObject(L, 1);
+			UnityEngine.Object arg1 = (UnityEngine.Object)ToLua.ToObject(L, 2);
+			bool o = arg0 == arg1;
+			LuaDLL.lua_pushboolean(L, o);
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e);
+			return LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 
 	/// <summary>
@@ -212,7 +200,6 @@ public class MTween_ValueTweenerWrap
 	private static int get_startValue(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
@@ -221,120 +208,108 @@ public class MTween_ValueTweenerWrap
 			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
 			float startValue = valueTweener.startValue;
 			LuaDLL.lua_pushnumber(L, startValue);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index startValue on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index startValue on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_speed(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
 			float speed = valueTweener.speed;
 			LuaDLL.lua_pushnumber(L, speed);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index speed on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index speed on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_addSpeed(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
 			float addSpeed = valueTweener.addSpeed;
 			LuaDLL.lua_pushnumber(L, addSpeed);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index addSpeed on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index addSpeed on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_duration(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
 			float duration = valueTweener.duration;
 			LuaDLL.lua_pushnumber(L, duration);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index duration on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index duration on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_startDelay(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
 			float startDelay = valueTweener.startDelay;
 			LuaDLL.lua_pushnumber(L, startDelay);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index startDelay on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index startDelay on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_overStay(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
 			float overStay = valueTweener.overStay;
 			LuaDLL.lua_pushnumber(L, overStay);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index overStay on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index overStay on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_play_mode(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
@@ -342,262 +317,236 @@ public class MTween_ValueTweenerWrap
 			MTween.EN_TweenerPlayMode play_mode = valueTweener.play_mode;
 			// The enum is pushed as a ToLua enum object, not as a plain number.
 			ToLua.Push(L, play_mode);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index play_mode on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index play_mode on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_limit_number(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
 			int limit_number = valueTweener.limit_number;
 			LuaDLL.lua_pushinteger(L, limit_number);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index limit_number on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index limit_number on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_ignore_time_scale(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
 			bool ignore_time_scale = valueTweener.ignore_time_scale;
 			LuaDLL.lua_pushboolean(L, ignore_time_scale);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index ignore_time_scale on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index ignore_time_scale on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_OnValueChange(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
 			MTween.ValueTweener.EventValueChange onValueChange = valueTweener.OnValueChange;
 			ToLua.Push(L, onValueChange);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index OnValueChange on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index OnValueChange on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_start_call_back(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
 			Action start_call_back = valueTweener.start_call_back;
 			ToLua.Push(L, start_call_back);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index start_call_back on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index start_call_back on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int get_over_call_back(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
 			Action over_call_back = valueTweener.over_call_back;
 			ToLua.Push(L, over_call_back);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index over_call_back on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index over_call_back on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_startValue(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
 			float startValue = (float)LuaDLL.luaL_checknumber(L, 2);
 			valueTweener.startValue = startValue;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index startValue on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index startValue on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_speed(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
 			float speed = (float)LuaDLL.luaL_checknumber(L, 2);
 			valueTweener.speed = speed;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index speed on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index speed on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_addSpeed(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
 			float addSpeed = (float)LuaDLL.luaL_checknumber(L, 2);
 			valueTweener.addSpeed = addSpeed;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index addSpeed on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index addSpeed on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_duration(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
 			float duration = (float)LuaDLL.luaL_checknumber(L, 2);
 			valueTweener.duration = duration;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index duration on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index duration on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_startDelay(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
 			float startDelay = (float)LuaDLL.luaL_checknumber(L, 2);
 			valueTweener.startDelay = startDelay;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index startDelay on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index startDelay on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_overStay(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
 			float overStay = (float)LuaDLL.luaL_checknumber(L, 2);
 			valueTweener.overStay = overStay;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index overStay on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index overStay on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_play_mode(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
-			// The value must be an EN_TweenerPlayMode enum object, and it is unboxed through int.
+			// The value must be an EN_TweenerPlayMode enum object before it is unboxed.
 			// A plain Lua number can fail the check.
-			MTween.EN_TweenerPlayMode play_mode = (MTween.EN_TweenerPlayMode)((int)ToLua.CheckObject(L, 2, typeof(MTween.EN_TweenerPlayMode)));
+			MTween.EN_TweenerPlayMode play_mode = (MTween.EN_TweenerPlayMode)ToLua.CheckObject(L, 2, typeof(MTween.EN_TweenerPlayMode));
 			valueTweener.play_mode = play_mode;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index play_mode on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index play_mode on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_limit_number(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
@@ -605,40 +554,36 @@ public class MTween_ValueTweenerWrap
 			// The (int) cast truncates toward zero, so 2.9 becomes 2 and -2.9 becomes -2.
 			int limit_number = (int)LuaDLL.luaL_checknumber(L, 2);
 			valueTweener.limit_number = limit_number;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index limit_number on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index limit_number on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_ignore_time_scale(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
 			bool ignore_time_scale = LuaDLL.luaL_checkboolean(L, 2);
 			valueTweener.ignore_time_scale = ignore_time_scale;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index ignore_time_scale on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index ignore_time_scale on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_OnValueChange(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
@@ -647,53 +592,48 @@ public class MTween_ValueTweenerWrap
 			// validates the argument type.
 			MTween.ValueTweener.EventValueChange onValueChange = (MTween.ValueTweener.EventValueChange)ToLua.CheckDelegate<MTween.ValueTweener.EventValueChange>(L, 2);
 			valueTweener.OnValueChange = onValueChange;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index OnValueChange on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index OnValueChange on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_start_call_back(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
 			Action start_call_back = (Action)ToLua.CheckDelegate<Action>(L, 2);
 			valueTweener.start_call_back = start_call_back;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index start_call_back on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index start_call_back on a nil value");
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int set_over_call_back(IntPtr L)
 	{
 		object obj = null;
-		int result;
 		try
 		{
 			obj = ToLua.ToObject(L, 1);
 			MTween.ValueTweener valueTweener = (MTween.ValueTweener)obj;
 			Action over_call_back = (Action)ToLua.CheckDelegate<Action>(L, 2);
 			valueTweener.over_call_back = over_call_back;
-			result = 0;
+			return 0;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e, obj, "attempt to index over_call_back on a nil value");
+			return LuaDLL.toluaL_exception(L, e, obj, "attempt to index over_call_back on a nil value");
 		}
-		return result;
 	}
 
 	/// <summary>
@@ -703,14 +643,13 @@ public class MTween_ValueTweenerWrap
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int MTween_ValueTweener_EventValueChange(IntPtr L)
 	{
-		int result;
 		try
 		{
-			int num = LuaDLL.lua_gettop(L);
+			int count = LuaDLL.lua_gettop(L);
 			LuaFunction func = ToLua.CheckLuaFunction(L, 1);
 			// Any count other than one reads index 2 as a table. Extra arguments beyond that are
 			// ignored.
-			if (num == 1)
+			if (count == 1)
 			{
 				Delegate d = DelegateTraits<MTween.ValueTweener.EventValueChange>.Create(func);
 				ToLua.Push(L, d);
@@ -718,15 +657,14 @@ public class MTween_ValueTweenerWrap
 			else
 			{
 				LuaTable obj = ToLua.CheckLuaTable(L, 2);
-				Delegate d2 = DelegateTraits<MTween.ValueTweener.EventValueChange>.Create(func, obj);
-				ToLua.Push(L, d2);
+				Delegate d = DelegateTraits<MTween.ValueTweener.EventValueChange>.Create(func, obj);
+				ToLua.Push(L, d);
 			}
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e);
+			return LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 }

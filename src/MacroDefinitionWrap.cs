@@ -22,26 +22,24 @@ public class MacroDefinitionWrap
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int _CreateMacroDefinition(IntPtr L)
 	{
-		int result;
 		try
 		{
-			int num = LuaDLL.lua_gettop(L);
-			if (num == 0)
+			int count = LuaDLL.lua_gettop(L);
+			if (count == 0)
 			{
 				MacroDefinition obj = new MacroDefinition();
 				ToLua.PushObject(L, obj);
-				result = 1;
+				return 1;
 			}
 			else
 			{
-				result = LuaDLL.luaL_throw(L, "invalid arguments to ctor method: MacroDefinition.New");
+				return LuaDLL.luaL_throw(L, "invalid arguments to ctor method: MacroDefinition.New");
 			}
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e);
+			return LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 
 	/// <summary>
@@ -50,7 +48,6 @@ public class MacroDefinitionWrap
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int IsEditor(IntPtr L)
 	{
-		int result;
 		try
 		{
 			// Raises a Lua error if any argument is passed. A call made as IsEditor with a colon
@@ -58,66 +55,59 @@ public class MacroDefinitionWrap
 			ToLua.CheckArgsCount(L, 0);
 			bool value = MacroDefinition.IsEditor();
 			LuaDLL.lua_pushboolean(L, value);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e);
+			return LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int IsAndroid(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 0);
 			bool value = MacroDefinition.IsAndroid();
 			LuaDLL.lua_pushboolean(L, value);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e);
+			return LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int IsIOS(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 0);
 			bool value = MacroDefinition.IsIOS();
 			LuaDLL.lua_pushboolean(L, value);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e);
+			return LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int IsIPX(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 0);
 			bool value = MacroDefinition.IsIPX();
 			LuaDLL.lua_pushboolean(L, value);
-			result = 1;
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e);
+			return LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 }

@@ -20,20 +20,18 @@ public class ManagerWrap
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	private static int op_Equality(IntPtr L)
 	{
-		int result;
 		try
 		{
 			ToLua.CheckArgsCount(L, 2);
-			UnityEngine.Object o = (UnityEngine.Object)ToLua.ToObject(L, 1);
-			UnityEngine.Object o2 = (UnityEngine.Object)ToLua.ToObject(L, 2);
-			bool flag = o == o2;
-			LuaDLL.lua_pushboolean(L, flag);
-			result = 1;
+			UnityEngine.Object arg0 = (UnityEngine.Object)ToLua.ToObject(L, 1);
+			UnityEngine.Object arg1 = (UnityEngine.Object)ToLua.ToObject(L, 2);
+			bool o = arg0 == arg1;
+			LuaDLL.lua_pushboolean(L, o);
+			return 1;
 		}
 		catch (Exception e)
 		{
-			result = LuaDLL.toluaL_exception(L, e);
+			return LuaDLL.toluaL_exception(L, e);
 		}
-		return result;
 	}
 }
