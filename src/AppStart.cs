@@ -18,8 +18,7 @@ public class AppStart : MonoBehaviour
     {
         PrintPath();
         Time.timeScale = 1.0f;
-        // -1 is Unity's SleepTimeout.NeverSleep, so the screen stays on.
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         Application.targetFrameRate = 30;
         Application.runInBackground = true;
 

@@ -54,8 +54,7 @@ public class AssetBunldDecryption : MonoBehaviour {
 	private string GetLocalFile( string value)
 	{
 		string localPath = string.Empty;
-		string[] paths;
-		paths=value.Split(new char[] { '\\'});
+		string[] paths = value.Split(new char[] { '\\'});
 		for (int i = 0; i < paths.Length; i++) {
 			if (i < paths.Length - 1) {
 				localPath += paths [i] + "/";

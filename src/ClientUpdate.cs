@@ -80,11 +80,9 @@ public class ClientUpdate : MonoBehaviour {
 	IEnumerator PrepareLoadFile(HTTPRequest request, HTTPResponse response)
 	{
  
-	    string inFile = GameConsts.StreamingAssetsUrl + "files.txt";
 		if(File.Exists (outFile)){
 			Debug.Log ("outFile  exit.......");
-			string[] perVer= null;
-		    perVer =GetVersion (outVerFile);
+			string[] perVer = GetVersion (outVerFile);
 		    yield return StartCoroutine(ReadFileFromStreamingAssets(GameConsts.StreamingAssetsUrl + "version.txt"));
 		    LogUtils.Log ("strVer" + streamingLocalVer, string.Empty);
 		    LogUtils.Log ("perVer" + perVer, string.Empty);
@@ -214,8 +212,7 @@ public class ClientUpdate : MonoBehaviour {
 
 		}
 
-		double sizeMb = 0;
-		sizeMb = System.Math.Round (allsize / 1024f / 1024f, 2);
+		double sizeMb = System.Math.Round (allsize / 1024f / 1024f, 2);
 
 		if (allsize > 0)
 		{
@@ -251,7 +248,6 @@ public class ClientUpdate : MonoBehaviour {
     IEnumerator DownAllAssets(List<string> files)
     {
 
-        string message = string.Empty;
 		
         for (int i = 0; i < files.Count(); i++)
         { 
@@ -267,7 +263,7 @@ public class ClientUpdate : MonoBehaviour {
             HTTPRequest request = new HTTPRequest(new System.Uri(fileUrl), HTTPMethods.Get);
             request.Send();
             Debug.Log("正在下载：" + fileUrl);
-            string tip=string.Empty;
+            string tip;
             switch (DebugConsts.LanguageVersion)
             {
                 case LanguageConsts.Traditional_Chinese:

@@ -206,7 +206,6 @@ public class ConfigUpdate:MonoBehaviour
     IEnumerator DownAllAssets(List<string> files)
     {
         //读完配置文件,开始下载
-        string message = string.Empty;
         for (int i = 0; i < files.Count(); i++)
         {
             string fileUrl = DebugConsts.UpdateUrl + "/config/" + files[i];
@@ -393,7 +392,6 @@ public class ConfigUpdate:MonoBehaviour
     /// </summary>
     public void DoLuaFiles()
     {
-        int bufferSize = configLuaFiles.Count;
         LuaManager _luaMgr = AppFacade.Instance.GetManager<LuaManager>("LuaScriptMgr");
         _luaMgr.DoString("TableConfig = {}");
         foreach (KeyValuePair<string, string> item in configLuaFiles)

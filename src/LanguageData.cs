@@ -55,8 +55,7 @@ public class LanguageData : MonoBehaviour
         LoaderHelp.LoadAB(UrlHelp.GetXMLUrl("LanguageData"), delegate (LoaderItem data)
         {
 			TextAsset TA = data.asset as TextAsset;
-            string str;
-            str = TA.ToString();
+            string str = TA.ToString();
             // Only CRLF line endings are split, so an LF-only file becomes one line.
             string[] strArray = str.Split(new string[] { "\r\n" }, System.StringSplitOptions.None);
             for (int i = 0; i < strArray.Length; i++)

@@ -58,8 +58,7 @@ public class NGUIJoystick : MonoBehaviour
         if (Input.touchCount >= 1)
         {
             Touch touch = Input.GetTouch(0);
-            Vector3 touch_pos;
-            touch_pos = new Vector3(touch.position.x, touch.position.y, 0);
+            Vector3 touch_pos = new Vector3(touch.position.x, touch.position.y, 0);
 
             if (touch.phase == TouchPhase.Began)
             {
@@ -95,7 +94,7 @@ public class NGUIJoystick : MonoBehaviour
                         {
                             AnchorRocker();
                         }
-                        Drag((cur_press_pos - (Vector3)uiCamera.WorldToScreenPoint(rockerTr.position)) * Size_UI.x / Screen.width);
+                        Drag((cur_press_pos - uiCamera.WorldToScreenPoint(rockerTr.position)) * Size_UI.x / Screen.width);
                     }
                 }
             }
@@ -110,7 +109,7 @@ public class NGUIJoystick : MonoBehaviour
                         cur_press_pos = touch_pos;
                         finger_id = touch.fingerId;
                         AnchorRocker();
-                        Drag((cur_press_pos - (Vector3)uiCamera.WorldToScreenPoint(rockerTr.position)) * Size_UI.x / Screen.width);
+                        Drag((cur_press_pos - uiCamera.WorldToScreenPoint(rockerTr.position)) * Size_UI.x / Screen.width);
                     }
                 }
             }
@@ -191,14 +190,10 @@ public class NGUIJoystick : MonoBehaviour
     /// </summary>
     private void SetTouchArea()
     {
-        float realScreenWidth;
-        float realScreenHeight;
+        float realScreenWidth = Screen.width / Size_UI.x;
+        float realScreenHeight = Screen.height / Size_UI.y;
 
-        realScreenWidth = Screen.width / Size_UI.x;
-        realScreenHeight = Screen.height / Size_UI.y;
-
-        Rect _area;
-        _area = new Rect();
+        Rect _area = new Rect();
         // Area in UI units, widened along the axis where the screen is longer than 1136x640.
         // Example: 2436x1125 gives 2.14 and 1.76, so x spans ±690. The right and top margins are
         // then taken off.

@@ -30,12 +30,10 @@ public class SDKCallback : MonoBehaviour
     {
 
         LogUtils.Log("登录返回", string.Empty);
-        LoginData data = new LoginData();
 
 
-        // The deserialized object replaces the one created above. Its account, token, extra and
-        // login_type go to LoginCtrl.ReqVerify in that order.
-        data = SimpleJson.SimpleJson.DeserializeObject<LoginData>(param);
+        // The account, token, extra and login_type go to LoginCtrl.ReqVerify in that order.
+        LoginData data = SimpleJson.SimpleJson.DeserializeObject<LoginData>(param);
 
 
         mlogindata = data;

@@ -291,7 +291,6 @@ public class SceneDayAndNight : MonoBehaviour
 
         //renderer info
         staticBatch_objs = new List<GameObject>();
-        Dictionary<string, Material> materialLib = new Dictionary<string, Material>();
         for (int i = 0, len = tempData.rendererInfoList.Count; i < len; i++)
         {
             var info = tempData.rendererInfoList[i];

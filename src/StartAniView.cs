@@ -43,7 +43,7 @@ public class StartAniView
         {
             return;
         }
-        go = UnityEngine.Object.Instantiate(prefab) as GameObject;
+        go = UnityEngine.Object.Instantiate(prefab);
         go.name = "StartAni";
         go.transform.parent = GameObject.Find("UIRoot/Container_Main").transform;
         go.transform.localScale = Vector3.one;

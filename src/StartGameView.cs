@@ -91,7 +91,7 @@ public class StartGameView
         {
             return;
         }
-        go = UnityEngine.Object.Instantiate(prefab) as GameObject;
+        go = UnityEngine.Object.Instantiate(prefab);
         go.name = "StartGame";
         go.transform.parent = GameObject.Find("UIRoot/Container_Main").transform;
         go.transform.localScale = Vector3.one;

@@ -142,9 +142,9 @@ public class TalkingDataMgr : MonoBehaviour {
     ///<param name="currencyAmount">充值金额，单位是元</param>
     ///<param name="virtualCurrencyAmount">玩家当前充值账户虚拟币的数额</param>
     public static void OnChargeRequest(string orderId, string iapId, double currencyAmount, double virtualCurrencyAmount) {
-        // Language version 3 reports the amount in USD and all others in CNY. The virtual currency
+        // The English version reports the amount in USD and all others in CNY. The virtual currency
         // type is "PT" in both cases.
-        if (DebugConsts.LanguageVersion == 3) {
+        if (DebugConsts.LanguageVersion == LanguageConsts.English) {
             TDGAVirtualCurrency.OnChargeRequest(orderId, iapId, currencyAmount, "USD", virtualCurrencyAmount, "PT");
         } else {
             TDGAVirtualCurrency.OnChargeRequest(orderId, iapId, currencyAmount, "CNY", virtualCurrencyAmount, "PT");

@@ -46,12 +46,11 @@ public class UrlHelp
 
     public static string GetTexturePath()
     {
-        // 2 picks the Traditional folder and 3 picks English. Any other value uses Simple.
-        if (DebugConsts.LanguageVersion == 2)
+        if (DebugConsts.LanguageVersion == LanguageConsts.Traditional_Chinese)
         {
             return TexTrandtureUrl;
         }
-        if (DebugConsts.LanguageVersion == 3)
+        if (DebugConsts.LanguageVersion == LanguageConsts.English)
         {
             return EnTextureUrl;
         }

@@ -96,7 +96,7 @@ namespace MTween
             // lastFrameTime carries over across all three phases, so unscaled time stays
             // continuous between delay, play and stay.
             float lastFrameTime = Time.realtimeSinceStartup;
-            float _waitTime = 0;
+            float _waitTime;
 
             // 等待动画尚未开始前 等待的时间
             _waitTime = 0;
@@ -131,7 +131,7 @@ namespace MTween
 
 
             // 计算动画进度
-            float pross = 0;
+            float pross;
             float cost_time = 0;
             while (true)
             {

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Application and Screen.
+// Stands in for UnityEngine.Application, Screen and SleepTimeout.
 namespace UnityEngine
 {
     public static class Application
@@ -56,5 +56,10 @@ namespace UnityEngine
         }
 
         public static int sleepTimeout { get; set; }
+    }
+
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
     }
 }

@@ -37,8 +37,8 @@ namespace com.engine
         {
             // The encode step must use the same arithmetic as the check, with unchecked int
             // wraparound, or every read would return 0.
-            encodeValue1 = ((int)(_value + (int)RandomNumber2) << 4) + (int)RandomNumber1;
-            encodeValue2 = ((int)(_value + (int)RandomNumber1) << 2) + (int)RandomNumber2;
+            encodeValue1 = ((_value + (int)RandomNumber2) << 4) + (int)RandomNumber1;
+            encodeValue2 = ((_value + (int)RandomNumber1) << 2) + (int)RandomNumber2;
         }
 
         public int Value

@@ -65,7 +65,7 @@ namespace com.engine
 		}
 		public static GameObject addChild(GameObject parent, GameObject prefab)
 		{
-			GameObject go = GameObject.Instantiate(prefab) as GameObject;
+			GameObject go = GameObject.Instantiate(prefab);
 			if(go != null)
 			{
 				Transform t = go.transform;

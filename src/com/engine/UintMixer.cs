@@ -35,8 +35,8 @@ namespace com.engine
         protected override void EncodeValue()
         {
             // Keep this formula identical to the check above, or every nonzero value reads as 0.
-            encodeValue1 = ((uint)(_value + RandomNumber2) << 4) + RandomNumber1;
-            encodeValue2 = ((uint)(_value + RandomNumber1) << 2) + RandomNumber2;
+            encodeValue1 = ((_value + RandomNumber2) << 4) + RandomNumber1;
+            encodeValue2 = ((_value + RandomNumber1) << 2) + RandomNumber2;
         }
 
         public uint Value

@@ -30,7 +30,6 @@ namespace com.game
                 RaycastHit hit;
                 if (Physics.Raycast(ray, out hit))
                 {
-                    GameObject gameObject = hit.transform.gameObject;
                     // Sends the whole RaycastHit to the Lua InputEvent.LeftMouseDownNotUI handler.
                     Util.CallMethod("InputEvent", "LeftMouseDownNotUI", hit);
                 }
