@@ -3,9 +3,9 @@ using Xunit;
 
 public class AppStartTests
 {
-    // J1: AppStart on a desktop player (channel 101) in the scene the host builds.
+    // AppStart on a desktop player (channel 101) in the scene the host builds.
     [Fact]
-    public void J1_AppStart_SetsUpTheGame()
+    public void AppStart_SetsUpTheGame()
     {
         StandIn.Reset();
         Camera[] cameras = TestWorld.Scene();

@@ -5,7 +5,7 @@ using MTween;
 using UnityEngine;
 using Xunit;
 
-// J11-J21: the Lua bindings, through the LuaManager registered as Engine does.
+// The Lua bindings, through the LuaManager registered as Engine does.
 public class BindingTests
 {
     static LuaManager NewLua()

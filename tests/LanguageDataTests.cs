@@ -5,7 +5,7 @@ using LuaFramework;
 using UnityEngine;
 using Xunit;
 
-// J10: the language texts, loaded from xml/languagedata.ab through MassLoader.
+// The language texts, loaded from xml/languagedata.ab through MassLoader.
 public class LanguageDataTests
 {
     [Fact]

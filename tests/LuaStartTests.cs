@@ -23,7 +23,7 @@ namespace Game.Tests
             return path;
         }
 
-        // J9: StartMain runs lua/Main.lua of the persistent folder (which can require its neighbours) and calls Main.
+        // StartMain runs lua/Main.lua of the persistent folder (which can require its neighbours) and calls Main.
         [Fact]
         public void StartMainRunsMainLuaAndCallsMain()
         {
@@ -34,7 +34,7 @@ namespace Game.Tests
             Assert.Equal("登录", mgr.lua["started"]);
         }
 
-        // J9: Util.CallMethod hands a string, a number, a GameObject, a RaycastHit and a KeyCode to M.f; a missing
+        // Util.CallMethod hands a string, a number, a GameObject, a RaycastHit and a KeyCode to M.f; a missing
         // function or module gives null.
         [Fact]
         public void CallMethodPassesArgumentsAndSkipsMissingFunctions()
@@ -66,7 +66,7 @@ namespace Game.Tests
             Assert.Null(Util.CallMethod("Nobody", "f"));
         }
 
-        // J9: a Lua error, at run time or in Main.lua itself, is logged and goes no further.
+        // A Lua error, at run time or in Main.lua itself, is logged and goes no further.
         [Fact]
         public void LuaErrorsAreLoggedNotThrown()
         {

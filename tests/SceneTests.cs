@@ -57,7 +57,7 @@ namespace Game.Tests
             return cam;
         }
 
-        // J27 rules: both sides present, same count, same names in order.
+        // CheckData: both sides present, same count, same names in order.
         [Fact]
         public void DayNightCheckData()
         {
@@ -72,7 +72,7 @@ namespace Game.Tests
             Assert.True(d.CheckData());
         }
 
-        // J27: ExportDayData replaces mapdata/day_and_night and rebinds renderers from `map`.
+        // ExportDayData replaces mapdata/day_and_night and rebinds renderers from `map`.
         [Fact]
         public void DayNightExportRebindsFromMap()
         {
@@ -171,7 +171,7 @@ namespace Game.Tests
             return s;
         }
 
-        // J27: Switch(night) for the loaded scene sets lighting, runs the tags and calls back.
+        // Switch(night) for the loaded scene sets lighting, runs the tags and calls back.
         [Fact]
         public void DayNightSwitchAppliesNightData()
         {
@@ -216,7 +216,7 @@ namespace Game.Tests
             Assert.True(s.rotate.GetComponent<Rotate>().enabled);
         }
 
-        // J27: the lit single-material renderers move under static_batch, which follows their root.
+        // The lit single-material renderers move under static_batch, which follows their root.
         [Fact]
         public void DayNightStaticBatchingAndLightData()
         {
@@ -260,7 +260,7 @@ namespace Game.Tests
             Assert.Equal(2, s.dn.data.nightData.lightMapList.Count);
         }
 
-        // J28: the viewport and UIRoot fit flags for a tall, a wide and a 16:9 screen.
+        // The viewport and UIRoot fit flags for a tall, a wide and a 16:9 screen.
         [Theory]
         [InlineData(1024, 768, 0f, 0.125f, 1f, 0.75f, false)]
         [InlineData(2000, 800, 0.0669f, 0f, 0.8661f, 1f, false)]
@@ -282,7 +282,7 @@ namespace Game.Tests
             Assert.Equal(fitWidth, root.fitWidth);
         }
 
-        // J28: CameraMgr finds the cameras; CameraShake shakes along its axis, restores and calls Lua once.
+        // CameraMgr finds the cameras; CameraShake shakes along its axis, restores and calls Lua once.
         [Fact]
         public void CameraMgrAndShake()
         {
@@ -319,7 +319,7 @@ namespace Game.Tests
             Assert.Equal(1.0, System.Convert.ToDouble(lua.lua["shakes"]));
         }
 
-        // J30: a world click reaches Lua with the hit, a click over the UI does not, a key press does.
+        // A world click reaches Lua with the hit, a click over the UI does not, a key press does.
         [Fact]
         public void InputEventsReachLua()
         {
@@ -361,7 +361,7 @@ namespace Game.Tests
             Assert.Equal(KeyCode.Space, lua.lua["InputEvent.key"]);
         }
 
-        // J33: the offset scrolls and wraps within (-1, 1).
+        // The offset scrolls and wraps within (-1, 1).
         [Fact]
         public void MatUVChangeScrollsAndWraps()
         {
@@ -377,7 +377,7 @@ namespace Game.Tests
             Assert.Equal(0.2f, r.sharedMaterial.mainTextureOffset.x, 3);
         }
 
-        // J33: _Rotation turns the UVs about the centre: the centre stays, a corner goes round.
+        // _Rotation turns the UVs about the centre: the centre stays, a corner goes round.
         [Fact]
         public void RotateUVTurnsAboutCentre()
         {
@@ -397,7 +397,7 @@ namespace Game.Tests
             Assert.Equal(0.5f + 0.5f * Mathf.Sin(a), p.y, 4);
         }
 
-        // J33: frames step through the sheet; Once stops on frame 0, OnceAndHide hides.
+        // Frames step through the sheet; Once stops on frame 0, OnceAndHide hides.
         [Fact]
         public void SpriteSheetAnimationModes()
         {
@@ -445,7 +445,7 @@ namespace Game.Tests
             Assert.Equal(0f, other.sharedMaterial.mainTextureOffset.x);
         }
 
-        // J34: FollowTarget with and without relative offset, and an inactive target.
+        // FollowTarget with and without relative offset, and an inactive target.
         [Fact]
         public void FollowTargetFollows()
         {
@@ -473,7 +473,7 @@ namespace Game.Tests
             Assert.True((want - got).magnitude < 1e-3f, $"want {want} got {got}");
         }
 
-        // J34: FaceToCamera in world and self space with each locked axis, and copying the rotation.
+        // FaceToCamera in world and self space with each locked axis, and copying the rotation.
         [Fact]
         public void FaceToCameraAims()
         {
@@ -512,7 +512,7 @@ namespace Game.Tests
             Near(new Vector3(10, 20, 0), face.transform.eulerAngles);
         }
 
-        // J34: LerpMove eases toward its target and turns toward its rotation; DrawAxis draws three lines.
+        // LerpMove eases toward its target and turns toward its rotation; DrawAxis draws three lines.
         [Fact]
         public void LerpMoveAndDrawAxis()
         {
@@ -535,7 +535,7 @@ namespace Game.Tests
             Assert.Equal(3, StandIn.drawnLines);
         }
 
-        // J36: the value set comes back, also a large one; a tampered store reads as 0.
+        // The value set comes back, also a large one; a tampered store reads as 0.
         [Fact]
         public void MixersDetectTampering()
         {
@@ -556,7 +556,7 @@ namespace Game.Tests
             Assert.Equal(0u, u.Value);
         }
 
-        // J37: the scene helpers.
+        // The scene helpers.
         [Fact]
         public void ToolsHelpers()
         {
@@ -609,7 +609,7 @@ namespace Game.Tests
             Assert.Equal(0, root.transform.childCount);
         }
 
-        // J38: StringPlus appends to the same builder; UrlHelp picks the texture folder per language.
+        // StringPlus appends to the same builder; UrlHelp picks the texture folder per language.
         [Fact]
         public void StringPlusAndUrlHelp()
         {
@@ -637,7 +637,7 @@ namespace Game.Tests
             }
         }
 
-        // J38: ReflectionUtils' type tests and conversions; SafeDictionary keeps the first value.
+        // ReflectionUtils' type tests and conversions; SafeDictionary keeps the first value.
         [Fact]
         public void ReflectionUtilsAndSafeDictionary()
         {

@@ -51,7 +51,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J1_AppStart_AddsComponentsByChannel()
+        public void AppStart_AddsComponentsByChannel()
         {
             foreach (string channel in new[] { "10101", "105" })
             {
@@ -84,7 +84,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J22_Android_EachChannelReachesItsSdk()
+        public void Android_EachChannelReachesItsSdk()
         {
             // 103: GameSdkController, set up by Init; exit reports EXIT with SDK's player info first.
             Fresh(RuntimePlatform.Android, "103");
@@ -131,7 +131,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J22_IosPcAndEditor()
+        public void IosPcAndEditor()
         {
             // iOS answers 111 without asking the device, and exits through OnCallExit.
             Fresh(RuntimePlatform.IPhonePlayer);
@@ -164,7 +164,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J23_LoginCallbacks_ReachLuaLoginCtrl()
+        public void LoginCallbacks_ReachLuaLoginCtrl()
         {
             Fresh(RuntimePlatform.Android);
             LuaManager lua = TestWorld.Lua(@"LoginCtrl = {}
@@ -188,7 +188,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J24_TypeSdkData()
+        public void TypeSdkData()
         {
             Fresh(RuntimePlatform.Android);
             U3DTypeBaseData d = new U3DTypeBaseData();
@@ -242,7 +242,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J25_TalkingData_ChannelsAccountChargeItemsMissionsEvents()
+        public void TalkingData_ChannelsAccountChargeItemsMissionsEvents()
         {
             // 105/106 and 109/110 set the app id for the rest of the process (reset here as a fresh one), so they come last.
             var cases = new[] {
@@ -304,7 +304,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J26_Share_AsksShareSdkAndReportsSuccessToLua()
+        public void Share_AsksShareSdkAndReportsSuccessToLua()
         {
             Fresh(RuntimePlatform.Android);
             LuaManager lua = TestWorld.Lua("ShareCtrl = {} function ShareCtrl.ShareSucces(go) shared = go count = (count or 0) + 1 end");

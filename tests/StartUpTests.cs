@@ -147,7 +147,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J2_StartScreen_ShowsVersionProgressPromptAndReconnect()
+        public void StartScreen_ShowsVersionProgressPromptAndReconnect()
         {
             using (FileServer server = new FileServer().WithShippedContent())
             {
@@ -188,7 +188,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J3_HiddenEntrance_PasswordAndServerChoiceKeptForNextStart()
+        public void HiddenEntrance_PasswordAndServerChoiceKeptForNextStart()
         {
             Boot("http://127.0.0.1:1");
             StandIn.Frames(3);
@@ -230,7 +230,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J4_Intro_ShowsTheFramesInOrderFadesAndGoes()
+        public void Intro_ShowsTheFramesInOrderFadesAndGoes()
         {
             Boot("http://127.0.0.1:1");
             GameObject ani = GameObject.Find("UIRoot/Container_Main/StartAni");
@@ -253,7 +253,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J5_ServerSettings_ReadAndUpdateUrlHandedOn()
+        public void ServerSettings_ReadAndUpdateUrlHandedOn()
         {
             using (FileServer server = new FileServer())
             {
@@ -268,7 +268,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J5_StaticServerOff_NotAsked_UpdateUrlKept()
+        public void StaticServerOff_NotAsked_UpdateUrlKept()
         {
             using (FileServer server = new FileServer().WithShippedContent())
             {
@@ -286,7 +286,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J5_NoServer_ShowsNetworkErrorAndRetryGoesOnOnceItRuns()
+        public void NoServer_ShowsNetworkErrorAndRetryGoesOnOnceItRuns()
         {
             int port = FileServer.FreePort();
             Boot("http://127.0.0.1:" + port);
@@ -304,7 +304,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J6_FirstStartCopiesVersionFiles_SameVersionGoesOn()
+        public void FirstStartCopiesVersionFiles_SameVersionGoesOn()
         {
             using (FileServer server = new FileServer().WithShippedContent())
             {
@@ -319,7 +319,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J6_NewerApk_ForcedUpdatePrompt()
+        public void NewerApk_ForcedUpdatePrompt()
         {
             using (FileServer server = new FileServer().WithShippedContent())
             {
@@ -339,7 +339,7 @@ namespace Game.Tests
         // The whole start-up against the update-server stand-in's content: the update prompt, the
         // download of only new or changed files, the configs and Main() of the delivered Main.lua.
         [Fact]
-        public void J6_NewerResources_DownloadOnlyChanged_WholeStartReachesMain()
+        public void NewerResources_DownloadOnlyChanged_WholeStartReachesMain()
         {
             using (FileServer server = new FileServer().WithShippedContent())
             {
@@ -368,7 +368,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J6_MissingFileSays404_RefusedConnectionOffersRetry()
+        public void MissingFileSays404_RefusedConnectionOffersRetry()
         {
             using (FileServer server = new FileServer().WithShippedContent())
             {
@@ -399,7 +399,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J7_Extraction_CopiesMissingBundlesAndManifestsOnly()
+        public void Extraction_CopiesMissingBundlesAndManifestsOnly()
         {
             using (FileServer server = new FileServer().WithShippedContent())
             {
@@ -431,7 +431,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J8_Configs_FirstStartCopy_ChangedMd5Downloads_OutsideNameIgnored_DoLuaFiles()
+        public void Configs_FirstStartCopy_ChangedMd5Downloads_OutsideNameIgnored_DoLuaFiles()
         {
             using (FileServer server = new FileServer().WithShippedContent())
             {
@@ -463,7 +463,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J8_Des_RoundTripsWithTheCodesKey_InvalidInputUnchanged()
+        public void Des_RoundTripsWithTheCodesKey_InvalidInputUnchanged()
         {
             StandIn.Reset();
             string text = "return { [1] = { name = \"金币\" } }";

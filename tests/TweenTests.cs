@@ -22,7 +22,7 @@ namespace Game.Tests
             return tw;
         }
 
-        // J31: Once waits its delay, rises 0..1 over the duration, stays, calls back once each and goes.
+        // Once waits its delay, rises 0..1 over the duration, stays, calls back once each and goes.
         [Fact]
         public void OnceRunsDelayPlayStayAndCallbacks()
         {

@@ -27,7 +27,7 @@ public class UiTests
         return go;
     }
 
-    // J29: screen 1136x640 seen 1:1 by the UI camera, so UI units are screen pixels minus (568, 320).
+    // Screen 1136x640 seen 1:1 by the UI camera, so UI units are screen pixels minus (568, 320).
     [Fact]
     public void JoystickFollowsTheTouchInItsAreaOnly()
     {
@@ -74,7 +74,6 @@ public class UiTests
         StandIn.touches.Clear();
     }
 
-    // J32
     [Fact]
     public void FoldMovesAnchorsBothWaysAndCallsBackOnce()
     {
@@ -189,7 +188,6 @@ public class UiTests
         Assert.Equal(new[] { "red", "red", "yellow", "green" }, seen);
     }
 
-    // J35
     [Fact]
     public void ShowFpsShowsTheSmoothedFrameTime()
     {
