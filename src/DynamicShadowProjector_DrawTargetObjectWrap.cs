@@ -146,9 +146,8 @@ public class DynamicShadowProjector_DrawTargetObjectWrap
 			// the argument count; they read only slot 1.
 			DynamicShadowProjector.DrawTargetObject drawTargetObject = (DynamicShadowProjector.DrawTargetObject)obj;
 			Transform target = drawTargetObject.target;
-			// The cast to UnityEngine.Object selects the Push overload that maps null or destroyed
-			// objects to nil.
-			ToLua.Push(L, (UnityEngine.Object)target);
+			// Push maps null or destroyed objects to nil.
+			ToLua.Push(L, target);
 			return 1;
 		}
 		catch (Exception e)
@@ -166,7 +165,7 @@ public class DynamicShadowProjector_DrawTargetObjectWrap
 			obj = ToLua.ToObject(L, 1);
 			DynamicShadowProjector.DrawTargetObject drawTargetObject = (DynamicShadowProjector.DrawTargetObject)obj;
 			Transform targetDirection = drawTargetObject.targetDirection;
-			ToLua.Push(L, (UnityEngine.Object)targetDirection);
+			ToLua.Push(L, targetDirection);
 			return 1;
 		}
 		catch (Exception e)
@@ -224,7 +223,7 @@ public class DynamicShadowProjector_DrawTargetObjectWrap
 			DynamicShadowProjector.DrawTargetObject.TextureAlignment textureAlignment = drawTargetObject.textureAlignment;
 			// Enums are pushed as boxed enum userdata, not as numbers, so Lua compares them
 			// against the enum table values.
-			ToLua.Push(L, (Enum)textureAlignment);
+			ToLua.Push(L, textureAlignment);
 			return 1;
 		}
 		catch (Exception e)
@@ -242,7 +241,7 @@ public class DynamicShadowProjector_DrawTargetObjectWrap
 			obj = ToLua.ToObject(L, 1);
 			DynamicShadowProjector.DrawTargetObject drawTargetObject = (DynamicShadowProjector.DrawTargetObject)obj;
 			DynamicShadowProjector.DrawTargetObject.UpdateFunction updateFunction = drawTargetObject.updateFunction;
-			ToLua.Push(L, (Enum)updateFunction);
+			ToLua.Push(L, updateFunction);
 			return 1;
 		}
 		catch (Exception e)
@@ -278,7 +277,7 @@ public class DynamicShadowProjector_DrawTargetObjectWrap
 			obj = ToLua.ToObject(L, 1);
 			DynamicShadowProjector.DrawTargetObject drawTargetObject = (DynamicShadowProjector.DrawTargetObject)obj;
 			Material shadowShader = drawTargetObject.shadowShader;
-			ToLua.Push(L, (UnityEngine.Object)shadowShader);
+			ToLua.Push(L, shadowShader);
 			return 1;
 		}
 		catch (Exception e)
@@ -299,7 +298,7 @@ public class DynamicShadowProjector_DrawTargetObjectWrap
 			// The array reference is pushed, not copied element by element. ReplaceShader elements
 			// are value types, so changing an element read in Lua may not change the stored entry;
 			// assign a whole array through the setter instead.
-			ToLua.Push(L, (Array)replacementShaders);
+			ToLua.Push(L, replacementShaders);
 			return 1;
 		}
 		catch (Exception e)

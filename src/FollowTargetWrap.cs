@@ -100,8 +100,7 @@ public class FollowTargetWrap
 			o = LuaInterface.ToLua.ToObject(L, 1);
 			FollowTarget obj = (FollowTarget)o;
 			UnityEngine.Transform ret = obj.Target;
-			// The cast selects the UnityEngine.Object overload of Push.
-			LuaInterface.ToLua.Push(L, (UnityEngine.Object)ret);
+			LuaInterface.ToLua.Push(L, ret);
 			return 1;
 		}
 		catch (System.Exception e)
