@@ -14,26 +14,26 @@ public class DynamicShadowProjector_DrawTargetObjectWrap
 		// The base type is MonoBehaviour, so members not registered here are looked up through the
 		// MonoBehaviour binding, which must be registered as well.
 		L.BeginClass(typeof(DynamicShadowProjector.DrawTargetObject), typeof(MonoBehaviour), null);
-		L.RegFunction("SetCommandBufferDirty", new LuaCSFunction(DynamicShadowProjector_DrawTargetObjectWrap.SetCommandBufferDirty));
-		L.RegFunction("UpdateCommandBuffer", new LuaCSFunction(DynamicShadowProjector_DrawTargetObjectWrap.UpdateCommandBuffer));
-		L.RegFunction("UpdateMaterial", new LuaCSFunction(DynamicShadowProjector_DrawTargetObjectWrap.UpdateMaterial));
-		L.RegFunction("UpdateTransform", new LuaCSFunction(DynamicShadowProjector_DrawTargetObjectWrap.UpdateTransform));
+		L.RegFunction("SetCommandBufferDirty", SetCommandBufferDirty);
+		L.RegFunction("UpdateCommandBuffer", UpdateCommandBuffer);
+		L.RegFunction("UpdateMaterial", UpdateMaterial);
+		L.RegFunction("UpdateTransform", UpdateTransform);
 		// Equality goes through UnityEngine.Object's == operator, so a destroyed component
 		// compares equal to nil here even though the Lua userdata still exists.
-		L.RegFunction("__eq", new LuaCSFunction(DynamicShadowProjector_DrawTargetObjectWrap.op_Equality));
+		L.RegFunction("__eq", op_Equality);
 		// Calling a method from Lua with a dot instead of a colon shifts the arguments, and
 		// CheckArgsCount then rejects the call. For example, obj.UpdateTransform() passes 0
 		// arguments where 1 is required.
-		L.RegFunction("__tostring", new LuaCSFunction(ToLua.op_ToString));
-		L.RegVar("target", new LuaCSFunction(DynamicShadowProjector_DrawTargetObjectWrap.get_target), new LuaCSFunction(DynamicShadowProjector_DrawTargetObjectWrap.set_target));
-		L.RegVar("targetDirection", new LuaCSFunction(DynamicShadowProjector_DrawTargetObjectWrap.get_targetDirection), new LuaCSFunction(DynamicShadowProjector_DrawTargetObjectWrap.set_targetDirection));
-		L.RegVar("renderChildren", new LuaCSFunction(DynamicShadowProjector_DrawTargetObjectWrap.get_renderChildren), new LuaCSFunction(DynamicShadowProjector_DrawTargetObjectWrap.set_renderChildren));
-		L.RegVar("layerMask", new LuaCSFunction(DynamicShadowProjector_DrawTargetObjectWrap.get_layerMask), new LuaCSFunction(DynamicShadowProjector_DrawTargetObjectWrap.set_layerMask));
-		L.RegVar("textureAlignment", new LuaCSFunction(DynamicShadowProjector_DrawTargetObjectWrap.get_textureAlignment), new LuaCSFunction(DynamicShadowProjector_DrawTargetObjectWrap.set_textureAlignment));
-		L.RegVar("updateFunction", new LuaCSFunction(DynamicShadowProjector_DrawTargetObjectWrap.get_updateFunction), new LuaCSFunction(DynamicShadowProjector_DrawTargetObjectWrap.set_updateFunction));
-		L.RegVar("followTarget", new LuaCSFunction(DynamicShadowProjector_DrawTargetObjectWrap.get_followTarget), new LuaCSFunction(DynamicShadowProjector_DrawTargetObjectWrap.set_followTarget));
-		L.RegVar("shadowShader", new LuaCSFunction(DynamicShadowProjector_DrawTargetObjectWrap.get_shadowShader), new LuaCSFunction(DynamicShadowProjector_DrawTargetObjectWrap.set_shadowShader));
-		L.RegVar("replacementShaders", new LuaCSFunction(DynamicShadowProjector_DrawTargetObjectWrap.get_replacementShaders), new LuaCSFunction(DynamicShadowProjector_DrawTargetObjectWrap.set_replacementShaders));
+		L.RegFunction("__tostring", ToLua.op_ToString);
+		L.RegVar("target", get_target, set_target);
+		L.RegVar("targetDirection", get_targetDirection, set_targetDirection);
+		L.RegVar("renderChildren", get_renderChildren, set_renderChildren);
+		L.RegVar("layerMask", get_layerMask, set_layerMask);
+		L.RegVar("textureAlignment", get_textureAlignment, set_textureAlignment);
+		L.RegVar("updateFunction", get_updateFunction, set_updateFunction);
+		L.RegVar("followTarget", get_followTarget, set_followTarget);
+		L.RegVar("shadowShader", get_shadowShader, set_shadowShader);
+		L.RegVar("replacementShaders", get_replacementShaders, set_replacementShaders);
 		L.EndClass();
 	}
 

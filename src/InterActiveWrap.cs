@@ -6,9 +6,9 @@ public class InterActiveWrap
 	public static void Register(LuaInterface.LuaState L)
 	{
 		L.BeginClass(typeof(InterActive), typeof(UnityEngine.MonoBehaviour));
-		L.RegFunction("checkGround", new LuaInterface.LuaCSFunction(checkGround));
-		L.RegFunction("__eq", new LuaInterface.LuaCSFunction(op_Equality));
-		L.RegFunction("__tostring", new LuaInterface.LuaCSFunction(LuaInterface.ToLua.op_ToString));
+		L.RegFunction("checkGround", checkGround);
+		L.RegFunction("__eq", op_Equality);
+		L.RegFunction("__tostring", LuaInterface.ToLua.op_ToString);
 		L.EndClass();
 	}
 

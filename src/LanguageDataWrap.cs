@@ -12,14 +12,14 @@ public class LanguageDataWrap
 		L.BeginClass(typeof(LanguageData), typeof(UnityEngine.MonoBehaviour));
 		// The registered Lua name keeps the C# spelling; renaming either side breaks the script
 		// calls.
-		L.RegFunction("GetConentByID", new LuaInterface.LuaCSFunction(GetConentByID));
-		L.RegFunction("GetText", new LuaInterface.LuaCSFunction(GetText));
-		L.RegFunction("GetIndex", new LuaInterface.LuaCSFunction(GetIndex));
-		L.RegFunction("LoadLanguageCsv", new LuaInterface.LuaCSFunction(LoadLanguageCsv));
-		L.RegFunction("__eq", new LuaInterface.LuaCSFunction(op_Equality));
-		L.RegFunction("__tostring", new LuaInterface.LuaCSFunction(LuaInterface.ToLua.op_ToString));
+		L.RegFunction("GetConentByID", GetConentByID);
+		L.RegFunction("GetText", GetText);
+		L.RegFunction("GetIndex", GetIndex);
+		L.RegFunction("LoadLanguageCsv", LoadLanguageCsv);
+		L.RegFunction("__eq", op_Equality);
+		L.RegFunction("__tostring", LuaInterface.ToLua.op_ToString);
 		// mLanguageData is readable and writable from Lua, so scripts can replace the whole table.
-		L.RegVar("mLanguageData", new LuaInterface.LuaCSFunction(get_mLanguageData), new LuaInterface.LuaCSFunction(set_mLanguageData));
+		L.RegVar("mLanguageData", get_mLanguageData, set_mLanguageData);
 		L.EndClass();
 	}
 

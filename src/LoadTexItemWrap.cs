@@ -7,14 +7,14 @@ public class LoadTexItemWrap
 	public static void Register(LuaInterface.LuaState L)
 	{
 		L.BeginClass(typeof(LoadTexItem), typeof(System.Object));
-		L.RegFunction("SetTex", new LuaInterface.LuaCSFunction(SetTex));
-		L.RegFunction("ReleaseTex", new LuaInterface.LuaCSFunction(ReleaseTex));
-		L.RegFunction("New", new LuaInterface.LuaCSFunction(_CreateLoadTexItem));
-		L.RegFunction("__tostring", new LuaInterface.LuaCSFunction(LuaInterface.ToLua.op_ToString));
-		L.RegVar("path", new LuaInterface.LuaCSFunction(get_path), new LuaInterface.LuaCSFunction(set_path));
-		L.RegVar("minDistance", new LuaInterface.LuaCSFunction(get_minDistance), new LuaInterface.LuaCSFunction(set_minDistance));
-		L.RegVar("list", new LuaInterface.LuaCSFunction(get_list), new LuaInterface.LuaCSFunction(set_list));
-		L.RegVar("isLoaded", new LuaInterface.LuaCSFunction(get_isLoaded), new LuaInterface.LuaCSFunction(set_isLoaded));
+		L.RegFunction("SetTex", SetTex);
+		L.RegFunction("ReleaseTex", ReleaseTex);
+		L.RegFunction("New", _CreateLoadTexItem);
+		L.RegFunction("__tostring", LuaInterface.ToLua.op_ToString);
+		L.RegVar("path", get_path, set_path);
+		L.RegVar("minDistance", get_minDistance, set_minDistance);
+		L.RegVar("list", get_list, set_list);
+		L.RegVar("isLoaded", get_isLoaded, set_isLoaded);
 		L.EndClass();
 	}
 

@@ -6,12 +6,12 @@ public class LoadTexMgrWrap
 	public static void Register(LuaInterface.LuaState L)
 	{
 		L.BeginClass(typeof(LoadTexMgr), typeof(UnityEngine.MonoBehaviour));
-		L.RegFunction("GetLoadTexMgrCompoent", new LuaInterface.LuaCSFunction(GetLoadTexMgrCompoent));
-		L.RegFunction("GetLoadTexItem", new LuaInterface.LuaCSFunction(GetLoadTexItem));
-		L.RegFunction("Sort", new LuaInterface.LuaCSFunction(Sort));
-		L.RegFunction("__eq", new LuaInterface.LuaCSFunction(op_Equality));
-		L.RegFunction("__tostring", new LuaInterface.LuaCSFunction(LuaInterface.ToLua.op_ToString));
-		L.RegVar("list", new LuaInterface.LuaCSFunction(get_list), new LuaInterface.LuaCSFunction(set_list));
+		L.RegFunction("GetLoadTexMgrCompoent", GetLoadTexMgrCompoent);
+		L.RegFunction("GetLoadTexItem", GetLoadTexItem);
+		L.RegFunction("Sort", Sort);
+		L.RegFunction("__eq", op_Equality);
+		L.RegFunction("__tostring", LuaInterface.ToLua.op_ToString);
+		L.RegVar("list", get_list, set_list);
 		L.EndClass();
 	}
 

@@ -14,30 +14,30 @@ public class MTween_ValueTweenerWrap
 	public static void Register(LuaState L)
 	{
 		L.BeginClass(typeof(MTween.ValueTweener), typeof(MTween.BaseTweener), null);
-		L.RegFunction("CreateValueTweener", new LuaCSFunction(MTween_ValueTweenerWrap.CreateValueTweener));
-		L.RegFunction("KillValueTweener", new LuaCSFunction(MTween_ValueTweenerWrap.KillValueTweener));
-		L.RegFunction("Open", new LuaCSFunction(MTween_ValueTweenerWrap.Open));
-		L.RegFunction("Kill", new LuaCSFunction(MTween_ValueTweenerWrap.Kill));
-		L.RegFunction("SetProperty", new LuaCSFunction(MTween_ValueTweenerWrap.SetProperty));
+		L.RegFunction("CreateValueTweener", CreateValueTweener);
+		L.RegFunction("KillValueTweener", KillValueTweener);
+		L.RegFunction("Open", Open);
+		L.RegFunction("Kill", Kill);
+		L.RegFunction("SetProperty", SetProperty);
 		// Lua calls __eq only when both operands are userdata. op_Equality compares them as
 		// UnityEngine.Object.
-		L.RegFunction("__eq", new LuaCSFunction(MTween_ValueTweenerWrap.op_Equality));
-		L.RegFunction("__tostring", new LuaCSFunction(ToLua.op_ToString));
-		L.RegVar("startValue", new LuaCSFunction(MTween_ValueTweenerWrap.get_startValue), new LuaCSFunction(MTween_ValueTweenerWrap.set_startValue));
-		L.RegVar("speed", new LuaCSFunction(MTween_ValueTweenerWrap.get_speed), new LuaCSFunction(MTween_ValueTweenerWrap.set_speed));
-		L.RegVar("addSpeed", new LuaCSFunction(MTween_ValueTweenerWrap.get_addSpeed), new LuaCSFunction(MTween_ValueTweenerWrap.set_addSpeed));
-		L.RegVar("duration", new LuaCSFunction(MTween_ValueTweenerWrap.get_duration), new LuaCSFunction(MTween_ValueTweenerWrap.set_duration));
-		L.RegVar("startDelay", new LuaCSFunction(MTween_ValueTweenerWrap.get_startDelay), new LuaCSFunction(MTween_ValueTweenerWrap.set_startDelay));
-		L.RegVar("overStay", new LuaCSFunction(MTween_ValueTweenerWrap.get_overStay), new LuaCSFunction(MTween_ValueTweenerWrap.set_overStay));
-		L.RegVar("play_mode", new LuaCSFunction(MTween_ValueTweenerWrap.get_play_mode), new LuaCSFunction(MTween_ValueTweenerWrap.set_play_mode));
-		L.RegVar("limit_number", new LuaCSFunction(MTween_ValueTweenerWrap.get_limit_number), new LuaCSFunction(MTween_ValueTweenerWrap.set_limit_number));
-		L.RegVar("ignore_time_scale", new LuaCSFunction(MTween_ValueTweenerWrap.get_ignore_time_scale), new LuaCSFunction(MTween_ValueTweenerWrap.set_ignore_time_scale));
-		L.RegVar("OnValueChange", new LuaCSFunction(MTween_ValueTweenerWrap.get_OnValueChange), new LuaCSFunction(MTween_ValueTweenerWrap.set_OnValueChange));
-		L.RegVar("start_call_back", new LuaCSFunction(MTween_ValueTweenerWrap.get_start_call_back), new LuaCSFunction(MTween_ValueTweenerWrap.set_start_call_back));
-		L.RegVar("over_call_back", new LuaCSFunction(MTween_ValueTweenerWrap.get_over_call_back), new LuaCSFunction(MTween_ValueTweenerWrap.set_over_call_back));
+		L.RegFunction("__eq", op_Equality);
+		L.RegFunction("__tostring", ToLua.op_ToString);
+		L.RegVar("startValue", get_startValue, set_startValue);
+		L.RegVar("speed", get_speed, set_speed);
+		L.RegVar("addSpeed", get_addSpeed, set_addSpeed);
+		L.RegVar("duration", get_duration, set_duration);
+		L.RegVar("startDelay", get_startDelay, set_startDelay);
+		L.RegVar("overStay", get_overStay, set_overStay);
+		L.RegVar("play_mode", get_play_mode, set_play_mode);
+		L.RegVar("limit_number", get_limit_number, set_limit_number);
+		L.RegVar("ignore_time_scale", get_ignore_time_scale, set_ignore_time_scale);
+		L.RegVar("OnValueChange", get_OnValueChange, set_OnValueChange);
+		L.RegVar("start_call_back", get_start_call_back, set_start_call_back);
+		L.RegVar("over_call_back", get_over_call_back, set_over_call_back);
 		// Registered as a function rather than a variable: scripts call it to wrap a Lua function
 		// as an EventValueChange delegate.
-		L.RegFunction("EventValueChange", new LuaCSFunction(MTween_ValueTweenerWrap.MTween_ValueTweener_EventValueChange));
+		L.RegFunction("EventValueChange", MTween_ValueTweener_EventValueChange);
 		L.EndClass();
 	}
 

@@ -9,13 +9,13 @@ public class MacroDefinitionWrap
 	public static void Register(LuaState L)
 	{
 		L.BeginClass(typeof(MacroDefinition), typeof(object), null);
-		L.RegFunction("IsEditor", new LuaCSFunction(MacroDefinitionWrap.IsEditor));
-		L.RegFunction("IsAndroid", new LuaCSFunction(MacroDefinitionWrap.IsAndroid));
-		L.RegFunction("IsIOS", new LuaCSFunction(MacroDefinitionWrap.IsIOS));
-		L.RegFunction("IsIPX", new LuaCSFunction(MacroDefinitionWrap.IsIPX));
+		L.RegFunction("IsEditor", IsEditor);
+		L.RegFunction("IsAndroid", IsAndroid);
+		L.RegFunction("IsIOS", IsIOS);
+		L.RegFunction("IsIPX", IsIPX);
 		// Scripts create instances with New(). Any arguments make the call raise a Lua error.
-		L.RegFunction("New", new LuaCSFunction(MacroDefinitionWrap._CreateMacroDefinition));
-		L.RegFunction("__tostring", new LuaCSFunction(ToLua.op_ToString));
+		L.RegFunction("New", _CreateMacroDefinition);
+		L.RegFunction("__tostring", ToLua.op_ToString);
 		L.EndClass();
 	}
 

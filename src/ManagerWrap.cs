@@ -9,8 +9,8 @@ public class ManagerWrap
 	public static void Register(LuaState L)
 	{
 		L.BeginClass(typeof(Manager), typeof(Base), null);
-		L.RegFunction("__eq", new LuaCSFunction(ManagerWrap.op_Equality));
-		L.RegFunction("__tostring", new LuaCSFunction(ToLua.op_ToString));
+		L.RegFunction("__eq", op_Equality);
+		L.RegFunction("__tostring", ToLua.op_ToString);
 		L.EndClass();
 	}
 

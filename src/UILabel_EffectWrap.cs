@@ -7,10 +7,10 @@ public class UILabel_EffectWrap
 	{
 		// Values are read-only in Lua; each setter is null.
 		L.BeginEnum(typeof(UILabel.Effect));
-		L.RegVar("None", new LuaCSFunction(get_None), null);
-		L.RegVar("Shadow", new LuaCSFunction(get_Shadow), null);
-		L.RegVar("Outline", new LuaCSFunction(get_Outline), null);
-		L.RegVar("Outline8", new LuaCSFunction(get_Outline8), null);
+		L.RegVar("None", get_None, null);
+		L.RegVar("Shadow", get_Shadow, null);
+		L.RegVar("Outline", get_Outline, null);
+		L.RegVar("Outline8", get_Outline8, null);
 		L.RegFunction("IntToEnum", IntToEnum);
 		L.EndEnum();
 		// These hooks let generic ToLua checks and pushes handle UILabel.Effect without boxing

@@ -12,13 +12,13 @@ public class UIModelWrap
 	public static void Register(LuaState L)
 	{
 		L.BeginClass(typeof(UIModel), typeof(UnityEngine.MonoBehaviour));
-		L.RegFunction("UpdateDrawCall", new LuaCSFunction(UpdateDrawCall));
+		L.RegFunction("UpdateDrawCall", UpdateDrawCall);
 		// Equality goes through UnityEngine.Object's operator, so a destroyed model compares equal
 		// to nil rather than by reference only.
-		L.RegFunction("__eq", new LuaCSFunction(op_Equality));
-		L.RegFunction("__tostring", new LuaCSFunction(ToLua.op_ToString));
-		L.RegVar("mrList", new LuaCSFunction(get_mrList), new LuaCSFunction(set_mrList));
-		L.RegVar("sortOrders", new LuaCSFunction(get_sortOrders), new LuaCSFunction(set_sortOrders));
+		L.RegFunction("__eq", op_Equality);
+		L.RegFunction("__tostring", ToLua.op_ToString);
+		L.RegVar("mrList", get_mrList, set_mrList);
+		L.RegVar("sortOrders", get_sortOrders, set_sortOrders);
 		L.EndClass();
 	}
 
